@@ -1,0 +1,22 @@
+using System.CodeDom.Compiler;
+using System.Configuration;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+
+namespace PrintUI.Properties
+{
+	[GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "11.0.0.0")]
+	internal sealed class Settings : ApplicationSettingsBase
+	{
+		private static Settings defaultInstance = (Settings)SettingsBase.Synchronized(new Settings());
+
+		public static Settings Default
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return defaultInstance;
+			}
+		}
+	}
+}

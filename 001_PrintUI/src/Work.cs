@@ -1,0 +1,506 @@
+using AutoClickMouse;
+using btFy13pd5uf4WC4h18;
+using Microsoft.Win32;
+using Newtonsoft.Json.Linq;
+using PrintUI;
+using PrintUI.Properties;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Drawing;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows.Forms;
+
+public class Work
+{
+	public static string WorkApiUrl = StringLookup.ol99ukmDA(8390);
+
+	public static string hardware = "";
+
+	public static Point hardware_screen = default(Point);
+
+	public static string token = StringLookup.ol99ukmDA(8442);
+
+	public static string machine_code = "";
+
+	public static string ver = StringLookup.ol99ukmDA(8478);
+
+	public static string host_id = StringLookup.ol99ukmDA(430);
+
+	public static string logFile;
+
+	public static Host host;
+
+	public static Order order = null;
+
+	public static PrintPrice printPrice = new PrintPrice();
+
+	public static List<PrintPrice> printPriceList = new List<PrintPrice>();
+
+	public static int is_fixed_width = 0;
+
+	public static int hardware_usb = 0;
+
+	public static string pc_hook_md5_key = StringLookup.ol99ukmDA(8488);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void WorkInit()
+	{
+		// The log path is set before the try block so that the catch handler can write to it.
+		logFile = StringLookup.ol99ukmDA(6898);
+		try
+		{
+			// If the ini entry is absent, host_id falls back to the same default it was given at
+			// startup.
+			host_id = Tool.ReadIniData(StringLookup.ol99ukmDA(3096), StringLookup.ol99ukmDA(4150), StringLookup.ol99ukmDA(430), Tool.GetFilePath(StringLookup.ol99ukmDA(3126)));
+			hardware = Tool.ReadIniData(StringLookup.ol99ukmDA(3096), StringLookup.ol99ukmDA(3106), "", Tool.GetFilePath(StringLookup.ol99ukmDA(3126)));
+			Tool.Log(logFile, "Work", StringLookup.ol99ukmDA(6916), StringLookup.ol99ukmDA(6938));
+		}
+		catch (Exception ex)
+		{
+			Tool.Log(logFile, "Work", StringLookup.ol99ukmDA(6916), ex.Message.ToString());
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string GetPrintPrice(string hostprinter_id)
+	{
+		string requestUrl = string.Concat(WorkApiUrl, StringLookup.ol99ukmDA(6950));
+		string param = StringLookup.ol99ukmDA(7028) + host_id + StringLookup.ol99ukmDA(7048) + token + StringLookup.ol99ukmDA(7066) + machine_code + StringLookup.ol99ukmDA(7098) + ver + StringLookup.ol99ukmDA(7112) + hostprinter_id;
+		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
+		if (text == null)
+		{
+			return null;
+		}
+		// Every branch returns the raw response, so callers must check the status field
+		// themselves. Only a failed request gives null.
+		string fieldValue = Json.GetFieldValue(StringLookup.ol99ukmDA(1740), text);
+		if (fieldValue.Equals(StringLookup.ol99ukmDA(1524)))
+		{
+			return text;
+		}
+		if (fieldValue.Equals(StringLookup.ol99ukmDA(430)))
+		{
+			return text;
+		}
+		return text;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static bool GetWebPrice()
+	{
+		try
+		{
+			// An empty printer id requests the prices without naming a particular printer.
+			string printPrice = GetPrintPrice("");
+			if (printPrice == null)
+			{
+				return false;
+			}
+			string fieldValue = Json.GetFieldValue(StringLookup.ol99ukmDA(1740), printPrice);
+			Json.GetFieldValue(StringLookup.ol99ukmDA(1752), printPrice);
+			// Success requires both the expected status and a price list that parses to non-null.
+			// Otherwise the previous printPriceList is replaced or left in place and false is
+			// returned.
+			if (fieldValue.Equals(StringLookup.ol99ukmDA(1524)))
+			{
+				printPriceList = Json.GetPrintPrice(printPrice);
+				if (printPriceList == null)
+				{
+					return false;
+				}
+				return true;
+			}
+		}
+		catch (Exception ex)
+		{
+			Tool.Log(logFile, "Work", StringLookup.ol99ukmDA(7148), ex.Message.ToString());
+		}
+		return false;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static PrintPrice GetWebPriceLevel(List<PrintPrice> printPriceList, int pages)
+	{
+		PrintPrice printPrice = new PrintPrice();
+		try
+		{
+			if (printPriceList.Count > 0)
+			{
+				// A single tier is returned whatever the page count.
+				if (printPriceList.Count == 1)
+				{
+					printPrice = printPriceList[0];
+					return printPrice;
+				}
+				// The first tier that either has price_level 0 or has a threshold at or below the
+				// page count wins. The list order therefore decides the tier, so higher thresholds
+				// must come before lower ones.
+				for (int i = 0; i < printPriceList.Count; i++)
+				{
+					printPrice = printPriceList[i];
+					if (printPrice.price_level == 0)
+					{
+						return printPrice;
+					}
+					if (pages >= printPrice.price_level)
+					{
+						return printPrice;
+					}
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			Tool.Log(logFile, "Work", StringLookup.ol99ukmDA(7148), ex.Message.ToString());
+		}
+		// An empty list returns a fresh PrintPrice. A null list throws inside the try, is logged
+		// and also returns a fresh PrintPrice. If no tier matches, the last tier examined is
+		// returned.
+		return printPrice;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static float MoneyCalculation(PrintPrice printPrice, int color, int duplex, int paper_size, int pageNumber, int printCount, out int pageCount)
+	{
+		int num = pageNumber;
+		float num2 = 0f;
+		float f;
+		// Paper size 9 or above is billed at the A4 rate and exactly 8 at the A3 rate. Colour 1
+		// uses the black prices and colour 2 the coloured prices. Duplex 1 is single-sided, and 2,
+		// 3 and 4 are double-sided.
+		if (color == 1 && duplex == 1 && (paper_size == 9 || paper_size > 9))
+		{
+			f = printPrice.black_a4_single;
+		}
+		else if (color == 1 && duplex == 1 && paper_size == 8)
+		{
+			f = printPrice.black_a3_single;
+		}
+		else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && (paper_size == 9 || paper_size > 9))
+		{
+			f = printPrice.black_a4_double;
+			// Duplex prints two pages per sheet, so billing is by sheets: 5 pages become ceil(5 /
+			// 2) = 3 sheets.
+			num = (int)Math.Ceiling((float)num / 2f);
+			// A zero or negative page count still bills one sheet on the duplex paths, while the
+			// single-sided paths bill zero.
+			if (num <= 0)
+			{
+				num = 1;
+			}
+		}
+		else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size == 8)
+		{
+			f = printPrice.black_a3_double;
+			if (duplex == 4)
+			{
+				// Only the A3 duplex mode 4 divides by four. For example, 10 pages become ceil(10
+				// / 4) = 3 sheets, and A4 mode 4 still divides by two.
+				num = (int)Math.Ceiling((float)num / 4f);
+				if (num <= 0)
+				{
+					num = 1;
+				}
+			}
+			else
+			{
+				num = (int)Math.Ceiling((float)num / 2f);
+				if (num <= 0)
+				{
+					num = 1;
+				}
+			}
+		}
+		else if (color == 2 && duplex == 1 && (paper_size == 9 || paper_size > 9))
+		{
+			f = printPrice.colored_a4_single;
+		}
+		else if (color == 2 && duplex == 1 && paper_size == 8)
+		{
+			f = printPrice.colored_a3_single;
+		}
+		else if (color == 2 && (duplex == 2 || duplex == 3 || duplex == 4) && (paper_size == 9 || paper_size > 9))
+		{
+			f = printPrice.colored_a4_double;
+			num = (int)Math.Ceiling((float)num / 2f);
+			if (num <= 0)
+			{
+				num = 1;
+			}
+		}
+		else
+		{
+			// Any other combination of colour, duplex or paper size returns -1 as the charge.
+			// pageCount is still set, using the page count without any duplex division.
+			if (color != 2 || (duplex != 2 && duplex != 3 && duplex != 4) || paper_size != 8)
+			{
+				pageCount = num * printCount;
+				return -1f;
+			}
+			f = printPrice.colored_a3_double;
+			if (duplex == 4)
+			{
+				num = (int)Math.Ceiling((float)num / 4f);
+				if (num <= 0)
+				{
+					num = 1;
+				}
+			}
+			else
+			{
+				num = (int)Math.Ceiling((float)num / 2f);
+				if (num <= 0)
+				{
+					num = 1;
+				}
+			}
+		}
+		// This is the worked charge. With 5 pages, A4 duplex and 3 copies, pageCount is 3 * 3 = 9,
+		// and the charge is 9 times the unit price.
+		pageCount = num * printCount;
+		num2 = f * (float)pageCount;
+		return num2;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string SetUpLoadUsbOrder(string filename, string fileurl, string dm_orientation, string dm_paper_size, string dm_copies, string dm_color, string dm_duplex, string print_pages, string print_money, string filepages, string filesizes, string filepdf)
+	{
+		string requestUrl = WorkApiUrl + StringLookup.ol99ukmDA(7174);
+		string param = StringLookup.ol99ukmDA(7028) + host_id + StringLookup.ol99ukmDA(7048) + token + StringLookup.ol99ukmDA(7066) + machine_code + StringLookup.ol99ukmDA(7098) + ver + StringLookup.ol99ukmDA(7250) + filename + StringLookup.ol99ukmDA(7274) + fileurl + StringLookup.ol99ukmDA(7296) + dm_orientation + StringLookup.ol99ukmDA(1892) + dm_paper_size + StringLookup.ol99ukmDA(1926) + dm_copies + StringLookup.ol99ukmDA(1842) + dm_color + StringLookup.ol99ukmDA(1866) + dm_duplex + StringLookup.ol99ukmDA(7332) + print_pages + StringLookup.ol99ukmDA(7362) + print_money + StringLookup.ol99ukmDA(1952) + filepages + StringLookup.ol99ukmDA(7392) + filesizes + StringLookup.ol99ukmDA(7418) + filepdf;
+		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
+		if (text == null)
+		{
+			return null;
+		}
+		// Unlike GetPrintPrice, a response whose status matches neither value is turned into null.
+		string fieldValue = Json.GetFieldValue(StringLookup.ol99ukmDA(1740), text);
+		if (fieldValue.Equals(StringLookup.ol99ukmDA(1524)))
+		{
+			return text;
+		}
+		if (fieldValue.Equals(StringLookup.ol99ukmDA(430)))
+		{
+			return text;
+		}
+		return null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string GetWeixinPayStatus(string out_trade_no)
+	{
+		string requestUrl = WorkApiUrl + StringLookup.ol99ukmDA(7440);
+		string param = StringLookup.ol99ukmDA(7028) + host_id + StringLookup.ol99ukmDA(7048) + token + StringLookup.ol99ukmDA(7066) + machine_code + StringLookup.ol99ukmDA(7098) + ver + StringLookup.ol99ukmDA(7532) + out_trade_no;
+		string result = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
+		if (result == null)
+		{
+			return null;
+		}
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string SetPrinterState(string upload_id, string hostprinter_state, string pirnt_money, string hostprinter_id, string dm_color, string dm_duplex, string dm_paper_size, string dm_copies, string print_pages)
+	{
+		string requestUrl = string.Concat(WorkApiUrl, StringLookup.ol99ukmDA(7556));
+		string param = StringLookup.ol99ukmDA(7028) + host_id + StringLookup.ol99ukmDA(7048) + token + StringLookup.ol99ukmDA(7066) + machine_code + StringLookup.ol99ukmDA(7098) + ver + StringLookup.ol99ukmDA(7640) + upload_id + StringLookup.ol99ukmDA(7666) + hostprinter_state + StringLookup.ol99ukmDA(7708) + pirnt_money + StringLookup.ol99ukmDA(7112) + hostprinter_id + StringLookup.ol99ukmDA(1842) + dm_color + StringLookup.ol99ukmDA(1866) + dm_duplex + StringLookup.ol99ukmDA(1892) + dm_paper_size + StringLookup.ol99ukmDA(1926) + dm_copies + StringLookup.ol99ukmDA(7332) + print_pages;
+		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
+		if (text == null)
+		{
+			return null;
+		}
+		// As with the upload, any status other than the two accepted values returns null.
+		string fieldValue = Json.GetFieldValue(StringLookup.ol99ukmDA(1740), text);
+		if (fieldValue.Equals(StringLookup.ol99ukmDA(1524)))
+		{
+			return text;
+		}
+		if (fieldValue.Equals(StringLookup.ol99ukmDA(430)))
+		{
+			return text;
+		}
+		return null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static int GetOfficeNumber()
+	{
+		int result = 0;
+		RegistryKey registryKey = Registry.LocalMachine;
+		// The view is chosen to match the OS bitness, so that a 32-bit process on 64-bit Windows
+		// still reads the 64-bit hive.
+		registryKey = ((!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64));
+		RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(7738));
+		RegistryKey registryKey3 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(7804));
+		RegistryKey registryKey4 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(7870));
+		RegistryKey registryKey5 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(7936));
+		RegistryKey registryKey6 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(8002));
+		RegistryKey registryKey7 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(8068));
+		// The keys are tested from oldest to newest, and each hit overwrites the result, so the
+		// highest installed version wins. If none of the keys exists, the result is 0.
+		if (registryKey2 != null)
+		{
+			result = 11;
+		}
+		if (registryKey3 != null)
+		{
+			result = 12;
+		}
+		if (registryKey4 != null)
+		{
+			result = 13;
+		}
+		if (registryKey5 != null)
+		{
+			result = 14;
+		}
+		if (registryKey6 != null)
+		{
+			result = 15;
+		}
+		if (registryKey7 != null)
+		{
+			result = 16;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Returns 1 when the per-user Office key holds the value, whatever that value is, and returns
+	/// 0 when Office, the key or the value is absent.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static int IsOfficeForceSetCopyCount()
+	{
+		int officeNumber = GetOfficeNumber();
+		int result = 0;
+		if (officeNumber > 0)
+		{
+			RegistryKey registryKey = Registry.CurrentUser;
+			registryKey = ((!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64));
+			// The subkey path is built from the version number found by GetOfficeNumber.
+			RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(8134) + officeNumber.ToString() + StringLookup.ol99ukmDA(8190));
+			if (registryKey2 == null)
+			{
+				return result;
+			}
+			object value = registryKey2.GetValue(StringLookup.ol99ukmDA(8224), null);
+			if (value != null)
+			{
+				return 1;
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Returns the first four characters of the shortened hash of the input.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string MakePcHookMD5(string input, string key)
+	{
+		string text = MakeMD5(input, 16);
+		return text.Substring(0, 4);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string MakeMD5(string input, int coda)
+	{
+		MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
+		// Encoding.Default is the machine's ANSI code page, so non-ASCII input can hash
+		// differently on machines with other locale settings.
+		byte[] array = mD5CryptoServiceProvider.ComputeHash(Encoding.Default.GetBytes(input));
+		StringBuilder stringBuilder = new StringBuilder();
+		int num = 0;
+		if (coda == 16)
+		{
+			// The 16 form takes only the eight middle bytes of the hash, indexes 4 to 11. Any
+			// other coda value uses all 16 bytes.
+			for (num = 4; num <= 11; num++)
+			{
+				stringBuilder.Append(array[num].ToString(StringLookup.ol99ukmDA(8262)));
+			}
+		}
+		else
+		{
+			for (num = 0; num <= 15; num++)
+			{
+				stringBuilder.Append(array[num].ToString(StringLookup.ol99ukmDA(8262)));
+			}
+		}
+		return stringBuilder.ToString();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void MonitorSoimRun(string name)
+	{
+		// A launch happens only when the named window is not found and no process with the checked
+		// name is running. This avoids starting a second instance.
+		bool flag = WindowsPro.IsFindExist(name);
+		if (flag)
+		{
+			return;
+		}
+		flag = false;
+		foreach (Process process in Process.GetProcesses())
+		{
+			if (process.ProcessName.Equals(StringLookup.ol99ukmDA(8270)))
+			{
+				flag = true;
+			}
+		}
+		if (flag)
+		{
+			return;
+		}
+		try
+		{
+			// If the launch fails, the error is only written to the console, and the method
+			// returns normally.
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = Tool.GetFilePath(StringLookup.ol99ukmDA(8296)),
+				Verb = StringLookup.ol99ukmDA(2472),
+				UseShellExecute = false
+			});
+		}
+		catch (Exception ex)
+		{
+			Console.Write(ex.Message.ToString());
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void MonitorSoimTop(string name)
+	{
+		IntPtr topWindow = WindowsPro.GetTopWindow();
+		// Nothing is raised when the foreground handle is zero.
+		if (topWindow.ToInt32() > 0)
+		{
+			StringBuilder stringBuilder = new StringBuilder(512);
+			int windowText = WindowsPro.GetWindowText(topWindow, stringBuilder, stringBuilder.Capacity);
+			if (!stringBuilder.ToString().Equals(StringLookup.ol99ukmDA(3246)))
+			{
+				int num = WindowsPro.FindHandle(StringLookup.ol99ukmDA(3246));
+				if (num > 0)
+				{
+					// Show code 3 maximises the window. A fixed-width kiosk is only brought to the
+					// front and keeps its size.
+					if (is_fixed_width == 0)
+					{
+						WindowsPro.ShowWindow((IntPtr)num, 3);
+					}
+					WindowsPro.ShowTopWindow((IntPtr)num);
+				}
+			}
+		}
+		// These two windows are closed on every call, whether or not the kiosk window had to be
+		// raised.
+		WindowsPro.CloseWindow(null, StringLookup.ol99ukmDA(8330));
+		WindowsPro.CloseWindow(StringLookup.ol99ukmDA(8360), null);
+	}
+}

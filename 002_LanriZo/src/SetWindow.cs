@@ -1,0 +1,385 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Input;
+
+namespace LanriZo
+{
+	/// <summary>
+	/// SetWindow.xaml 的交互逻辑
+	/// </summary>
+	public partial class SetWindow : Window
+	{
+		/// <summary>
+		/// One entry of the printer drop-down. The list is bound by name through DisplayMemberPath
+		/// and SelectedValuePath, so renaming the properties needs matching names there.
+		/// </summary>
+		public struct FREQU
+		{
+			private int id;
+
+			private string frequ;
+
+			public int ID
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return this.id;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					this.id = value;
+				}
+			}
+
+			public string Frequ
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return this.frequ;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					this.frequ = value;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Filled only by ShowSetData. Index 0 holds the placeholder entry whenever at least one
+		/// printer exists.
+		/// </summary>
+		private List<SetWindow.FREQU> PrinterList;
+
+		/// <summary>
+		/// Number of timer ticks before the window closes itself. At one tick per second, 300 ticks
+		/// is five minutes. Zero or less turns auto-close off.
+		/// </summary>
+		public int colseCount;
+
+		/// <summary>
+		/// Counts ticks since the timer started. Nothing in this file resets it, so the count runs
+		/// from load.
+		/// </summary>
+		private int timeCount;
+
+		private System.Windows.Forms.Timer Timer1;
+
+		private bool close_status;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void timer1_Tick(object sender, EventArgs e)
+		{
+			this.timeCount++;
+			if (this.close_status && this.colseCount > 0 && this.timeCount >= this.colseCount)
+			{
+				base.Close();
+			}
+		}
+
+		/// <summary>
+		/// Only fields are set up here. The timer is wired and started in Window_Loaded, so no tick
+		/// arrives before the controls exist.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SetWindow()
+		{
+			this.PrinterList = new List<SetWindow.FREQU>();
+			this.colseCount = 300;
+			this.Timer1 = new System.Windows.Forms.Timer();
+			this.close_status = true;
+			this.InitializeComponent();
+		}
+
+		/// <summary>
+		/// Layout runs before the data is filled in, so the fixed size is applied before the fields
+		/// are populated.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Window_Loaded(object sender, RoutedEventArgs e)
+		{
+			this.Timer1.Tick += new EventHandler(this.timer1_Tick);
+			this.Timer1.Enabled = true;
+			this.Timer1.Interval = 1000;
+			this.Timer1.Start();
+			this.ControlMarginMove();
+			this.ShowSetData();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Window_Closed(object sender, EventArgs e)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void BACK_HOME_Click(object sender, RoutedEventArgs e)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Window_MouseMove(object sender, MouseEventArgs e)
+		{
+		}
+
+		/// <summary>
+		/// Applies a fixed window size only when both dimensions are positive. Otherwise the XAML
+		/// size of 800x600 stays. The window is centred by hand. For example, a 1080-high work area
+		/// with a 600-high window gives Top = (1080 - 600) / 2 = 240.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ControlMarginMove()
+		{
+			if (Work.is_fixed_width > 0 && Work.is_fixed_height > 0)
+			{
+				this.WindowState = WindowState.Normal;
+				this.Width = (double)Work.is_fixed_width;
+				this.Height = (double)Work.is_fixed_height;
+				this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+				double fullPrimaryScreenHeight = SystemParameters.FullPrimaryScreenHeight;
+				double fullPrimaryScreenWidth = SystemParameters.FullPrimaryScreenWidth;
+				this.Top = (fullPrimaryScreenHeight - this.Height) / 2.0;
+				this.Left = (fullPrimaryScreenWidth - this.Width) / 2.0;
+				this.ResizeMode = ResizeMode.NoResize;
+				this.WindowState = WindowState.Normal;
+			}
+		}
+
+		/// <summary>
+		/// Copies the current settings into the text boxes and builds the printer list. Each call
+		/// appends to PrinterList and does not replace it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ShowSetData()
+		{
+			// host_id is shown only when it differs from this marker value. Otherwise the box
+			// stays empty and Save asks for an ID.
+			if (!Work.host_id.Equals(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2986)))
+			{
+				this.host_id.Text = Work.host_id.ToString();
+			}
+			this.hardware.Text = Work.hardware.ToString();
+			this.pdf_wait_time.Text = Work.pdf_wait_time.ToString();
+			this.is_touch_mode.Text = Work.is_touch_mode.ToString();
+			this.sound_mode.Text = Work.sound_mode.ToString();
+			this.is_offline_print.Text = Work.is_offline_print.ToString();
+			this.is_print_delete.Text = Work.is_print_delete.ToString();
+			this.is_pdf_c.Text = Work.is_pdf_c.ToString();
+			this.is_hide_task.Text = Work.is_hide_task.ToString();
+			this.is_usb_or_pc.Text = Work.is_usb_or_pc.ToString();
+			this.Drive1.Text = Tool.ReadIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8886), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12618), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12634), Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+			this.is_fixed_width.Text = Work.is_fixed_width.ToString();
+			this.is_fixed_height.Text = Work.is_fixed_height.ToString();
+			this.is_fixed_paper_size.Text = Work.is_fixed_paper_size.ToString();
+			this.fixed_paper_size_length.Text = Work.fixed_paper_size_length.ToString();
+			this.fixed_paper_size_width.Text = Work.fixed_paper_size_width.ToString();
+			this.hardware_usb.Text = Work.hardware_usb.ToString();
+			this.pdf_print_mode_raw.Text = Work.pdf_print_mode_raw.ToString();
+			List<string> list = WPrint.AvailablePrinters("");
+			Tool.Log(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(3652), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(3686), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4024), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4062) + list.Count);
+			// The placeholder is added just before the first real printer, so it takes index 0. It
+			// shares ID 0 with that printer. If no printers are found, the list stays empty and no
+			// placeholder is added.
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (i == 0)
+				{
+					SetWindow.FREQU first = default(SetWindow.FREQU);
+					first.ID = i;
+					first.Frequ = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12644);
+					this.PrinterList.Add(first);
+				}
+				SetWindow.FREQU item = new SetWindow.FREQU
+				{
+					ID = i,
+					Frequ = list[i]
+				};
+				this.PrinterList.Add(item);
+			}
+			this.hostprinter_model.ItemsSource = this.PrinterList;
+			this.hostprinter_model.DisplayMemberPath = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12660);
+			this.hostprinter_model.SelectedValuePath = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12660);
+			string iniData = Tool.ReadIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8886), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12674), "", Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+			// Index 0 is the placeholder, so nothing counts as chosen until the user picks a
+			// printer. On an empty list this selects nothing, which leaves SelectedIndex at -1.
+			this.hostprinter_model.SelectedIndex = 0;
+		}
+
+		/// <summary>
+		/// Saves every field to the config file and, if a printer was picked, registers it with the
+		/// server, then exits the application. An empty host ID stops the save before anything is
+		/// written. Any exception shows a message and leaves the window open.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SaveSetData()
+		{
+			try
+			{
+				string text = this.host_id.Text.Trim();
+				if (text.Equals(""))
+				{
+					MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12712));
+				}
+				else
+				{
+					// Each key is written separately. If a later step fails, the keys already
+					// written stay in the file.
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12776), text, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text2 = this.hardware.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12794), text2, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text3 = this.pdf_wait_time.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12814), text3, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text4 = this.is_touch_mode.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12844), text4, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text5 = this.sound_mode.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12874), text5, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text6 = this.is_offline_print.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12898), text6, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text7 = this.is_print_delete.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12934), text7, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text8 = this.is_pdf_c.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12968), text8, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text9 = this.is_hide_task.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12988), text9, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text10 = this.is_usb_or_pc.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13016), text10, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text11 = this.Drive1.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8886), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12618), text11, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text12 = this.is_fixed_width.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13044), text12, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text13 = this.is_fixed_height.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13076), text13, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text14 = this.is_fixed_paper_size.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13110), text14, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text15 = this.fixed_paper_size_length.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13152), text15, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text16 = this.fixed_paper_size_width.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13202), text16, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text17 = this.hardware_usb.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13250), text17, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					string text18 = this.pdf_print_mode_raw.Text;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13278), text18, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					// Index 0 is the placeholder and -1 means no selection. Both skip
+					// registration, so the settings are saved and the app exits without contacting
+					// the server.
+					if (this.hostprinter_model.SelectedIndex > 0)
+					{
+						string text19 = this.hostprinter_model.SelectedValue.ToString();
+						// The printer is written to the file before the server call. If
+						// registration fails, the file already names the new printer, but
+						// is_show_set is not reset and the app keeps running.
+						Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12674), text19, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+						string text20 = this.host_id.Text;
+						string text21 = Work.SetHostprinterModel(text20, text19);
+						// A null reply means the server could not be reached or answered nothing.
+						// The window stays open so the user can retry.
+						if (text21 == null)
+						{
+							MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13318));
+							return;
+						}
+						string fieldValue = Json.GetFieldValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(3040), text21);
+						// The reply's status is compared with the same marker used for host_id. On
+						// a match, the server's own message is shown and the app does not exit.
+						if (fieldValue.Equals(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2986)))
+						{
+							string fieldValue2 = Json.GetFieldValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(3052), text21);
+							MessageBox.Show(fieldValue2);
+							return;
+						}
+					}
+					// Cleared only after a successful save or registration. It is persisted before
+					// exit so the next start can read it.
+					Work.is_show_set = 0;
+					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13352), Work.is_show_set.ToString(), Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13378));
+					MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13400));
+					// Shutdown alone can leave non-background threads running. Environment.Exit
+					// ends the process right away, so nothing after this line runs.
+					Application.Current.Shutdown();
+					Environment.Exit(0);
+				}
+			}
+			catch (Exception)
+			{
+				MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13500));
+			}
+		}
+
+		/// <summary>
+		/// Opens the help page under the API base URL with the shell's default handler. A failure,
+		/// such as no registered browser, shows a message instead of throwing.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void HelpOnline()
+		{
+			try
+			{
+				string url = Work.WorkApiUrl + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13522);
+				Process.Start(url);
+			}
+			catch (Exception)
+			{
+				MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13590));
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Button_MouseUp_1(object sender, MouseButtonEventArgs e)
+		{
+			this.HelpOnline();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Button_TouchUp_1(object sender, TouchEventArgs e)
+		{
+			// In touch mode, the touch-up opens help. Click also calls HelpOnline, so one tap can
+			// open the page more than once.
+			if (Work.is_touch_mode == 1)
+			{
+				this.HelpOnline();
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Button_Click_1(object sender, RoutedEventArgs e)
+		{
+			this.HelpOnline();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Button_TouchUp_2(object sender, TouchEventArgs e)
+		{
+			this.SaveSetData();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Button_MouseUp_2(object sender, MouseButtonEventArgs e)
+		{
+			if (Work.is_touch_mode == 1)
+			{
+				this.SaveSetData();
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Button_Click_2(object sender, RoutedEventArgs e)
+		{
+			this.SaveSetData();
+		}
+
+		/// <summary>
+		/// Closes without saving. Edits in the fields are discarded.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Button_Click_3(object sender, RoutedEventArgs e)
+		{
+			base.Close();
+		}
+	}
+}

@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media.Imaging;
+using System.Windows.Threading;
+using MoonPdfLib;
+using WIA;
+
+namespace ValdeVel
+{
+    /// <summary>
+    /// ScanCopy.xaml 的交互逻辑
+    /// </summary>
+    public partial class ScanCopy : Window
+    {
+        public string printerFile = "";
+
+        public ScanCopy()
+        {
+            InitializeComponent();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+
+        }
+
+        private void Window_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+
+        }
+
+        private void BACK_HOME_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        //扫描
+        private void SCAN_Click(object sender, RoutedEventArgs e)
+        {
+            MessageBoxResult scanRes = MessageBox.Show("是否要扫描复印件？","扫描窗口",MessageBoxButton.YesNo,MessageBoxImage.Question);
+            if(scanRes != MessageBoxResult.Yes)
+            {
+                return;
+            }
+
+            WIA.ImageFile ws;
+            ws=Scan();
+            if(ws!=null)
+            {
+                string filename = System.Windows.Forms.Application.StartupPath + "\\bmp\\scanning.jpg";
+                // An earlier scan is deleted first, so the new scan saves under the same file
+                // name.
+                File.Delete(filename);
+
+                ws.SaveFile(filename);
+                this.printerFile = filename;
+                BitmapImage bi3 = new BitmapImage();
+                bi3.BeginInit();
+                // OnLoad with IgnoreImageCache reads the file straight away, so the same path can
+                // be overwritten by the next scan and still shows the new image.
+                bi3.CacheOption = BitmapCacheOption.OnLoad;
+                bi3.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
+                bi3.UriSource = new Uri(filename, UriKind.RelativeOrAbsolute);
+                bi3.EndInit();
+                this.image1.Source = bi3;
+            }
+        }
+
+        /// <summary>
+        /// This returns null when WIA raises a COMException, for example when there is no scanner
+        /// or the user cancels. Other exceptions are passed on.
+        /// </summary>
+        public ImageFile Scan()
+        {
+            ImageFile imgFile;
+            try
+            {
+                // This creates the WIA common dialog from its COM class ID.
+                CommonDialog dialog = (CommonDialog)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("{FAC88AF0-5747-4151-BF46-28669EAFC85C}")));
+
+                imgFile = dialog.ShowAcquireImage(WiaDeviceType.ScannerDeviceType, WiaImageIntent.ColorIntent, WiaImageBias.MaximizeQuality, "{00000000-0000-0000-0000-000000000000}", false, true, false);
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                imgFile = null;
+            }
+            return imgFile;
+        }
+
+        private void COPY_Click(object sender, RoutedEventArgs e)
+        {
+            // Copy only closes the window once a scan has been saved. The caller then reads
+            // printerFile.
+            if(!this.printerFile.Equals(""))
+            {
+                this.Close();
+            }
+        }
+    }//Class
+}//Ns
