@@ -1,5 +1,6 @@
 using AutoClickMouse;
 using btFy13pd5uf4WC4h18;
+using LanriZo;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using PrintUI;
@@ -14,6 +15,8 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
+using Order = LanriZo.Order;
+using StringLookup = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9;
 
 public class Work
 {

@@ -498,10 +498,11 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void KeyBoardInput(string input)
         {
-            // Characters are added to the buffer until the text "Enter" arrives. The buffer is
-            // cleared on "Enter" in every case, and a code shorter than 12 characters is dropped.
-            // For example, an 11-character scan opens nothing.
-            if (input.Equals("Enter"))
+            // Characters are added to the buffer until a scanner's Enter ("\r") or the text
+            // "Enter" from the ad window arrives. The buffer is cleared on either in every case,
+            // and a code shorter than 12 characters is dropped. For example, an 11-character scan
+            // opens nothing.
+            if (input.Equals("\r") || input.Equals("Enter"))
             {
                 if (keyboard_input.Length >= 12)
                 {

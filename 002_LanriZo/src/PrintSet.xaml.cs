@@ -6,6 +6,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using PrintUI;
 
 
 namespace LanriZo

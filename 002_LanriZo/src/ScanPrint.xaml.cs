@@ -7,6 +7,7 @@ using System.Windows.Markup;
 using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Media.Imaging;
+using PrintUI;
 
 namespace LanriZo
 {
@@ -862,8 +863,9 @@ namespace LanriZo
 					string fileTitle = Work.order.upload.filetitle;
 					// The PDF name is the file title without its folder, with its extension
 					// replaced by .pdf and a hash inserted before it. For example,
-					// "docs/report.docx" becomes "report-<hash>.pdf". A title with no dot after
-					// the first character, such as ".notes", just gets ".pdf" appended.
+					// "docs/report.docx" becomes "report_<hash>.pdf", the form PrintUI lets pass
+					// unpaid. A title with no dot after the first character, such as ".notes",
+					// just gets ".pdf" appended.
 					fileTitle = fileTitle.Substring(fileTitle.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
 					if (fileTitle.LastIndexOf(".")>0)
 					{
@@ -879,7 +881,7 @@ namespace LanriZo
 						string text3 = text2.Substring(0, text2.LastIndexOf("."));
 						string fileExtend = text2.Substring(text2.LastIndexOf("."));
 						string str = Work.MakePcHookMD5(text3, Work.pc_hook_md5_key);
-						text = text3 + "-" + str + fileExtend;
+						text = text3 + "_" + str + fileExtend;
 					}
 					catch (Exception ex)
 					{

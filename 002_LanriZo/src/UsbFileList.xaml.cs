@@ -14,6 +14,7 @@ using System.Windows.Media.Imaging;
 using Application = System.Windows.Application;
 using Timer = System.Windows.Forms.Timer;
 using Window = System.Windows.Window;
+using PrintUI;
 
 namespace LanriZo
 {
@@ -154,7 +155,7 @@ namespace LanriZo
                 {
                     return null;
                 }
-                return Icon.FromHandle(handle);
+                return System.Drawing.Icon.FromHandle(handle);
             }
 
             /// <summary>
@@ -225,7 +226,7 @@ namespace LanriZo
                                         phiconSmall,
                                         1);
                     IntPtr handle = new IntPtr(isLarge ? phiconLarge[0] : phiconSmall[0]);
-                    icon = Icon.FromHandle(handle);
+                    icon = System.Drawing.Icon.FromHandle(handle);
                 }
                 catch { }
                 return icon;

@@ -11,6 +11,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Diagnostics;
+using PrintUI;
 
 namespace LanriZo
 {
@@ -552,6 +553,34 @@ namespace LanriZo
       {
         // On failure the Word instance is not quit and may stay running.
         Tool.Log(Work.logFile,"WPrint","PrintWord_Error",ex.Message.ToString());
+      }
+      return false;
+    }
+
+    /// <summary>
+    /// Prints the workbook once on the named printer; Excel is created by its COM CLSID like Word
+    /// and is quit afterwards, also on failure.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private static bool PrintExcel(string printername,string filename)
+    {
+      Microsoft.Office.Interop.Excel.Application excelApp=null;
+      Microsoft.Office.Interop.Excel.Workbook workbook=null;
+      try{
+        excelApp=(Microsoft.Office.Interop.Excel.Application) System.Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("{00024500-0000-0000-C000-000000000046}")));
+        excelApp.Visible=false;
+        excelApp.DisplayAlerts=false;
+        workbook=excelApp.Workbooks.Open(filename);
+        workbook.PrintOut(Type.Missing,Type.Missing,1,false,printername);
+        workbook.Close(false);
+        excelApp.Quit();
+        System.GC.Collect();
+        return true;
+      }
+      catch(Exception ex){
+        Tool.Log(Work.logFile,"WPrint","PrintExcel_Error",ex.Message.ToString());
+        if (workbook != null) workbook.Close(false);
+        if (excelApp != null) excelApp.Quit();
+        System.GC.Collect();
       }
       return false;
     }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Printing;
+using PrintUI;
 
 namespace LanriZo
 {

@@ -11,6 +11,7 @@ using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
+using AutoClickMouse;
 
 namespace LanriZo
 {
@@ -54,6 +55,10 @@ namespace LanriZo
         [DllImport("user32.dll", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
         public static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
+        [DllImport("user32.dll")]
+        static extern IntPtr GetForegroundWindow();
+        [DllImport("user32.dll")]
+        static extern bool SetForegroundWindow(IntPtr hWnd);
         [DllImport("user32.dll", SetLastError = true, CharSet = CharSet.Auto)]
         extern static int SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int x, int y, int Width, int Height, int flags);
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -346,6 +351,31 @@ namespace LanriZo
         }
 
 
+        //当前前台窗口
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static IntPtr GetTopWindow()
+        {
+            return GetForegroundWindow();
+        }
+
+        //把窗口带到最前
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool ShowTopWindow(IntPtr hWnd)
+        {
+            return SetForegroundWindow(hWnd);
+        }
+
+        //按类名或标题找到窗口并关闭，找不到时不做任何事
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void CloseWindow(string className, string windowName)
+        {
+            int handle = FindWindow(className, windowName);
+            if (handle > 0)
+            {
+                SendMessage(new IntPtr(handle), 16, 0, null);
+            }
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void SendTouchBug(int hand)
         {
@@ -421,6 +451,32 @@ namespace LanriZo
             }
             // This method returns null on every path.
             return null;
+        }
+    }
+
+    /// <summary>
+    /// 模拟鼠标：移动光标并点击
+    /// </summary>
+    public class Mouse
+    {
+        [DllImport("user32.dll")]
+        static extern bool SetCursorPos(int x, int y);
+        [DllImport("user32.dll")]
+        static extern void mouse_event(int dwFlags, int dx, int dy, int dwData, IntPtr dwExtraInfo);
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void MoveTo(Point point)
+        {
+            SetCursorPos(point.X, point.Y);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void Click(MouseButton button)
+        {
+            // 按下：左 0x02，右 0x08，中 0x20；抬起是按下的两倍
+            int down = button == MouseButton.Right ? 0x08 : button == MouseButton.Middle ? 0x20 : 0x02;
+            mouse_event(down, 0, 0, 0, IntPtr.Zero);
+            mouse_event(down * 2, 0, 0, 0, IntPtr.Zero);
         }
     }
 

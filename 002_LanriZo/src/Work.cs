@@ -18,6 +18,7 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 
 using ThoughtWorks.QRCode.Codec;
+using PrintUI;
 
 namespace LanriZo { public class Work { 
     public static string WorkApiUrl = "https://api.print-kiosk.example/";
@@ -92,6 +93,20 @@ namespace LanriZo { public class Work {
     public static string print_ranges = "";
 
     public static string pc_hook_md5_key = "YOUR_HOOK_KEY";
+
+    public static string logFile_p = "/temp/logs_zprinter.log";
+    //大于0时从离线数据库(DBOperate)取订单
+    public static int fake_app = 0;
+    //耗材计数写回的配置文件与节，与 WorkInit 读取的一致
+    public static string ini_path = "config.ini";
+    public static string server_domain_copy = "data";
+    //Office 转成的 PDF 存放目录
+    public static string print_outpath = "tmp";
+    public static string alert_title = "温馨提示";
+    //工作单状态：1支付中 2浏览中 3取消
+    public static string ORDER_STATE_BROWSE = "2";
+    public static Language Language = Language.Chinese;
+    public static MachineConfig machineConfig = new MachineConfig();
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void WorkInit()
     {
@@ -99,6 +114,7 @@ namespace LanriZo { public class Work {
         try
         {
             Work.host_id = Tool.ReadIniData("data", "host_id", "0", Tool.GetFilePath("config.ini"));
+            Work.WorkApiUrl = Tool.ReadIniData("data", "api_url", Work.WorkApiUrl, Tool.GetFilePath("config.ini"));
             Work.pdf_wait_time = int.Parse(Tool.ReadIniData("data", "pdf_wait_time", "10000", Tool.GetFilePath("config.ini")));
             Work.is_kill_pdf = int.Parse(Tool.ReadIniData("data", "is_kill_pdf", "0", Tool.GetFilePath("config.ini")));
             Work.is_touch_mode = int.Parse(Tool.ReadIniData("data", "is_touch_mode", "0", Tool.GetFilePath("config.ini")));
@@ -137,6 +153,7 @@ namespace LanriZo { public class Work {
             Work.hardware_usb = int.Parse(Tool.ReadIniData("data", "hardware_usb", "0", Tool.GetFilePath("config.ini")));
             Work.pdf_print_mode_raw = int.Parse(Tool.ReadIniData("data", "pdf_print_mode_raw", "0", Tool.GetFilePath("config.ini")));
             Work.is_show_set = int.Parse(Tool.ReadIniData("data", "is_show_set", "0", Tool.GetFilePath("config.ini")));
+            Work.fake_app = int.Parse(Tool.ReadIniData("data", "fake_app", "0", Tool.GetFilePath("config.ini")));
             Work.printPrice = new PrintPrice();
 
             hardware_screen = Work.GetScreen();
@@ -160,6 +177,25 @@ namespace LanriZo { public class Work {
             System.Windows.MessageBox.Show("配置文件异常!\n" + I.Message.ToString());
             Tool.Log(Work.logFile, "Work", "WorkInit", I.Message.ToString());
         }
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetLanguageLabel(LabelId labelId, Language language)
+    {
+        bool english = language == Language.English;
+        switch (labelId)
+        {
+            case LabelId.LabelId_CONFIRMATION:
+                return english ? "Confirmation" : "确认";
+            case LabelId.LabelId_NO_PRICE_PLEASE_CONTACT_ADMINISTRATOR:
+                return english ? "No price is set, please contact the administrator" : "没有设置价格，请联系管理员";
+            case LabelId.LabelId_PAGES:
+                return english ? "pages" : "页";
+            case LabelId.LabelId_PRINT_QUANTITY:
+                return english ? "Print quantity" : "打印数量";
+            case LabelId.LabelId_COST:
+                return english ? "Cost" : "费用";
+        }
+        return "";
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string GetMachineCode()
@@ -1386,7 +1422,7 @@ namespace LanriZo { public class Work {
         Process[] killid = Process.GetProcesses();
         foreach (Process item in killid)
         {
-            if (item.ProcessName.ToLower().Equals(name))
+            if (item.ProcessName.ToLower().Equals(name.ToLower()))
             {
                 if (is_kill)
                 {

@@ -10,6 +10,7 @@ using System.Security;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using ThoughtWorks.QRCode.Codec;
+using LanriZo;
 
 namespace PrintUI
 {
@@ -255,7 +256,7 @@ namespace PrintUI
 
             //--------------------------------------
             //新增订单信息
-            Order order = new Order();
+            LanriZo.Order order = new LanriZo.Order();
             order.order_id = 1;
             order.order_sn = "";
             order.pay_sn = "";
