@@ -74,3 +74,43 @@ public class PrintUITests
         Assert.Equal(0, RunDialog(new[] { "HP", "report.docx" }, out Form1 dialog));
     }
 }
+
+// PrintUI's own price rules (001's Work), which the dialog applies to the hook's job.
+public class PrintUIPriceTests
+{
+    static readonly PrintUI.PrintPrice Price = new PrintUI.PrintPrice { black_a4_single = 0.5f, black_a4_double = 0.8f, black_a3_double = 2f, colored_a3_double = 3f, price_level = 0 };
+
+    [Fact]
+    public void SingleSidedBillsPagesAndDuplexBillsSheets()
+    {
+        Assert.Equal(5f, global::Work.MoneyCalculation(Price, 1, 1, 9, 5, 2, out int pages));
+        Assert.Equal(10, pages);
+        Assert.Equal(4.8f, global::Work.MoneyCalculation(Price, 1, 2, 9, 5, 2, out pages), 3);
+        Assert.Equal(6, pages);
+    }
+
+    [Fact]
+    public void A3DuplexModeFourPutsFourPagesOnASheet()
+    {
+        Assert.Equal(6f, global::Work.MoneyCalculation(Price, 1, 4, 8, 10, 1, out int pages));
+        Assert.Equal(3, pages);
+        Assert.Equal(9f, global::Work.MoneyCalculation(Price, 2, 4, 8, 10, 1, out pages));
+    }
+
+    [Fact]
+    public void AnUnknownCombinationAnswersMinusOne()
+    {
+        Assert.Equal(-1f, global::Work.MoneyCalculation(Price, 3, 1, 9, 5, 2, out int pages));
+        Assert.Equal(10, pages);
+        Assert.Equal(-1f, global::Work.MoneyCalculation(Price, 1, 1, 7, 5, 2, out pages));
+    }
+
+    [Fact]
+    public void TheFirstTierReachedInListOrderWins()
+    {
+        var tiers = new System.Collections.Generic.List<PrintUI.PrintPrice> { new PrintUI.PrintPrice { price_level = 100 }, new PrintUI.PrintPrice { price_level = 10 }, new PrintUI.PrintPrice { price_level = 0 } };
+        Assert.Same(tiers[0], global::Work.GetWebPriceLevel(tiers, 150));
+        Assert.Same(tiers[1], global::Work.GetWebPriceLevel(tiers, 50));
+        Assert.Same(tiers[2], global::Work.GetWebPriceLevel(tiers, 5));
+    }
+}
