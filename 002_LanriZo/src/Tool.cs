@@ -20,7 +20,8 @@ namespace LanriZo
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetFilePath(string rel = "")
         {
-            return AppDomain.CurrentDomain.BaseDirectory + (rel ?? "").Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar, '/');
+            string folder = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return folder + (rel ?? "").Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar, '/');
         }
 
         /// <summary>
