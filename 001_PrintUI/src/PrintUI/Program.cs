@@ -16,7 +16,6 @@ namespace PrintUI
         {
             arguments = args;
             AppStartup.Bootstrap.Initialize();
-            Application.EnableVisualStyles();
             Application.Run(new Form1());
             return return_code;
         }
