@@ -823,7 +823,7 @@ namespace LanriZo
                         // again. A true result from that second call makes the code show the
                         // permission prompt.
                         Work.KillExe("ValdeVel", true);
-                        if (!Work.KillExe("ValdeVel", false))
+                        if (Work.KillExe("ValdeVel", false))
                         {
                             Work.ShowDialogWindow("温馨提示", "权限不足，无法关闭交流功能！", promptWindow, 110, 0, 10);
                             return;

@@ -160,13 +160,9 @@ namespace LanriZo
                         image1.Visibility = System.Windows.Visibility.Visible;
                     }
                     Label_MakePdf.Visibility = System.Windows.Visibility.Hidden;
-                    // NEXT is shown only when more files follow, and the window then closes with
-                    // status 1.
-                    if (type.Equals("multifile"))
-                    {
-                        NEXT.Visibility = System.Windows.Visibility.Visible;
-                        NEXT.Focus();
-                    }
+                    // NEXT is shown once the file has loaded; it closes the window with status 1.
+                    NEXT.Visibility = System.Windows.Visibility.Visible;
+                    NEXT.Focus();
                 }
                 catch (Exception ex)
                 {

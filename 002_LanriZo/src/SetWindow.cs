@@ -64,8 +64,8 @@ namespace LanriZo
 		public int colseCount;
 
 		/// <summary>
-		/// Counts ticks since the timer started. Nothing in this file resets it, so the count runs
-		/// from load.
+		/// Counts ticks since the timer started; a mouse move sets it back to 1, so the window closes
+		/// colseCount ticks after the last mouse move.
 		/// </summary>
 		private int timeCount;
 
@@ -120,11 +120,13 @@ namespace LanriZo
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void BACK_HOME_Click(object sender, RoutedEventArgs e)
 		{
+			base.Close();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Window_MouseMove(object sender, MouseEventArgs e)
 		{
+			this.timeCount = 1;
 		}
 
 		/// <summary>

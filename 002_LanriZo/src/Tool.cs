@@ -194,17 +194,21 @@ namespace LanriZo
         }
 
         /// <summary>
-        /// 下载文件，返回保存路径，失败返回 ""；path 为目录时（以分隔符结尾或已存在）用URL里的文件名
+        /// 下载文件，返回保存路径，失败返回 ""；保存在 path 所在目录（path 为已有目录时即该目录）下，
+        /// 文件名取URL里的文件名（不含查询串）；URL里没有文件名时才保存为 path
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string HttpDownloadFile(string url, string path, int timeout)
         {
             try
             {
-                if (path.EndsWith("\\") || path.EndsWith("/") || Directory.Exists(path))
+                string name = url.Substring(url.LastIndexOf('/') + 1);
+                if (name.IndexOf('?') >= 0)
+                    name = name.Substring(0, name.IndexOf('?'));
+                if (name != "")
                 {
-                    string name = url.Substring(url.LastIndexOf('/') + 1);
-                    path = path.TrimEnd('\\', '/') + Path.DirectorySeparatorChar + (name.IndexOf('?') >= 0 ? name.Substring(0, name.IndexOf('?')) : name);
+                    int cut = Directory.Exists(path) ? path.Length : Math.Max(path.LastIndexOf('\\'), path.LastIndexOf('/'));
+                    path = cut > 0 ? path.Substring(0, cut).TrimEnd('\\', '/') + Path.DirectorySeparatorChar + name : name;
                 }
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
