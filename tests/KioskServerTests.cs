@@ -69,15 +69,23 @@ public class KioskServerTests : IClassFixture<KioskServerFixture>
     }
 
     [Fact]
-    public void APrintCodeFindsATwoFileOrderByItsMultifileId()
+    public void APrintCodeFindsATwoFileOrderByItsMultifileIdAndEachFileDownloadsUnderItsOwnName()
     {
-        string sn = AddOrder("{\"filename\":\"a.pdf\",\"print_code\":\"111111\",\"multifile_id\":\"M-77\"},{\"filename\":\"b.pdf\",\"print_code\":\"222222\",\"multifile_id\":\"M-77\"}");
+        string urlA = Json.GetFieldValue("url", server.Stub("add_File", "name", "a.pdf", "content", Convert.ToBase64String(new byte[] { 1, 2 })));
+        string urlB = Json.GetFieldValue("url", server.Stub("add_File", "name", "b.pdf", "content", Convert.ToBase64String(new byte[] { 3 })));
+        string sn = AddOrder("{\"filename\":\"a.pdf\",\"fileurl\":\"" + urlA + "?v=1\",\"print_code\":\"111111\",\"multifile_id\":\"M-77\"},{\"filename\":\"b.pdf\",\"fileurl\":\"" + urlB + "\",\"print_code\":\"222222\",\"multifile_id\":\"M-77\"}");
         string response = LanriZo.Work.GetOrderByPrintCode("M-77");
         Assert.Equal("1", Json.GetFieldValue("status", response));
         Order order = Json.GetOrder(response);
         Assert.Equal(sn, order.order_sn);
         Assert.Equal(new[] { "a.pdf", "b.pdf" }, order.upload_list.ConvertAll(u => u.filename));
         Assert.Same(order.upload_list[0], order.upload);
+        // ScanPrint downloads every file of the order to temp.data in the program folder.
+        string pathA = Tool.HttpDownloadFile(order.upload_list[0].fileurl, Tool.GetFilePath("") + "\\temp.data", 15000);
+        string pathB = Tool.HttpDownloadFile(order.upload_list[1].fileurl, Tool.GetFilePath("") + "\\temp.data", 15000);
+        Assert.Equal(Path.Combine(Tool.GetFilePath(""), "a.pdf"), pathA);
+        Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(pathA));
+        Assert.Equal(new byte[] { 3 }, File.ReadAllBytes(pathB));
     }
 
     [Fact]
@@ -90,7 +98,7 @@ public class KioskServerTests : IClassFixture<KioskServerFixture>
     }
 
     [Fact]
-    public void AUsbOrderIsStoredAndItsPrintStateKept()
+    public void AUsbOrderIsStoredAndReadAsPrintedOncePrinted()
     {
         string response = LanriZo.Work.SetUpLoadUsbOrder("a.pdf", "", "1", "9", "2", "1", "1", "6", "3.00", "3", "1024", "");
         Assert.Equal("false", Json.GetFieldValue("ERROR", response));
@@ -98,19 +106,21 @@ public class KioskServerTests : IClassFixture<KioskServerFixture>
         Assert.True(order.upload.id > 0);
         Assert.NotEqual("", order.order_sn);
         Assert.Equal(3f, order.order_amount);
-        Assert.Equal("200", Json.GetFieldValue("code", LanriZo.Work.SetPrinterState(order.upload.id.ToString(), "1", "3.00", "55", "1", "1", "9", "2", "6")));
-        Assert.Equal("1", Json.GetFieldValue("print_state", Json.GetFieldValue("upload", server.Stub("get_Upload", "upload_id", order.upload.id.ToString()))));
+        Assert.Equal(0, order.upload.print_state);
+        // After printing the kiosk posts the printer's error code, 0 when all went well.
+        Assert.Equal("200", Json.GetFieldValue("code", LanriZo.Work.SetPrinterState(order.upload.id.ToString(), "0", "3.00", "55", "1", "1", "9", "2", "6")));
+        Assert.Equal(1, Json.GetOrder(LanriZo.Work.GetOrderByPrintCode(order.upload.print_code)).upload.print_state);
     }
 
     [Fact]
-    public void ACancelledPushedOrderIsNotPushedAgain()
+    public void APushedOrderIsNotHandedOutAgainOnceTheKioskReportsAState()
     {
         string sn = AddOrder("{\"filename\":\"c.pdf\",\"print_code\":\"333333\"}");
         server.Stub("push_HostWork", "order_sn", sn);
         string response = LanriZo.Work.GetOrderByHostWork();
         Assert.Equal("success", Json.GetFieldValue("r_status", response));
         Assert.Equal(sn, Json.GetOrder(response).order_sn);
-        Assert.NotNull(LanriZo.Work.SetHostWorkState(sn, "3", ""));
+        Assert.NotNull(LanriZo.Work.SetHostWorkState(sn, LanriZo.Work.ORDER_STATE_BROWSE, ""));
         Assert.Equal("fail", Json.GetFieldValue("r_status", LanriZo.Work.GetOrderByHostWork()));
     }
 

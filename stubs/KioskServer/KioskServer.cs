@@ -29,11 +29,11 @@ static class KioskServer
     static readonly object L = new object();
     static long seq;                                                    // last id given out (ids of every kind)
     static List<JObject> tiers = new List<JObject>(), hosts = new List<JObject>(), orders = new List<JObject>(), ads = new List<JObject>();
-    static readonly List<JObject> work = new List<JObject>();           // pushed orders: {order_sn, state, parameter_pay}
+    static readonly List<JObject> work = new List<JObject>();           // pushed orders: {order_sn, state (null until the kiosk reports one), parameter_pay}
     static readonly List<JObject> micropays = new List<JObject>();      // scanned-code payment attempts
     static readonly Dictionary<string, string> payStatus = new Dictionary<string, string>(), passwords = new Dictionary<string, string>();
     static readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
-    static readonly Dictionary<long, long> views = new Dictionary<long, long>(), printedOn = new Dictionary<long, long>();
+    static readonly Dictionary<long, long> views = new Dictionary<long, long>();
     static readonly Random rnd = new Random();
 
     static void Main(string[] args)
@@ -143,15 +143,14 @@ static class KioskServer
             {
                 var u = orders.SelectMany(o => o["upload_list"].Children<JObject>()).FirstOrDefault(x => (long)x["id"] == N(F("upload_id")));
                 if (u == null) return R("code", "0", "msg", "unknown upload");
-                u["print_state"] = As(TUpload["print_state"], F("hostprinter_state"));
+                u["print_state"] = 1;
                 u["print_time"] = Now;
                 Set(u, form, "print_money=pirnt_money", "dm_color", "dm_duplex", "dm_paper_size", "dm_copies", "print_pages");
-                printedOn[(long)u["id"]] = N(F("hostprinter_id"));
                 return R("code", "200", "msg", "");
             }
             case "host_print/get_HostWork":
             {
-                var w = work.FirstOrDefault(x => (string)x["state"] != "3" && (string)x["state"] != "4");
+                var w = work.FirstOrDefault(x => (string)x["state"] == null);
                 if (w == null) return R("code", "200", "r_status", "fail", "msg", "no host work");
                 return R("code", "200", "r_status", "success", "msg", "", "order", Out(Order((string)w["order_sn"])));
             }
@@ -226,7 +225,7 @@ static class KioskServer
                 string sn = F("order_sn");
                 if (Order(sn) == null) return R("code", "0", "msg", "unknown order");
                 work.RemoveAll(x => (string)x["order_sn"] == sn);
-                work.Add(new JObject { ["order_sn"] = sn, ["state"] = "0", ["parameter_pay"] = "" });
+                work.Add(new JObject { ["order_sn"] = sn, ["state"] = null, ["parameter_pay"] = "" });
                 return R("code", "200", "msg", "");
             }
             case "stub/add_Advertisement":
@@ -247,13 +246,6 @@ static class KioskServer
             case "stub/set_PassWord":
                 passwords[F("pass_type")] = F("pass_word");
                 return R("code", "200", "msg", "");
-            case "stub/get_Upload":
-            {
-                var u = orders.SelectMany(o => o["upload_list"].Children<JObject>()).FirstOrDefault(x => (long)x["id"] == N(F("upload_id")));
-                if (u == null) return R("code", "0", "msg", "unknown upload");
-                long printer;
-                return R("code", "200", "upload", u, "hostprinter_id", printedOn.TryGetValue((long)u["id"], out printer) ? printer : 0);
-            }
         }
         return R("code", "0", "msg", "unknown path");
     }
