@@ -79,7 +79,7 @@ public class KioskServerTests : IClassFixture<KioskServerFixture>
         Order order = Json.GetOrder(response);
         Assert.Equal(sn, order.order_sn);
         Assert.Equal(new[] { "a.pdf", "b.pdf" }, order.upload_list.ConvertAll(u => u.filename));
-        Assert.Same(order.upload_list[0], order.upload);
+        Assert.Equal("a.pdf", order.upload.filename);
         // ScanPrint downloads every file of the order to temp.data in the program folder.
         string pathA = Tool.HttpDownloadFile(order.upload_list[0].fileurl, Tool.GetFilePath("") + "\\temp.data", 15000);
         string pathB = Tool.HttpDownloadFile(order.upload_list[1].fileurl, Tool.GetFilePath("") + "\\temp.data", 15000);

@@ -24,7 +24,11 @@ public class LanriZoTests
             + "\"upload_list\":[{\"id\":31,\"filename\":\"a.pdf\",\"multifile_id\":\"M3\"},{\"id\":32,\"filename\":\"b.docx\",\"multifile_id\":\"M3\"}]}}");
         Assert.Equal("SN3", order.order_sn);
         Assert.Equal(2, order.upload_list.Count);
-        Assert.Same(order.upload_list[0], order.upload);
+        order.upload.down_path = "a-copy.pdf";
+        Assert.NotEqual("a-copy.pdf", order.upload_list[0].down_path);
+        Assert.Equal(31, order.upload.id);
+        Assert.Equal("a.pdf", order.upload.filename);
+        Assert.Equal(50, Json.GetOrder("{\"order\":{\"upload\":{\"id\":50},\"upload_list\":[{\"id\":51}]}}").upload.id);
         Assert.Equal("M3", order.upload_list[1].multifile_id);
         Assert.Equal("0", Json.GetOrder("{\"order\":{\"order_id\":4,\"upload_list\":[{\"id\":41}]}}").upload.multifile_id);
         Assert.Equal(0, Json.GetOrder("{\"code\":\"0\"}").order_id);

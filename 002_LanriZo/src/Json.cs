@@ -38,7 +38,8 @@ namespace LanriZo
         }
 
         /// <summary>
-        /// 订单，upload 为第一个文件，upload_list 为全部文件；解析失败返回空订单
+        /// 订单，upload 为第一个文件（应答自带的 upload，否则第一个文件的副本，不与 upload_list[0] 同一对象），
+        /// upload_list 为全部文件；解析失败返回空订单
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Order GetOrder(string json)
@@ -46,7 +47,11 @@ namespace LanriZo
             Order order = Parse<Order>(json, "order") ?? new Order();
             if (order.upload_list.Count > 0)
             {
-                order.upload = order.upload_list[0];
+                JToken answer = JObject.Parse(json)["order"];
+                if (answer["upload"] == null)
+                {
+                    order.upload = answer["upload_list"][0].ToObject<Upload>();
+                }
             }
             return order;
         }

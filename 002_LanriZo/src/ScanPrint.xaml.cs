@@ -783,7 +783,7 @@ namespace LanriZo
 			for (int i = 0; i < Work.order.upload_list.Count; i ++)
 			{
 				string downPath;
-				if (Work.order.upload.print_state <= 0)
+				if (Work.order.upload_list[i].print_state <= 0)
 				{
 					downPath = Tool.GetFilePath("") + "\\temp.data";
 					new Thread(delegate ()

@@ -1024,6 +1024,8 @@ namespace LanriZo
                         qrcodePay.ShowDialog();
                         if (qrcodePay.status != 1)
                         {
+                            timeCount = 1;
+                            close_status = true;
                             bd.Close();
                             bd = null;
                             return false;
@@ -1124,7 +1126,7 @@ namespace LanriZo
                             // The paper count is lowered by the pages per copy and saved to the
                             // ini file, so it survives a restart.
                             Work.paper_init_a4_count = Work.paper_init_a4_count - Work.order.upload.print_pages;
-                            bool is_write_usage = Tool.WriteIniData("Count", "paper_init_a4_count", Work.paper_init_a4_count.ToString(), Tool.GetFilePath("conf/path.ini"));
+                            bool is_write_usage = Tool.WriteIniData(Work.server_domain_copy, "paper_init_a4_count", Work.paper_init_a4_count.ToString(), Tool.GetFilePath(Work.ini_path));
                             if (!is_write_usage)
                             {
                                 Tool.Log(Work.logFile, "Work", "修改配置paper_init_a4_count失败！", Work.paper_init_a4_count.ToString());
@@ -1137,7 +1139,7 @@ namespace LanriZo
                             if (Work.order.upload.dm_color == 1)
                             {
                                 Work.ink_init_black_count = Work.ink_init_black_count - Work.order.upload.print_pages;
-                                bool is_write_usage = Tool.WriteIniData("Count", "ink_init_black_count", Work.ink_init_black_count.ToString(), Tool.GetFilePath("conf/path.ini"));
+                                bool is_write_usage = Tool.WriteIniData(Work.server_domain_copy, "ink_init_black_count", Work.ink_init_black_count.ToString(), Tool.GetFilePath(Work.ini_path));
                                 if (!is_write_usage)
                                 {
                                     Tool.Log(Work.logFile, "Work", "修改配置ink_init_black_count失败！", Work.ink_init_black_count.ToString());

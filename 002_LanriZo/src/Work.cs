@@ -1468,7 +1468,7 @@ namespace LanriZo { public class Work {
         {
             Tool.Log(Work.logFile, "Work", "officeforcesetcopy", ex.Message.ToString());
         }
-        if (isoffice)
+        if (!isoffice)
         {
             return 3;
         }
