@@ -80,10 +80,11 @@ public class KioskServerTests : IClassFixture<KioskServerFixture>
         Assert.Equal(sn, order.order_sn);
         Assert.Equal(new[] { "a.pdf", "b.pdf" }, order.upload_list.ConvertAll(u => u.filename));
         Assert.Equal("a.pdf", order.upload.filename);
-        // ScanPrint downloads every file of the order to temp.data in the program folder.
-        string pathA = Tool.HttpDownloadFile(order.upload_list[0].fileurl, Tool.GetFilePath("") + "\\temp.data", 15000);
-        string pathB = Tool.HttpDownloadFile(order.upload_list[1].fileurl, Tool.GetFilePath("") + "\\temp.data", 15000);
-        Assert.Equal(Path.Combine(Tool.GetFilePath(""), "a.pdf"), pathA);
+        // ScanPrint downloads each file of the order to temp.data in a folder of its own, numbered by its place in the order.
+        string pathA = Tool.HttpDownloadFile(order.upload_list[0].fileurl, Tool.GetFilePath("") + "\\0\\temp.data", 15000);
+        string pathB = Tool.HttpDownloadFile(order.upload_list[1].fileurl, Tool.GetFilePath("") + "\\1\\temp.data", 15000);
+        Assert.Equal("a.pdf", Path.GetFileName(pathA));
+        Assert.NotEqual(Path.GetDirectoryName(pathA), Path.GetDirectoryName(pathB));
         Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(pathA));
         Assert.Equal(new byte[] { 3 }, File.ReadAllBytes(pathB));
     }

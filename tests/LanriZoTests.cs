@@ -1,10 +1,13 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using LanriZo;
 using Xunit;
 
-// LanriZo's own classes that the windows call: Json on the server's shapes, Tool's INI, Work.KillExe, WPrint's PDF reading.
+// LanriZo's own classes that the windows call: Json on the server's shapes, Tool's INI, Work.KillExe and AutoStart, WPrint's
+// PDF reading, printer choice and printing, PrinterCommunicate with a printer on the network.
 public class LanriZoTests
 {
     [Fact]
@@ -80,8 +83,49 @@ public class LanriZoTests
         Process process = Process.Start(exe, "30");
         Assert.True(LanriZo.Work.KillExe("KioskSleep", false));
         Assert.True(LanriZo.Work.KillExe("KioskSleep", true));
-        Assert.True(process.WaitForExit(5000));
         Assert.False(LanriZo.Work.KillExe("KioskSleep", false));
+        Assert.True(process.WaitForExit(5000));
+    }
+
+    [Fact]
+    public void AutoStartIsTurnedOnAndOffAgain()
+    {
+        // Every Windows profile has the Run key; Mono's registry starts without it.
+        Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run").Close();
+        Assert.True(LanriZo.Work.AutoStart(true));
+        Assert.Equal(1, LanriZo.Work.IsAutoStart());
+        Assert.True(LanriZo.Work.AutoStart(false));
+        Assert.Equal(0, LanriZo.Work.IsAutoStart());
+    }
+
+    [Fact]
+    public void APrinterThatAnswersNothingStillTookTheCommandAndEachConnectionIsClosed()
+    {
+        TcpListener printer = new TcpListener(IPAddress.Loopback, 0);
+        printer.Start();
+        int port = ((IPEndPoint)printer.LocalEndpoint).Port;
+        PrinterCommunicate kiosk = new PrinterCommunicate();
+        Assert.True(kiosk.CheckNetWorkConnection("127.0.0.1", port));
+        Assert.True(kiosk.SendZPL_ViaNetwork("127.0.0.1", port, "~JA", out string reply));
+        Assert.Equal("", reply);
+        for (int i = 0; i < 2; i++)
+            using (Socket connection = printer.AcceptSocket())
+            {
+                connection.ReceiveTimeout = 5000;
+                while (connection.Receive(new byte[64]) > 0) { }
+            }
+        printer.Stop();
+    }
+
+    [Fact]
+    public void AJobOnAPaperSizeOtherThanA3OrA4GetsAReadyPrinter()
+    {
+        // The server's printer list counts here through is_offline_print: WMI lists no printer under Mono.
+        LanriZo.Work.is_offline_print = 1;
+        PrintUI.HostPrinter ready = new PrintUI.HostPrinter { hostprinter_id = 55, is_white_black = 1, is_single = 1 };
+        ready.hostPrinterState.hostprinter_error_code = 0;
+        LanriZo.Work.host = new PrintUI.Host { printers = { ready } };
+        Assert.Same(ready, WPrint.GetReadyPrinter(11, 1, 1));
     }
 
     [Fact]
@@ -108,6 +152,12 @@ public class LanriZoTests
         var a3 = WPrint.ConvertPDF2Image(pdf, 3, 9);
         Assert.Equal(842.0 / 595, (double)a4.Height / a4.Width, 0.01);
         Assert.Equal(842.0 / 595, (double)a3.Width / a4.Width, 0.01);
+        // Printed with Spire (mode 3), a page range that is not two numbers ends with its job.
+        LanriZo.Work.pdf_print_mode_raw = 3;
+        LanriZo.Work.print_ranges = "2-";
+        Assert.False(WPrint.PrintFile("Kiosk", pdf));
+        Assert.Equal("", LanriZo.Work.print_ranges);
+        LanriZo.Work.pdf_print_mode_raw = 0;
         File.Delete(pdf);
     }
 }

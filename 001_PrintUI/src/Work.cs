@@ -369,6 +369,10 @@ public class Work
 		{
 			result = 16;
 		}
+		foreach (RegistryKey key in new RegistryKey[] { registryKey2, registryKey3, registryKey4, registryKey5, registryKey6, registryKey7, registryKey })
+		{
+			key?.Close();
+		}
 		return result;
 	}
 
@@ -387,11 +391,13 @@ public class Work
 			registryKey = ((!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64));
 			// The subkey path is built from the version number found by GetOfficeNumber.
 			RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(8134) + officeNumber.ToString() + StringLookup.ol99ukmDA(8190));
+			registryKey.Close();
 			if (registryKey2 == null)
 			{
 				return result;
 			}
 			object value = registryKey2.GetValue(StringLookup.ol99ukmDA(8224), null);
+			registryKey2.Close();
 			if (value != null)
 			{
 				return 1;

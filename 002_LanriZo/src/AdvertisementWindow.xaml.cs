@@ -85,7 +85,7 @@ namespace LanriZo
                     return;
                 }
 
-                if (advertisement.advertisement_id == 0)
+                if (advertisement.advertisement_id == 0 || string.IsNullOrEmpty(advertisement.down_path))
                 {
                     this.Close();
                     return;
@@ -107,6 +107,7 @@ namespace LanriZo
 
         private void Window_Closed(object sender, EventArgs e)
         {
+            Timer1.Dispose();
         }
 
         private void Window_MouseDown(object sender, MouseButtonEventArgs e)

@@ -53,12 +53,9 @@ namespace LanriZo
             ControlMarginMove();
         }
 
-        /// <summary>
-        /// The timer is not disposed here, unlike the other screens.
-        /// </summary>
         private void Window_Closed(object sender, EventArgs e)
         {
-           
+            this.Timer1.Dispose();
         }
         private void BACK_HOME_Click(object sender, System.Windows.RoutedEventArgs e)
         {

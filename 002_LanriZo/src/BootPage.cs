@@ -189,8 +189,10 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void Window_Closed(object sender, EventArgs e)
         {
-            // The watcher is stopped first so no WMI callback arrives during shutdown.
+            // The watcher is stopped first so no WMI callback arrives during shutdown. The tray
+            // icon is hidden as the tray's exit item does, so no stale icon stays behind.
             managementEventWatcher.Stop();  //停止监听
+            notifyIcon.Visible = false;     //删除托盘
             System.Windows.Application.Current.Shutdown(); //退出程序
             // Environment.Exit ends the process even if other threads or modal loops are still
             // running after Shutdown.
@@ -602,7 +604,7 @@ namespace LanriZo
                     if (Work.WorkApiUrl.IndexOf("taotiao") > 0)
                     {
                         label_title.Content = "微信传照片 打印没烦恼";
-                        this.QRCODE.Source = new BitmapImage(new Uri("assets/bootpage/qrcode-tt.jpg")).Clone();
+                        this.QRCODE.Source = new BitmapImage(new Uri("assets/bootpage/qrcode-tt.jpg", UriKind.Relative)).Clone();
                     }
                 }
             }
@@ -695,12 +697,11 @@ namespace LanriZo
         {
             notifyIcon = new NotifyIcon();
             notifyIcon.BalloonTipText = "微信传照片 打印没烦恼";
-            // The balloon is requested before Visible is set; the icon gets its text and image
-            // after this call.
-            notifyIcon.ShowBalloonTip(2000);
             notifyIcon.Text = "客户端";
             notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(System.Windows.Forms.Application.ExecutablePath);
             notifyIcon.Visible = true;
+            // The balloon is requested once the icon has its image and is visible.
+            notifyIcon.ShowBalloonTip(2000);
             System.Windows.Forms.MenuItem runMenuItem = new System.Windows.Forms.MenuItem("显示");
             runMenuItem.Click += new System.EventHandler(Show);
             System.Windows.Forms.MenuItem hidMenuItem = new System.Windows.Forms.MenuItem("隐藏");

@@ -175,8 +175,8 @@ namespace LanriZo
 
         /// <summary>
         /// Runs on a worker thread and never touches controls; it only sets browsePath, which
-        /// timer1_Tick polls on the UI thread. An exception here leaves browsePath empty, so the
-        /// window keeps showing the loading text.
+        /// timer1_Tick polls on the UI thread. An exception here sends the failure marker "EXIT",
+        /// as a failed conversion does.
         /// </summary>
         public void OfficeToPdfThread()
         {
@@ -192,7 +192,7 @@ namespace LanriZo
                 }
                 String filename = filePath.Substring(pos + 1);
                 // The name must contain a dot, otherwise LastIndexOf returns -1 and Substring
-                // throws, which the catch below only logs.
+                // throws, which the catch below reports as a failure.
                 String filenamepdf = filename.Substring(0, filename.LastIndexOf(".")) + ".pdf";
                 String pdfPath = Tool.GetFilePath("temp") + @"\" + filenamepdf;
                 this.fileName = filenamepdf;
@@ -216,6 +216,7 @@ namespace LanriZo
             catch (Exception ex)
             {
                 Tool.Log(Work.logFile, "异常", "OfficeToPdfThread", ex.Message.ToString());
+                browsePath = "EXIT";
             }
         }
        

@@ -44,14 +44,14 @@ namespace LanriZo
         /// <param name="e"></param>
         private void timer1_Tick(object sender, EventArgs e)
         {
-            //计数++
-            this.timeCount++;
+            //计数++; while hidden the count stays at 0, so a window shown again gets its full time
+            this.timeCount = this.IsVisible ? this.timeCount + 1 : 0;
            
             //关闭倒计时
             if (this.colseCount > 0)
             {
-                // Once reached, every later tick repeats Hide while showType is 0, since timeCount
-                // keeps growing and is never reset here.
+                // Once reached, Hide runs while showType is 0; the hidden window's count then
+                // starts again from 0.
                 if (this.timeCount >= this.colseCount)
                 {
                     if (this.showType == 0)

@@ -183,7 +183,9 @@ namespace LanriZo
 
         private void timer1_Tick(object sender, System.EventArgs e)
         {
-            timeCount += 1;
+            // While hidden the count stays at 0, so a dialog shown again for reuse gets its full
+            // colseCount.
+            timeCount = this.IsVisible ? timeCount + 1 : 0;
             // Style 0 with showType 0 turns the title into a cycling progress dot animation.
             if (style == 0&&showType==0)
             {
@@ -202,7 +204,7 @@ namespace LanriZo
             }
 
             // A colseCount of 0 or less turns off the auto-close. When hidden, the timer keeps
-            // running and keeps calling Hide.
+            // running with the count held at 0.
             if (colseCount > 0)
             {
                 if (timeCount >= colseCount)

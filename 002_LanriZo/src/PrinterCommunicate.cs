@@ -12,7 +12,7 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool CheckNetWorkConnection(string strPrinterIP, int intPrinterPort)
         {
-            // The client is never closed here, and Connect blocks until the OS timeout when the
+            // The client is closed on every path. Connect blocks until the OS timeout when the
             // host does not answer.
             TcpClient client = new TcpClient();
             try
@@ -23,6 +23,10 @@ namespace LanriZo
             catch
             {
                 return false;
+            }
+            finally
+            {
+                client.Close();
             }
         }
         /// <summary>
@@ -52,12 +56,17 @@ namespace LanriZo
                     writer.Flush();
                     Char[] buffer = new Char[256];
                     // A single Read returns at most 256 characters, and a longer reply is cut off.
-                    // Unfilled slots stay '\0' and remain in the returned string.
-                    reader.Read(buffer, 0, buffer.Length);
-                    string strRecieveBuffer = new String(buffer);
+                    // A printer that takes the command without answering leaves the reply empty.
+                    int count = 0;
+                    try
+                    {
+                        count = reader.Read(buffer, 0, buffer.Length);
+                    }
+                    catch (IOException)
+                    {
+                    }
+                    string strRecieveBuffer = new String(buffer, 0, count);
                     strOutMsg = strRecieveBuffer;
-                    // The client is closed only on the success path.
-                    client.Close();
                     return true;
                 }
                 strOutMsg = "The printer doesn't connect.";
@@ -66,6 +75,10 @@ namespace LanriZo
             catch (Exception ex)
             {
                 strOutMsg = "The printer unable to connect." + ex.Message.ToString();
+            }
+            finally
+            {
+                client.Close();
             }
             return false;
         }

@@ -33,11 +33,11 @@ namespace LanriZo
                 RegistryKey portKey = Registry.LocalMachine.OpenSubKey(portQuery, RegistryKeyPermissionCheck.Default, RegistryRights.QueryValues);
                 if (portKey != null)
                 {
-                    var IpAddress = portKey.GetValue("IpAddress", string.Empty, RegistryValueOptions.DoNotExpandEnvironmentNames);
-                    var PortNumber = portKey.GetValue("PortNumber", string.Empty, RegistryValueOptions.DoNotExpandEnvironmentNames);
-                    // GetValue returns the default empty string when a value is missing, so this
-                    // check only excludes a value that comes back null. A missing PortNumber then
-                    // fails at the int cast instead of being skipped.
+                    var IpAddress = portKey.GetValue("IpAddress", null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+                    var PortNumber = portKey.GetValue("PortNumber", null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+                    portKey.Close();
+                    // GetValue returns null when a value is missing, so a key without both values,
+                    // such as the Ports key itself for an empty port name, is skipped.
                     if (null != IpAddress && null != PortNumber)
                     {
                         return new KeyValuePair<string, int>(IpAddress.ToString(), (int)PortNumber);
@@ -58,14 +58,16 @@ namespace LanriZo
         {
             string portName = GetPrinterPropertyValue(printer, "PortName");
             // A printer counts as networked when the Ports key or the Standard TCP/IP Port key
-            // opens. The key only has to exist; it does not have to hold an address.
+            // opens. The key only has to exist; it does not have to hold an address. An empty port
+            // name (printer not found) opens the Ports key itself, which says nothing of a printer.
             string[] portQuerys = GetNetWorkPortQuerys(portName);
             foreach (var portQuery in portQuerys)
             {
                 RegistryKey portKey = Registry.LocalMachine.OpenSubKey(portQuery, RegistryKeyPermissionCheck.Default, RegistryRights.QueryValues);
                 if (portKey != null)
                 {
-                    return true;
+                    portKey.Close();
+                    return portName != "";
                 }
             }
             return false;
@@ -141,9 +143,9 @@ namespace LanriZo
             foreach (ManagementObject printer in prntCollection)
             {
                 PropertyData portNameProperty = printer.Properties[propertyName];
-                if (null != portNameProperty)
+                // A property that exists but has no value is passed over like a missing one.
+                if (null != portNameProperty && null != portNameProperty.Value)
                 {
-                    // A property that exists but has a null value makes ToString throw here.
                     strPortName = portNameProperty.Value.ToString();
                 }
             }
@@ -286,13 +288,12 @@ namespace LanriZo
                 // The first line of the reply is split on commas, and the third field is taken as
                 // the pause flag. For example, "a,b,1,..." means paused.
                 string[] strs = strMsg.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-                if (strs != null)
+                if (strs.Length > 0)
                 {
                     string strReuslt = strs[0];
                     string[] strResults = strReuslt.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-                    // A reply with fewer than three fields throws here. Splitting an empty reply
-                    // gives an empty array, not null, so strs[0] throws as well.
-                    return "1".Equals(strResults[2]);
+                    // An empty reply or one with fewer than three fields does not say paused.
+                    return strResults.Length > 2 && "1".Equals(strResults[2]);
                 }
             }
             return false;
@@ -322,13 +323,12 @@ namespace LanriZo
                         {
                             if (strTemp.Contains("ERRORS:"))
                             {
-                                // The line is split on the "ERRORS:" marker and the part after it
-                                // is taken. A line that starts with the marker produces only one
-                                // element, so index 1 throws.
+                                // The line is split on the "ERRORS:" marker and the part after it,
+                                // the last one, is taken, also when the line starts with the marker.
                                 string[] strTemps = strTemp.Split(new string[] { "ERRORS:" }, StringSplitOptions.RemoveEmptyEntries);
                                 if (strTemps != null && strTemps.Length != 0)
                                 {
-                                    var strError = strTemps[1].Trim();
+                                    var strError = strTemps[strTemps.Length - 1].Trim();
                                     if (!string.IsNullOrEmpty(strError))
                                     {
                                         // A leading "1" in the error field means an error is
@@ -392,8 +392,8 @@ namespace LanriZo
             }
             string result = sbError.ToString();
             // This removes the trailing comma. If every nibble decodes to nothing, the result is
-            // empty and Substring(0, -1) throws.
-            return result.Substring(0, result.Length - 1);
+            // empty.
+            return result.TrimEnd(',');
         }
 
         /// <summary>
@@ -405,9 +405,9 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private StringBuilder GetErrorDescriptionFromNibble(string nibble, Dictionary<int, string> statusDictionary)
         {
-            // Convert.ToInt32 reads only decimal digits, so hex nibbles A to F throw. For example,
-            // 6 decodes to 2 and 4, giving PAPER OUT and RIBBON OUT.
-            int status = Convert.ToInt32(nibble);
+            // The nibble is a hex digit, 0 to F. For example, 6 decodes to 2 and 4, giving PAPER
+            // OUT and RIBBON OUT.
+            int status = Convert.ToInt32(nibble, 16);
             StringBuilder sb = new StringBuilder();
             if (statusDictionary != null)
             {

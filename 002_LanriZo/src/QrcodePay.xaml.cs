@@ -243,14 +243,14 @@ namespace LanriZo
                 return;
             }
 
-            // A null reply, a failed download or a non-zero code starts a fresh recursive call,
-            // and the one-second sleep runs only after that call returns.
+            // A null reply, a failed download or a non-zero code waits one second, then starts a
+            // fresh recursive call.
             string res = Work.GetCodePayQrcode(this.url);
 
             if (res == null)
             {
-                GetCodePayStatus();
                 System.Threading.Thread.Sleep(1000);
+                GetCodePayStatus();
             }
             else
             {
@@ -264,13 +264,13 @@ namespace LanriZo
                     if (this.qrcode_path.Equals(""))
                     {
                         Tool.Log(Work.logFile, "扫码支付", "下载支付二维码", res);
-                        GetCodePayStatus();
                         System.Threading.Thread.Sleep(1000);
+                        GetCodePayStatus();
                     }
 
-                    // When the QR image is saved under its expected name, this method returns and
-                    // does not poll.
-                    if (this.qrcode_path.EndsWith("codepay_qrcode.png"))
+                    // Once the window has closed, after a retry above has polled, there is
+                    // nothing left to poll.
+                    if (this.isExit == true)
                     {
                         return;
                     }
@@ -278,8 +278,8 @@ namespace LanriZo
                 else
                 {
                     Tool.Log(Work.logFile, "扫码支付", "下载支付二维码", res);
-                    GetCodePayStatus();
                     System.Threading.Thread.Sleep(1000);
+                    GetCodePayStatus();
                 }
             }
 
@@ -443,6 +443,10 @@ namespace LanriZo
                 // Input shorter than 18 characters is dropped as not being a payment code.
                 if (this.keyboard_input.Length >= 18)
                 {
+                    // The code is taken out of the buffer first, so an Enter that arrives while
+                    // the request runs finds the buffer empty and sends nothing again.
+                    string auth_code = this.keyboard_input;
+                    this.keyboard_input = "";
                     bool is_wait = true;
                     // The micropay request runs on a worker thread while this loop keeps the UI
                     // responsive with DoEvents. is_wait is cleared through the Dispatcher, so it
@@ -455,7 +459,7 @@ namespace LanriZo
                             {
                                 dm_data = "&dm_color=" + this.dm_color + "&dm_duplex=" + this.dm_duplex + "&dm_paper_size=" + this.dm_paper_size + "&dm_copies=" + this.dm_copies + "&filepages=" + this.filepages;
                             }
-                            string weixininput_res = Work.SetWeixinMicropay(this.out_trade_no, this.total_fee, this.keyboard_input, dm_data);
+                            string weixininput_res = Work.SetWeixinMicropay(this.out_trade_no, this.total_fee, auth_code, dm_data);
 
                             Tool.Log(Work.logFile, "微信被扫支付", "被扫支付直接返回", weixininput_res);
                         }

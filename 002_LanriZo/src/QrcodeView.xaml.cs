@@ -69,6 +69,7 @@ namespace LanriZo
                     // The bitmap is written to a file and read back so WPF gets a BitmapImage
                     // instead of a System.Drawing bitmap.
                     img.Save(Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8146)));
+                    img.Dispose();
                     BitmapImage bi = GetImage(Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8146)));
                     // bi is already frozen by GetImage, so the clone is also frozen.
                     this.Image_QR.Source = bi.Clone();

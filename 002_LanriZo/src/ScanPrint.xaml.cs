@@ -664,7 +664,7 @@ namespace LanriZo
 					this.Update_Code(this.inputCode);
 					return;
 				}
-				if (Work.ink_init_black > 0 && Work.ink_init_black_count - Work.order.upload.print_pages <= 0 && Work.order.upload.dm_color == 0)
+				if (Work.ink_init_black > 0 && Work.ink_init_black_count - Work.order.upload.print_pages <= 0 && Work.order.upload.dm_color == 1)
 				{
 					Work.ShowDialogWindow("提示：", "黑色墨水不够打印机本次打印,请联系管理员！", null, 110, 1, 20);
 					this.inputCode = "";
@@ -728,11 +728,11 @@ namespace LanriZo
 					int num2 = Work.ShowDialogWindow("提示：", "暂无指定纸张大小打印机，是否切换至A3打印？\n", null, 200, 1, 20);
 					if (num2 == 3)
 					{
-						Work.order.upload.dm_paper_size = 9;
+						Work.order.upload.dm_paper_size = 8;
 						int j = 0;
 						while (j < Work.order.upload_list.Count)
 						{
-							Work.order.upload_list[j].dm_paper_size = 9;
+							Work.order.upload_list[j].dm_paper_size = 8;
 							j++;
 						}
 						continue;
@@ -785,7 +785,8 @@ namespace LanriZo
 				string downPath;
 				if (Work.order.upload_list[i].print_state <= 0)
 				{
-					downPath = Tool.GetFilePath("") + "\\temp.data";
+					// Each file gets its own folder, so no download overwrites another file's.
+					downPath = Tool.GetFilePath("") + "\\" + i + "\\temp.data";
 					new Thread(delegate ()
 					{                                                        
 						if (Work.hostWorkOrder.order_id > 0 && Work.order.upload_list.Count == 1)
@@ -856,7 +857,7 @@ namespace LanriZo
 					int num5 = downPath2.Length - (downPath2.LastIndexOf("\\") + 1);
 					if (downPath2.LastIndexOf(".") > 0 && downPath2.LastIndexOf(".") > downPath2.LastIndexOf("\\"))
 					{
-						num5 = downPath2.LastIndexOf(".") - downPath2.LastIndexOf("\\");
+						num5 = downPath2.LastIndexOf(".") - downPath2.LastIndexOf("\\") - 1;
 					}
 					string file_down_name = downPath2.Substring(downPath2.LastIndexOf("\\") + 1, num5);
 					string text = "";
@@ -891,7 +892,7 @@ namespace LanriZo
 					int sotf = 0;
 					new Thread(delegate ()
 					{
-						sotf = WPrint.SetOfficeToPdf(file_down_name, Work.order.upload.down_path, pdfPath);
+						sotf = WPrint.SetOfficeToPdf(downPath2, Work.order.upload.down_path, pdfPath);
 						this.Dispatcher.Invoke(new Action(delegate
 						{
 							waitPrint = false;

@@ -115,6 +115,7 @@ namespace LanriZo
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Window_Closed(object sender, EventArgs e)
 		{
+			this.Timer1.Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

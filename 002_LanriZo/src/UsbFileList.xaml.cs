@@ -119,6 +119,9 @@ namespace LanriZo
             IntPtr lpOverlapped  // overlapped information
         );
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        static extern bool CloseHandle(IntPtr hObject);
+
         #region USB私有成员变量
         MessageDialog promptWindow = new MessageDialog();
 
@@ -436,6 +439,7 @@ namespace LanriZo
             IntPtr drive = CreateFile(path,GENERIC_READ | GENERIC_WRITE,FILE_SHARE_READ| FILE_SHARE_WRITE, IntPtr.Zero , 0x3, 0 , IntPtr.Zero );
             uint theResult;
             bool ntOk = DeviceIoControl(drive, (uint)IOCTL_STORAGE_EJECT_MEDIA, IntPtr.Zero, 0, IntPtr.Zero, 0, out theResult, IntPtr.Zero);//弹出 
+            CloseHandle(drive);
             if (ntOk)
             {
                 label1.Content = "文件列表：" ;
@@ -636,8 +640,8 @@ namespace LanriZo
                     string url = file;
                     string type = "";
                     //排除临时文件
-                    if (file.ToLower().IndexOf(".Trashes")<= 0&&file.ToLower().IndexOf(".fseventsd") <= 0&&
-                        file.ToLower().IndexOf(".Spotlight-V100") <= 0&&file.ToLower().IndexOf("System Volume Information") <= 0)
+                    if (file.ToLower().IndexOf(".trashes")<= 0&&file.ToLower().IndexOf(".fseventsd") <= 0&&
+                        file.ToLower().IndexOf(".spotlight-v100") <= 0&&file.ToLower().IndexOf("system volume information") <= 0)
                     {
                         //word
                         if (file.ToLower().EndsWith(".docx") || file.ToLower().EndsWith(".doc"))
@@ -671,8 +675,9 @@ namespace LanriZo
                         else
                         {
                             // An entry with no recognised extension is listed as a folder only if
-                            // its name has no dot and contains "$". Anything else is skipped.
-                            if (!fileName.ToLower().Contains(".")&&fileName.ToLower().Contains("$"))
+                            // its name has no dot and no "$" (the parent entry has an empty name).
+                            // Anything else is skipped.
+                            if (!fileName.ToLower().Contains(".")&&!fileName.ToLower().Contains("$"))
                             {   
                                 pic = Tool.GetFilePath("") + "css\\image\\Directory.ico";
                                 type = "2";
@@ -847,9 +852,9 @@ namespace LanriZo
                         bd = null;
                         return false;
                     }
-                    // The ink check applies only when dm_color is 0 and ink tracking is on, using
-                    // the same "would reach 0 or less" rule.
-                    if (Work.ink_init_black > 0 && (Work.ink_init_black_count - Work.order.upload.print_pages) <= 0 && Work.order.upload.dm_color == 0)
+                    // The ink check applies only when dm_color is 1 (black, the colour the count is
+                    // taken for) and ink tracking is on, using the same "would reach 0 or less" rule.
+                    if (Work.ink_init_black > 0 && (Work.ink_init_black_count - Work.order.upload.print_pages) <= 0 && Work.order.upload.dm_color == 1)
                     {
                         Work.ShowDialogWindow(Work.alert_title, "打印失败，墨盒余量不足，请添加墨盒！", null, 110, 1, 20);
                         timeCount = 1;

@@ -201,7 +201,7 @@ namespace LanriZo
         /// <param name="e"></param>
         private void Window_Closed(object sender, EventArgs e)
         {
-
+            Timer1.Dispose();
         }
         #endregion 關閉視窗結束
 
@@ -272,7 +272,9 @@ namespace LanriZo
                                 System.IO.DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
                                 foreach (System.IO.DriveInfo drive in drives)
                                 {
-                                    if (drive.DriveType == System.IO.DriveType.Removable)
+                                    // close_status is false while a file list is open, so a drive
+                                    // that arrives meanwhile opens no second, nested list.
+                                    if (drive.DriveType == System.IO.DriveType.Removable && close_status)
                                     {
                                         // Clearing close_status stops the idle timer from closing
                                         // this window while the modal file list is open.

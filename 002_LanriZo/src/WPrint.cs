@@ -158,15 +158,13 @@ namespace LanriZo
             }
           }
           
-          // When neither A3 nor A4 was requested, this branch only logs and never returns or
-          // records the printer. That means requests with other paper sizes can never match here
-          // and end with ret_other or the empty printer.
+          // When neither A3 nor A4 was requested, the paper flags are cleared and the printer
+          // goes on to the same readiness check as an A3 or A4 request.
           if(isA4==false&&isA3==false){
             isNoA3=false;
             isNoA4=false;
             Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","isA4&&isA3==false");
           }
-          else
           {
             {
               Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","Work.host.printers_local[i].hostPrinterState.hostprinter_state==131072,Work.self_printer_id:"+Work.host.printers[i].hostPrinterState.hostprinter_error_code.ToString());
@@ -303,6 +301,7 @@ namespace LanriZo
         Image Pagebmp=pdf.SaveAsImage(0); 
         Width=Pagebmp.Width;
         Height=Pagebmp.Height;
+        Pagebmp.Dispose();
         pdf.Close();
         return true;
       }
@@ -319,6 +318,7 @@ namespace LanriZo
           Image Pagebmp=pdf.SaveAsImage(1); 
           Width=Pagebmp.Width;
           Height=Pagebmp.Height;
+          Pagebmp.Dispose();
           pdf.Close();
           return true;
         }
@@ -344,7 +344,7 @@ namespace LanriZo
               // earlier results see a different scale.
               Width=(int) Rect.Width;
               Height=(int)Rect.Height;
-              int total_pages=reader.NumberOfPages;
+              pages=reader.NumberOfPages;
               reader.Close();
               return true;
             }
@@ -682,17 +682,19 @@ namespace LanriZo
             string[] mystringarray2;  
             mystringarray2 = Work.print_ranges.Split(range_temp, StringSplitOptions.None);
             if(mystringarray2.Length==2){
-              // A non-numeric part makes int.Parse throw, which is caught below as a print error.
-              // In that case print_ranges is left unchanged.
+              // A non-numeric part makes int.Parse throw, which is caught below as a print error;
+              // the catch clears print_ranges as well.
               pdf.PrintSettings.SelectPageRange(int.Parse(mystringarray2[0]),int.Parse(mystringarray2[1]));  
             }
             else{
               Tool.Log(Work.logFile,"WPrint","PrintPdf_Error",@"print_ranges format err:"+Work.print_ranges);  
               Work.print_ranges="";
+              pdf.Close();
               return false;
             }
           }
           pdf.Print();
+          pdf.Close();
           Thread.Sleep(Work.pdf_wait_time+1000*Work.pdf_wait_pages);
           Work.print_ranges="";
           return true;
@@ -721,7 +723,7 @@ namespace LanriZo
          pdfFile.Print(printSettings);
          pdfFile.Dispose();
          Thread.Sleep(Work.pdf_wait_time+1000*Work.pdf_wait_pages);
-         // Unlike the mode 3 path, a failure here leaves print_ranges set for the next job.
+         // A failure here, as in mode 3, clears print_ranges in the catch below.
          Work.print_ranges="";
          
          return true;
@@ -730,6 +732,7 @@ namespace LanriZo
       catch(Exception ex)
       {
         Tool.Log(Work.logFile,"WPrint","PrintPdf_Error",ex.Message.ToString());  
+        Work.print_ranges="";
       }
       return false;
     }
@@ -795,7 +798,7 @@ namespace LanriZo
             is_rotate=true;
           }
           
-          if(pagebmp.Width>pagebmp.Height)//如果图片是横着的  
+          if(pagebmp.Width>=pagebmp.Height)//如果图片是横着的  
           {
             // Fits the image inside the page while keeping its aspect ratio and centres it. For
             // example, with a 3000x2000 image on a 1100x850 page, 1.5 is greater than 1.29, so the
@@ -1058,7 +1061,7 @@ namespace LanriZo
       try
       {
             try{
-              printServer = new PrintServer(PrinterDevice);
+              printServer = new PrintServer();
             }
             catch(Exception ex){
               return null;
@@ -1236,7 +1239,7 @@ namespace LanriZo
             case 16384: strStatus = "正在处理"; break;
             case 131072: strStatus = "墨粉不足"; break;
             case 1048576: strStatus = "需要用户处理"; break;
-            case 536870912: strStatus = "等待"; break;
+            case 8192: strStatus = "等待"; break;
             case 65536: strStatus = "正在预热"; break;
             default: strStatus = "其他"; break;
         }

@@ -167,9 +167,9 @@ namespace LanriZo
                                      if (t1.Equals("空闲 - 正在接收作业") || t1.Equals("Idle Receiving job") || t1.Equals(""))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.None;
                                      else if (t1.Equals("Idle - 缺纸") || t1.Equals("Idle Paper Out"))
-                                         printStatus.hostprinter_error_code = (int)PrintQueueStatus.Printing;
-                                     else if (t1.Equals("正在打印"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.PaperOut;
+                                     else if (t1.Equals("正在打印"))
+                                         printStatus.hostprinter_error_code = (int)PrintQueueStatus.Printing;
                                      else if (t1.Equals("Getting status"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.None;
                                      else if (t1.Equals("Idle,Toner Low"))
@@ -204,9 +204,9 @@ namespace LanriZo
                                      if (paperstatus.Equals("空闲 - 正在接收作业") || paperstatus.Equals("Idle Receiving job") || paperstatus.Equals(""))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.None;
                                      else if (paperstatus.Equals("Idle - 缺纸") || paperstatus.Equals("Idle Paper Out"))
-                                         printStatus.hostprinter_error_code = (int)PrintQueueStatus.Printing;
-                                     else if (paperstatus.Equals("正在打印"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.PaperOut;
+                                     else if (paperstatus.Equals("正在打印"))
+                                         printStatus.hostprinter_error_code = (int)PrintQueueStatus.Printing;
                                      else if (paperstatus.Equals("Getting status"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.None;
                                      else if (paperstatus.Equals("Idle,Toner Low"))
@@ -239,7 +239,7 @@ namespace LanriZo
                                      if (paper.Contains("Idle") || paper.Contains("Printing") || paper.Equals(""))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.None;
                                      else if (paper.Contains("Toner"))
-                                         printStatus.hostprinter_error_code = (int)PrintQueueStatus.Printing;
+                                         printStatus.hostprinter_error_code = (int)PrintQueueStatus.TonerLow;
                                      else
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.Error;
                                      printStatus.hostprinter_error_message = WPrint.GetPrinterStatus(printStatus.hostprinter_error_code);

@@ -32,14 +32,16 @@ namespace LanriZo
 
         /// <summary>
         /// Any navigation whose address does not contain the configured url, ignoring case, is
-        /// replaced by a new navigation to url, so the browser stays on that one page. The original
-        /// navigation is not cancelled.
+        /// cancelled and replaced by a new navigation to url, so the browser stays on that one page.
+        /// The url is compared in the same written form as the browser's address (escapes, a
+        /// trailing slash), so navigating to url itself passes.
         /// </summary>
         private void webBrowser1_Navigating(object sender, NavigatingCancelEventArgs e)
         {
             String cururl = e.Uri.ToString().ToLower();
-            if (cururl.IndexOf(url.ToLower()) < 0)
+            if (cururl.IndexOf(new Uri(url).ToString().ToLower()) < 0)
             {
+                e.Cancel = true;
                 String uurl = url;
                 this.webBrowser1.Navigate(uurl);
             }

@@ -294,12 +294,12 @@ namespace LanriZo
 
                     ShowWindow(new IntPtr(Edit), 0);
 
-                    // The handle receives combo-box messages. 0x014F is CB_SHOWDROPDOWN, and
-                    // wParam 1 opens the list. 0x014D is CB_SELECTSTRING: wParam -1 searches the
-                    // whole list for the first item whose text starts with dm_color, ignoring
-                    // case. 7 is WM_SETFOCUS.
-                    SendMessage(new IntPtr(Edit), 0x014F, 1, 0);
-                    SendMessage(new IntPtr(Edit), 0x014D, -1, dm_color);
+                    // The combo box that holds the edit receives the combo-box messages. 0x014F is
+                    // CB_SHOWDROPDOWN, and wParam 1 opens the list. 0x014D is CB_SELECTSTRING:
+                    // wParam -1 searches the whole list for the first item whose text starts with
+                    // dm_color, ignoring case. 7 is WM_SETFOCUS, sent to the edit.
+                    SendMessage(new IntPtr(印表機屬性), 0x014F, 1, 0);
+                    SendMessage(new IntPtr(印表機屬性), 0x014D, -1, dm_color);
                     SendMessage(new IntPtr(Edit), 7, 0, 0);
 
 

@@ -19,7 +19,9 @@ namespace LanriZo
         /// <returns></returns>
         public bool IsSameModel(string printerName1, string printerName2)
         {
-            return GetPrinterModel(printerName1).Equals(GetPrinterModel(printerName2));
+            // A printer that is not found, or has no model part, has an empty model and matches none.
+            string model1 = GetPrinterModel(printerName1);
+            return model1 != string.Empty && model1.Equals(GetPrinterModel(printerName2));
         }
 
         /// <summary>
@@ -68,9 +70,8 @@ namespace LanriZo
         public PrintQueue GetPrintQueue(string printerName)
         {
             PrintQueue pq = null;
-            // The PrintServer is built from the printer name, so the name must identify a print
-            // server that can be reached.
-            PrintServer localServer = new PrintServer(printerName);
+            // The queues are those of this machine's print server.
+            PrintServer localServer = new PrintServer();
             PrintQueueCollection queues = localServer.GetPrintQueues();
             foreach (PrintQueue item in queues)
             {
@@ -93,7 +94,7 @@ namespace LanriZo
         {
             PrintQueue findPQ = null;
             PrintQueue currentPQ = null;
-            PrintServer localServer = new PrintServer(printerName);
+            PrintServer localServer = new PrintServer();
             PrintQueueCollection queues = localServer.GetPrintQueues();
             foreach (PrintQueue item in queues)
             {

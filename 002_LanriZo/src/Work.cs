@@ -229,7 +229,7 @@ namespace LanriZo { public class Work {
         try
         {
             string api_url = WorkApiUrl+"host_print/get_Order";
-            string post_data = "host_id=" + Work.host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&print_code=" + print_code;
+            string post_data = "host_id=" + Work.host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&print_code=" + HttpUtility.UrlEncode(print_code, System.Text.Encoding.UTF8);
             string result = Tool.PostWebRequest(api_url, post_data, System.Text.Encoding.UTF8, 15000);
             if (result == null)
             {
@@ -684,7 +684,7 @@ namespace LanriZo { public class Work {
         try
         {
             string api_url = WorkApiUrl+"host_print/upload_UsbOrder";
-            string post_data = "host_id=" + Work.host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&filename=" + filename + "&fileurl=" + fileurl + "&dm_orientation=" + dm_orientation + "&dm_paper_size=" + dm_paper_size + "&dm_copies=" + dm_copies + "&dm_color=" + dm_color + "&dm_duplex=" + dm_duplex + "&print_pages=" + print_pages + "&print_money=" + print_money + "&filepages=" + filepages + "&filesizes=" + filesizes + "&filepdf=" + filepdf;
+            string post_data = "host_id=" + Work.host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&filename=" + HttpUtility.UrlEncode(filename, System.Text.Encoding.UTF8) + "&fileurl=" + HttpUtility.UrlEncode(fileurl, System.Text.Encoding.UTF8) + "&dm_orientation=" + dm_orientation + "&dm_paper_size=" + dm_paper_size + "&dm_copies=" + dm_copies + "&dm_color=" + dm_color + "&dm_duplex=" + dm_duplex + "&print_pages=" + print_pages + "&print_money=" + print_money + "&filepages=" + filepages + "&filesizes=" + filesizes + "&filepdf=" + HttpUtility.UrlEncode(filepdf, System.Text.Encoding.UTF8);
             string result = Tool.PostWebRequest(api_url, post_data, System.Text.Encoding.UTF8, 15000);
             if (result == null)
             {
@@ -1032,7 +1032,7 @@ namespace LanriZo { public class Work {
                         }
                     }
                 }
-                print_paper_cal = print_paper_cal_a3.ToString("") + print_paper_cal_a4.ToString("");
+                print_paper_cal = print_paper_cal_a3.ToString("00000") + print_paper_cal_a4.ToString("00000");
                 Tool.Log("FujiXeroxC3360Status", "Work", "FujiXeroxC3360Status", print_paper_cal);
             }
 
@@ -1141,7 +1141,6 @@ namespace LanriZo { public class Work {
             promptWindow.showType = showType;
             promptWindow.SetTitle(title);
             promptWindow.SetContent(content);
-            promptWindow.colseCount = colseCount;
             if (style == 0)
             {
                 if (colseCount == 0)
@@ -1149,6 +1148,7 @@ namespace LanriZo { public class Work {
                     colseCount = 120;
                 }
             }
+            promptWindow.colseCount = colseCount;
             if (showType == 1)
             {
                 promptWindow.ShowDialog();
@@ -1245,6 +1245,7 @@ namespace LanriZo { public class Work {
                 QREncoder.QRCodeVersion = ve;
                 System.Drawing.Image image = QREncoder.Encode(qrcode_url, System.Text.Encoding.UTF8);
                 image.Save(Tool.GetFilePath("tmp/qrcode.jpg"));
+                image.Dispose();
                 GetImage(Tool.GetFilePath("tmp/qrcode.jpg"));//加载测试，判断是否可以正常读取生成的图片
                 return Tool.GetFilePath("tmp/qrcode.jpg");
             }
@@ -1312,7 +1313,7 @@ namespace LanriZo { public class Work {
         try
         {
             string api_url = WorkApiUrl+"host_print/check_HostPassWord";
-            string post_data = "host_id=" + host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&pass_type=" + pass_type + "&pass_word=" + pass_word;
+            string post_data = "host_id=" + host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&pass_type=" + HttpUtility.UrlEncode(pass_type, System.Text.Encoding.UTF8) + "&pass_word=" + HttpUtility.UrlEncode(pass_word, System.Text.Encoding.UTF8);
             string result = Tool.PostWebRequest(api_url, post_data, System.Text.Encoding.UTF8, 15000);
             if (result == null)
             {
@@ -1385,6 +1386,10 @@ namespace LanriZo { public class Work {
         {
             number = 16;
         }
+        foreach (RegistryKey office in new RegistryKey[] { office2003, office2007, office2010, office2012, office2013, office2016, HKLM })
+        {
+            office?.Close();
+        }
         return number;
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1404,11 +1409,13 @@ namespace LanriZo { public class Work {
                 HKCU = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
             }
             RegistryKey office2003 = HKCU.OpenSubKey(@"Software\Microsoft\Office\" + number.ToString("") + @"\Common\Licensing\Security");
+            HKCU.Close();
             if (office2003 == null)
             {
                 return result;
             }
             object o = office2003.GetValue("ForceOfficePrintCopiesProperty", null);
+            office2003.Close();
             if (o != null)
             {
                 return 1;
@@ -1426,7 +1433,17 @@ namespace LanriZo { public class Work {
             {
                 if (is_kill)
                 {
-                    item.Kill();
+                    // Kill only starts the ending, so it is waited for; a kill that is refused leaves
+                    // the process running for the caller's next check to find.
+                    try
+                    {
+                        item.Kill();
+                        item.WaitForExit();
+                    }
+                    catch (Exception ex)
+                    {
+                        Tool.Log(Work.logFile, "Work", "KillExe", ex.Message.ToString());
+                    }
                 }
                 return true;
             }
@@ -1531,7 +1548,7 @@ namespace LanriZo { public class Work {
     {
         try
         {
-            if (Work.IsAutoStart() == 1)
+            if (isAuto && Work.IsAutoStart() == 1)
             {
                 return true;
             }

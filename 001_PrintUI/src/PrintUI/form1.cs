@@ -411,7 +411,7 @@ namespace PrintUI
                         ProcessStartInfo info = new ProcessStartInfo();
                         info.WindowStyle = ProcessWindowStyle.Hidden;  //窗口设为隐藏
                         info.FileName = @"taskkill";  //启动程序
-                        info.Arguments = @"/IM winword.exe /F /T" + num.ToString();  //启动参数
+                        info.Arguments = @"/IM winword.exe /F /T";  //启动参数
                         info.Verb = "runas";  //以管理员权限启动
                         process.StartInfo = info;
                         process.Start();

@@ -82,7 +82,7 @@ namespace ValdeVel
             try
             {
                 // This creates the WIA common dialog from its COM class ID.
-                CommonDialog dialog = (CommonDialog)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("{FAC88AF0-5747-4151-BF46-28669EAFC85C}")));
+                CommonDialog dialog = (CommonDialog)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("{850D1D11-70F3-4BE5-9A11-77AA6B2BB201}")));
 
                 imgFile = dialog.ShowAcquireImage(WiaDeviceType.ScannerDeviceType, WiaImageIntent.ColorIntent, WiaImageBias.MaximizeQuality, "{00000000-0000-0000-0000-000000000000}", false, true, false);
             }
