@@ -1,5 +1,4 @@
 using AutoClickMouse;
-using btFy13pd5uf4WC4h18;
 using LanriZo;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
@@ -16,23 +15,22 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using Order = LanriZo.Order;
-using StringLookup = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9;
 
 public class Work
 {
-	public static string WorkApiUrl = StringLookup.ol99ukmDA(8390);
+	public static string WorkApiUrl = StringLookup.Get(8390);
 
 	public static string hardware = "";
 
 	public static Point hardware_screen = default(Point);
 
-	public static string token = StringLookup.ol99ukmDA(8442);
+	public static string token = StringLookup.Get(8442);
 
 	public static string machine_code = "";
 
-	public static string ver = StringLookup.ol99ukmDA(8478);
+	public static string ver = StringLookup.Get(8478);
 
-	public static string host_id = StringLookup.ol99ukmDA(430);
+	public static string host_id = StringLookup.Get(430);
 
 	public static string logFile;
 
@@ -48,32 +46,32 @@ public class Work
 
 	public static int hardware_usb = 0;
 
-	public static string pc_hook_md5_key = StringLookup.ol99ukmDA(8488);
+	public static string pc_hook_md5_key = StringLookup.Get(8488);
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void WorkInit()
 	{
 		// The log path is set before the try block so that the catch handler can write to it.
-		logFile = StringLookup.ol99ukmDA(6898);
+		logFile = StringLookup.Get(6898);
 		try
 		{
 			// If the ini entry is absent, host_id falls back to the same default it was given at
 			// startup.
-			host_id = Tool.ReadIniData(StringLookup.ol99ukmDA(3096), StringLookup.ol99ukmDA(4150), StringLookup.ol99ukmDA(430), Tool.GetFilePath(StringLookup.ol99ukmDA(3126)));
-			hardware = Tool.ReadIniData(StringLookup.ol99ukmDA(3096), StringLookup.ol99ukmDA(3106), "", Tool.GetFilePath(StringLookup.ol99ukmDA(3126)));
-			Tool.Log(logFile, "Work", StringLookup.ol99ukmDA(6916), StringLookup.ol99ukmDA(6938));
+			host_id = Tool.ReadIniData(StringLookup.Get(3096), StringLookup.Get(4150), StringLookup.Get(430), Tool.GetFilePath(StringLookup.Get(3126)));
+			hardware = Tool.ReadIniData(StringLookup.Get(3096), StringLookup.Get(3106), "", Tool.GetFilePath(StringLookup.Get(3126)));
+			Tool.Log(logFile, "Work", StringLookup.Get(6916), StringLookup.Get(6938));
 		}
 		catch (Exception ex)
 		{
-			Tool.Log(logFile, "Work", StringLookup.ol99ukmDA(6916), ex.Message.ToString());
+			Tool.Log(logFile, "Work", StringLookup.Get(6916), ex.Message.ToString());
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string GetPrintPrice(string hostprinter_id)
 	{
-		string requestUrl = string.Concat(WorkApiUrl, StringLookup.ol99ukmDA(6950));
-		string param = StringLookup.ol99ukmDA(7028) + host_id + StringLookup.ol99ukmDA(7048) + token + StringLookup.ol99ukmDA(7066) + machine_code + StringLookup.ol99ukmDA(7098) + ver + StringLookup.ol99ukmDA(7112) + hostprinter_id;
+		string requestUrl = string.Concat(WorkApiUrl, StringLookup.Get(6950));
+		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7112) + hostprinter_id;
 		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
 		if (text == null)
 		{
@@ -81,12 +79,12 @@ public class Work
 		}
 		// Every branch returns the raw response, so callers must check the status field
 		// themselves. Only a failed request gives null.
-		string fieldValue = Json.GetFieldValue(StringLookup.ol99ukmDA(1740), text);
-		if (fieldValue.Equals(StringLookup.ol99ukmDA(1524)))
+		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), text);
+		if (fieldValue.Equals(StringLookup.Get(1524)))
 		{
 			return text;
 		}
-		if (fieldValue.Equals(StringLookup.ol99ukmDA(430)))
+		if (fieldValue.Equals(StringLookup.Get(430)))
 		{
 			return text;
 		}
@@ -104,12 +102,12 @@ public class Work
 			{
 				return false;
 			}
-			string fieldValue = Json.GetFieldValue(StringLookup.ol99ukmDA(1740), printPrice);
-			Json.GetFieldValue(StringLookup.ol99ukmDA(1752), printPrice);
+			string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), printPrice);
+			Json.GetFieldValue(StringLookup.Get(1752), printPrice);
 			// Success requires both the expected status and a price list that parses to non-null.
 			// Otherwise the previous printPriceList is replaced or left in place and false is
 			// returned.
-			if (fieldValue.Equals(StringLookup.ol99ukmDA(1524)))
+			if (fieldValue.Equals(StringLookup.Get(1524)))
 			{
 				printPriceList = Json.GetPrintPrice(printPrice);
 				if (printPriceList == null)
@@ -121,7 +119,7 @@ public class Work
 		}
 		catch (Exception ex)
 		{
-			Tool.Log(logFile, "Work", StringLookup.ol99ukmDA(7148), ex.Message.ToString());
+			Tool.Log(logFile, "Work", StringLookup.Get(7148), ex.Message.ToString());
 		}
 		return false;
 	}
@@ -159,7 +157,7 @@ public class Work
 		}
 		catch (Exception ex)
 		{
-			Tool.Log(logFile, "Work", StringLookup.ol99ukmDA(7148), ex.Message.ToString());
+			Tool.Log(logFile, "Work", StringLookup.Get(7148), ex.Message.ToString());
 		}
 		// An empty list returns a fresh PrintPrice. A null list throws inside the try, is logged
 		// and also returns a fresh PrintPrice. If no tier matches, the last tier examined is
@@ -273,20 +271,20 @@ public class Work
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string SetUpLoadUsbOrder(string filename, string fileurl, string dm_orientation, string dm_paper_size, string dm_copies, string dm_color, string dm_duplex, string print_pages, string print_money, string filepages, string filesizes, string filepdf)
 	{
-		string requestUrl = WorkApiUrl + StringLookup.ol99ukmDA(7174);
-		string param = StringLookup.ol99ukmDA(7028) + host_id + StringLookup.ol99ukmDA(7048) + token + StringLookup.ol99ukmDA(7066) + machine_code + StringLookup.ol99ukmDA(7098) + ver + StringLookup.ol99ukmDA(7250) + filename + StringLookup.ol99ukmDA(7274) + fileurl + StringLookup.ol99ukmDA(7296) + dm_orientation + StringLookup.ol99ukmDA(1892) + dm_paper_size + StringLookup.ol99ukmDA(1926) + dm_copies + StringLookup.ol99ukmDA(1842) + dm_color + StringLookup.ol99ukmDA(1866) + dm_duplex + StringLookup.ol99ukmDA(7332) + print_pages + StringLookup.ol99ukmDA(7362) + print_money + StringLookup.ol99ukmDA(1952) + filepages + StringLookup.ol99ukmDA(7392) + filesizes + StringLookup.ol99ukmDA(7418) + filepdf;
+		string requestUrl = WorkApiUrl + StringLookup.Get(7174);
+		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7250) + filename + StringLookup.Get(7274) + fileurl + StringLookup.Get(7296) + dm_orientation + StringLookup.Get(1892) + dm_paper_size + StringLookup.Get(1926) + dm_copies + StringLookup.Get(1842) + dm_color + StringLookup.Get(1866) + dm_duplex + StringLookup.Get(7332) + print_pages + StringLookup.Get(7362) + print_money + StringLookup.Get(1952) + filepages + StringLookup.Get(7392) + filesizes + StringLookup.Get(7418) + filepdf;
 		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
 		if (text == null)
 		{
 			return null;
 		}
 		// Unlike GetPrintPrice, a response whose status matches neither value is turned into null.
-		string fieldValue = Json.GetFieldValue(StringLookup.ol99ukmDA(1740), text);
-		if (fieldValue.Equals(StringLookup.ol99ukmDA(1524)))
+		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), text);
+		if (fieldValue.Equals(StringLookup.Get(1524)))
 		{
 			return text;
 		}
-		if (fieldValue.Equals(StringLookup.ol99ukmDA(430)))
+		if (fieldValue.Equals(StringLookup.Get(430)))
 		{
 			return text;
 		}
@@ -296,8 +294,8 @@ public class Work
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string GetWeixinPayStatus(string out_trade_no)
 	{
-		string requestUrl = WorkApiUrl + StringLookup.ol99ukmDA(7440);
-		string param = StringLookup.ol99ukmDA(7028) + host_id + StringLookup.ol99ukmDA(7048) + token + StringLookup.ol99ukmDA(7066) + machine_code + StringLookup.ol99ukmDA(7098) + ver + StringLookup.ol99ukmDA(7532) + out_trade_no;
+		string requestUrl = WorkApiUrl + StringLookup.Get(7440);
+		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7532) + out_trade_no;
 		string result = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
 		if (result == null)
 		{
@@ -309,20 +307,20 @@ public class Work
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string SetPrinterState(string upload_id, string hostprinter_state, string pirnt_money, string hostprinter_id, string dm_color, string dm_duplex, string dm_paper_size, string dm_copies, string print_pages)
 	{
-		string requestUrl = string.Concat(WorkApiUrl, StringLookup.ol99ukmDA(7556));
-		string param = StringLookup.ol99ukmDA(7028) + host_id + StringLookup.ol99ukmDA(7048) + token + StringLookup.ol99ukmDA(7066) + machine_code + StringLookup.ol99ukmDA(7098) + ver + StringLookup.ol99ukmDA(7640) + upload_id + StringLookup.ol99ukmDA(7666) + hostprinter_state + StringLookup.ol99ukmDA(7708) + pirnt_money + StringLookup.ol99ukmDA(7112) + hostprinter_id + StringLookup.ol99ukmDA(1842) + dm_color + StringLookup.ol99ukmDA(1866) + dm_duplex + StringLookup.ol99ukmDA(1892) + dm_paper_size + StringLookup.ol99ukmDA(1926) + dm_copies + StringLookup.ol99ukmDA(7332) + print_pages;
+		string requestUrl = string.Concat(WorkApiUrl, StringLookup.Get(7556));
+		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7640) + upload_id + StringLookup.Get(7666) + hostprinter_state + StringLookup.Get(7708) + pirnt_money + StringLookup.Get(7112) + hostprinter_id + StringLookup.Get(1842) + dm_color + StringLookup.Get(1866) + dm_duplex + StringLookup.Get(1892) + dm_paper_size + StringLookup.Get(1926) + dm_copies + StringLookup.Get(7332) + print_pages;
 		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
 		if (text == null)
 		{
 			return null;
 		}
 		// As with the upload, any status other than the two accepted values returns null.
-		string fieldValue = Json.GetFieldValue(StringLookup.ol99ukmDA(1740), text);
-		if (fieldValue.Equals(StringLookup.ol99ukmDA(1524)))
+		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), text);
+		if (fieldValue.Equals(StringLookup.Get(1524)))
 		{
 			return text;
 		}
-		if (fieldValue.Equals(StringLookup.ol99ukmDA(430)))
+		if (fieldValue.Equals(StringLookup.Get(430)))
 		{
 			return text;
 		}
@@ -337,12 +335,12 @@ public class Work
 		// The view is chosen to match the OS bitness, so that a 32-bit process on 64-bit Windows
 		// still reads the 64-bit hive.
 		registryKey = ((!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64));
-		RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(7738));
-		RegistryKey registryKey3 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(7804));
-		RegistryKey registryKey4 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(7870));
-		RegistryKey registryKey5 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(7936));
-		RegistryKey registryKey6 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(8002));
-		RegistryKey registryKey7 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(8068));
+		RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.Get(7738));
+		RegistryKey registryKey3 = registryKey.OpenSubKey(StringLookup.Get(7804));
+		RegistryKey registryKey4 = registryKey.OpenSubKey(StringLookup.Get(7870));
+		RegistryKey registryKey5 = registryKey.OpenSubKey(StringLookup.Get(7936));
+		RegistryKey registryKey6 = registryKey.OpenSubKey(StringLookup.Get(8002));
+		RegistryKey registryKey7 = registryKey.OpenSubKey(StringLookup.Get(8068));
 		// The keys are tested from oldest to newest, and each hit overwrites the result, so the
 		// highest installed version wins. If none of the keys exists, the result is 0.
 		if (registryKey2 != null)
@@ -390,13 +388,13 @@ public class Work
 			RegistryKey registryKey = Registry.CurrentUser;
 			registryKey = ((!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64));
 			// The subkey path is built from the version number found by GetOfficeNumber.
-			RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.ol99ukmDA(8134) + officeNumber.ToString() + StringLookup.ol99ukmDA(8190));
+			RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.Get(8134) + officeNumber.ToString() + StringLookup.Get(8190));
 			registryKey.Close();
 			if (registryKey2 == null)
 			{
 				return result;
 			}
-			object value = registryKey2.GetValue(StringLookup.ol99ukmDA(8224), null);
+			object value = registryKey2.GetValue(StringLookup.Get(8224), null);
 			registryKey2.Close();
 			if (value != null)
 			{
@@ -431,14 +429,14 @@ public class Work
 			// other coda value uses all 16 bytes.
 			for (num = 4; num <= 11; num++)
 			{
-				stringBuilder.Append(array[num].ToString(StringLookup.ol99ukmDA(8262)));
+				stringBuilder.Append(array[num].ToString(StringLookup.Get(8262)));
 			}
 		}
 		else
 		{
 			for (num = 0; num <= 15; num++)
 			{
-				stringBuilder.Append(array[num].ToString(StringLookup.ol99ukmDA(8262)));
+				stringBuilder.Append(array[num].ToString(StringLookup.Get(8262)));
 			}
 		}
 		return stringBuilder.ToString();
@@ -457,7 +455,7 @@ public class Work
 		flag = false;
 		foreach (Process process in Process.GetProcesses())
 		{
-			if (process.ProcessName.Equals(StringLookup.ol99ukmDA(8270)))
+			if (process.ProcessName.Equals(StringLookup.Get(8270)))
 			{
 				flag = true;
 			}
@@ -472,8 +470,8 @@ public class Work
 			// returns normally.
 			Process.Start(new ProcessStartInfo
 			{
-				FileName = Tool.GetFilePath(StringLookup.ol99ukmDA(8296)),
-				Verb = StringLookup.ol99ukmDA(2472),
+				FileName = Tool.GetFilePath(StringLookup.Get(8296)),
+				Verb = StringLookup.Get(2472),
 				UseShellExecute = false
 			});
 		}
@@ -492,9 +490,9 @@ public class Work
 		{
 			StringBuilder stringBuilder = new StringBuilder(512);
 			int windowText = WindowsPro.GetWindowText(topWindow, stringBuilder, stringBuilder.Capacity);
-			if (!stringBuilder.ToString().Equals(StringLookup.ol99ukmDA(3246)))
+			if (!stringBuilder.ToString().Equals(StringLookup.Get(3246)))
 			{
-				int num = WindowsPro.FindHandle(StringLookup.ol99ukmDA(3246));
+				int num = WindowsPro.FindHandle(StringLookup.Get(3246));
 				if (num > 0)
 				{
 					// Show code 3 maximises the window. A fixed-width kiosk is only brought to the
@@ -509,7 +507,7 @@ public class Work
 		}
 		// These two windows are closed on every call, whether or not the kiosk window had to be
 		// raised.
-		WindowsPro.CloseWindow(null, StringLookup.ol99ukmDA(8330));
-		WindowsPro.CloseWindow(StringLookup.ol99ukmDA(8360), null);
+		WindowsPro.CloseWindow(null, StringLookup.Get(8330));
+		WindowsPro.CloseWindow(StringLookup.Get(8360), null);
 	}
 }

@@ -75,7 +75,7 @@ namespace LanriZo
                     // thread; auto-close only starts once an order was actually closed.
                     this.colseCount = 10;
                     Work.hostWorkOrder.order_id = 0;
-                    Work.SetHostWorkState(Work.hostWorkOrder.order_sn, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8104), "");
+                    Work.SetHostWorkState(Work.hostWorkOrder.order_sn, StringLookup.Get(8104), "");
                 }
                 // Invoke blocks the worker until the UI thread runs the delegate.
                 this.Dispatcher.Invoke((Action)(() => {
@@ -99,12 +99,12 @@ namespace LanriZo
 
         private void HELP_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            Work.QrcodeViewWindow(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(11954), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(11982));
+            Work.QrcodeViewWindow(StringLookup.Get(11954), StringLookup.Get(11982));
         }
 
         private void CONTACT_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            Work.QrcodeViewWindow(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12076), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12104));
+            Work.QrcodeViewWindow(StringLookup.Get(12076), StringLookup.Get(12104));
         }
 
         private void HELP_TouchUp(object sender, System.Windows.Input.TouchEventArgs e)

@@ -68,16 +68,16 @@ namespace LanriZo
                     System.Drawing.Bitmap img = createor.Encode(this.qrcode_url, System.Text.Encoding.UTF8);
                     // The bitmap is written to a file and read back so WPF gets a BitmapImage
                     // instead of a System.Drawing bitmap.
-                    img.Save(Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8146)));
+                    img.Save(Tool.GetFilePath(StringLookup.Get(8146)));
                     img.Dispose();
-                    BitmapImage bi = GetImage(Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8146)));
+                    BitmapImage bi = GetImage(Tool.GetFilePath(StringLookup.Get(8146)));
                     // bi is already frozen by GetImage, so the clone is also frozen.
                     this.Image_QR.Source = bi.Clone();
                     break;
                 }
                 catch (Exception e1)
                 {
-                    Tool.Log(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12292), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12324), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8170), e1.Message.ToString());
+                    Tool.Log(StringLookup.Get(12292), StringLookup.Get(12324), StringLookup.Get(8170), e1.Message.ToString());
                 }
             }
             

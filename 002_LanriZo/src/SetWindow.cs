@@ -162,7 +162,7 @@ namespace LanriZo
 		{
 			// host_id is shown only when it differs from this marker value. Otherwise the box
 			// stays empty and Save asks for an ID.
-			if (!Work.host_id.Equals(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2986)))
+			if (!Work.host_id.Equals(StringLookup.Get(2986)))
 			{
 				this.host_id.Text = Work.host_id.ToString();
 			}
@@ -175,7 +175,7 @@ namespace LanriZo
 			this.is_pdf_c.Text = Work.is_pdf_c.ToString();
 			this.is_hide_task.Text = Work.is_hide_task.ToString();
 			this.is_usb_or_pc.Text = Work.is_usb_or_pc.ToString();
-			this.Drive1.Text = Tool.ReadIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8886), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12618), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12634), Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+			this.Drive1.Text = Tool.ReadIniData(StringLookup.Get(8886), StringLookup.Get(12618), StringLookup.Get(12634), Tool.GetFilePath(StringLookup.Get(8906)));
 			this.is_fixed_width.Text = Work.is_fixed_width.ToString();
 			this.is_fixed_height.Text = Work.is_fixed_height.ToString();
 			this.is_fixed_paper_size.Text = Work.is_fixed_paper_size.ToString();
@@ -184,7 +184,7 @@ namespace LanriZo
 			this.hardware_usb.Text = Work.hardware_usb.ToString();
 			this.pdf_print_mode_raw.Text = Work.pdf_print_mode_raw.ToString();
 			List<string> list = WPrint.AvailablePrinters("");
-			Tool.Log(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(3652), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(3686), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4024), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4062) + list.Count);
+			Tool.Log(StringLookup.Get(3652), StringLookup.Get(3686), StringLookup.Get(4024), StringLookup.Get(4062) + list.Count);
 			// The placeholder is added just before the first real printer, so it takes index 0. It
 			// shares ID 0 with that printer. If no printers are found, the list stays empty and no
 			// placeholder is added.
@@ -194,7 +194,7 @@ namespace LanriZo
 				{
 					SetWindow.FREQU first = default(SetWindow.FREQU);
 					first.ID = i;
-					first.Frequ = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12644);
+					first.Frequ = StringLookup.Get(12644);
 					this.PrinterList.Add(first);
 				}
 				SetWindow.FREQU item = new SetWindow.FREQU
@@ -205,9 +205,9 @@ namespace LanriZo
 				this.PrinterList.Add(item);
 			}
 			this.hostprinter_model.ItemsSource = this.PrinterList;
-			this.hostprinter_model.DisplayMemberPath = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12660);
-			this.hostprinter_model.SelectedValuePath = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12660);
-			string iniData = Tool.ReadIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8886), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12674), "", Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+			this.hostprinter_model.DisplayMemberPath = StringLookup.Get(12660);
+			this.hostprinter_model.SelectedValuePath = StringLookup.Get(12660);
+			string iniData = Tool.ReadIniData(StringLookup.Get(8886), StringLookup.Get(12674), "", Tool.GetFilePath(StringLookup.Get(8906)));
 			// Index 0 is the placeholder, so nothing counts as chosen until the user picks a
 			// printer. On an empty list this selects nothing, which leaves SelectedIndex at -1.
 			this.hostprinter_model.SelectedIndex = 0;
@@ -226,47 +226,47 @@ namespace LanriZo
 				string text = this.host_id.Text.Trim();
 				if (text.Equals(""))
 				{
-					MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12712));
+					MessageBox.Show(StringLookup.Get(12712));
 				}
 				else
 				{
 					// Each key is written separately. If a later step fails, the keys already
 					// written stay in the file.
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12776), text, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12776), text, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text2 = this.hardware.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12794), text2, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12794), text2, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text3 = this.pdf_wait_time.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12814), text3, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12814), text3, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text4 = this.is_touch_mode.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12844), text4, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12844), text4, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text5 = this.sound_mode.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12874), text5, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12874), text5, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text6 = this.is_offline_print.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12898), text6, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12898), text6, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text7 = this.is_print_delete.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12934), text7, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12934), text7, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text8 = this.is_pdf_c.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12968), text8, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12968), text8, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text9 = this.is_hide_task.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12988), text9, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12988), text9, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text10 = this.is_usb_or_pc.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13016), text10, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13016), text10, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text11 = this.Drive1.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8886), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12618), text11, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(8886), StringLookup.Get(12618), text11, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text12 = this.is_fixed_width.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13044), text12, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13044), text12, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text13 = this.is_fixed_height.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13076), text13, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13076), text13, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text14 = this.is_fixed_paper_size.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13110), text14, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13110), text14, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text15 = this.fixed_paper_size_length.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13152), text15, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13152), text15, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text16 = this.fixed_paper_size_width.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13202), text16, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13202), text16, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text17 = this.hardware_usb.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13250), text17, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13250), text17, Tool.GetFilePath(StringLookup.Get(8906)));
 					string text18 = this.pdf_print_mode_raw.Text;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13278), text18, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13278), text18, Tool.GetFilePath(StringLookup.Get(8906)));
 					// Index 0 is the placeholder and -1 means no selection. Both skip
 					// registration, so the settings are saved and the app exits without contacting
 					// the server.
@@ -276,22 +276,22 @@ namespace LanriZo
 						// The printer is written to the file before the server call. If
 						// registration fails, the file already names the new printer, but
 						// is_show_set is not reset and the app keeps running.
-						Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12674), text19, Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
+						Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12674), text19, Tool.GetFilePath(StringLookup.Get(8906)));
 						string text20 = this.host_id.Text;
 						string text21 = Work.SetHostprinterModel(text20, text19);
 						// A null reply means the server could not be reached or answered nothing.
 						// The window stays open so the user can retry.
 						if (text21 == null)
 						{
-							MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13318));
+							MessageBox.Show(StringLookup.Get(13318));
 							return;
 						}
-						string fieldValue = Json.GetFieldValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(3040), text21);
+						string fieldValue = Json.GetFieldValue(StringLookup.Get(3040), text21);
 						// The reply's status is compared with the same marker used for host_id. On
 						// a match, the server's own message is shown and the app does not exit.
-						if (fieldValue.Equals(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2986)))
+						if (fieldValue.Equals(StringLookup.Get(2986)))
 						{
-							string fieldValue2 = Json.GetFieldValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(3052), text21);
+							string fieldValue2 = Json.GetFieldValue(StringLookup.Get(3052), text21);
 							MessageBox.Show(fieldValue2);
 							return;
 						}
@@ -299,9 +299,9 @@ namespace LanriZo
 					// Cleared only after a successful save or registration. It is persisted before
 					// exit so the next start can read it.
 					Work.is_show_set = 0;
-					Tool.WriteIniData(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(12766), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13352), Work.is_show_set.ToString(), Tool.GetFilePath(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(8906)));
-					MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13378));
-					MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13400));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13352), Work.is_show_set.ToString(), Tool.GetFilePath(StringLookup.Get(8906)));
+					MessageBox.Show(StringLookup.Get(13378));
+					MessageBox.Show(StringLookup.Get(13400));
 					// Shutdown alone can leave non-background threads running. Environment.Exit
 					// ends the process right away, so nothing after this line runs.
 					Application.Current.Shutdown();
@@ -310,7 +310,7 @@ namespace LanriZo
 			}
 			catch (Exception)
 			{
-				MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13500));
+				MessageBox.Show(StringLookup.Get(13500));
 			}
 		}
 
@@ -323,12 +323,12 @@ namespace LanriZo
 		{
 			try
 			{
-				string url = Work.WorkApiUrl + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13522);
+				string url = Work.WorkApiUrl + StringLookup.Get(13522);
 				Process.Start(url);
 			}
 			catch (Exception)
 			{
-				MessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(13590));
+				MessageBox.Show(StringLookup.Get(13590));
 			}
 		}
 
