@@ -70,25 +70,25 @@ public class Work
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string GetPrintPrice(string hostprinter_id)
 	{
-		string requestUrl = string.Concat(WorkApiUrl, StringLookup.Get(6950));
+		string requestUrl = WorkApiUrl + StringLookup.Get(6950);
 		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7112) + hostprinter_id;
-		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
-		if (text == null)
+		string response = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
+		if (response == null)
 		{
 			return null;
 		}
 		// Every branch returns the raw response, so callers must check the status field
 		// themselves. Only a failed request gives null.
-		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), text);
+		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), response);
 		if (fieldValue.Equals(StringLookup.Get(1524)))
 		{
-			return text;
+			return response;
 		}
 		if (fieldValue.Equals(StringLookup.Get(430)))
 		{
-			return text;
+			return response;
 		}
-		return text;
+		return response;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -97,19 +97,19 @@ public class Work
 		try
 		{
 			// An empty printer id requests the prices without naming a particular printer.
-			string printPrice = GetPrintPrice("");
-			if (printPrice == null)
+			string response = GetPrintPrice("");
+			if (response == null)
 			{
 				return false;
 			}
-			string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), printPrice);
-			Json.GetFieldValue(StringLookup.Get(1752), printPrice);
+			string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), response);
+			Json.GetFieldValue(StringLookup.Get(1752), response);
 			// Success requires both the expected status and a price list that parses to non-null.
 			// Otherwise the previous printPriceList is replaced or left in place and false is
 			// returned.
 			if (fieldValue.Equals(StringLookup.Get(1524)))
 			{
-				printPriceList = Json.GetPrintPrice(printPrice);
+				printPriceList = Json.GetPrintPrice(response);
 				if (printPriceList == null)
 				{
 					return false;
@@ -168,70 +168,69 @@ public class Work
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static float MoneyCalculation(PrintPrice printPrice, int color, int duplex, int paper_size, int pageNumber, int printCount, out int pageCount)
 	{
-		int num = pageNumber;
-		float num2 = 0f;
-		float f;
+		int sheets = pageNumber;
+		float unitPrice;
 		// Paper size 9 or above is billed at the A4 rate and exactly 8 at the A3 rate. Colour 1
 		// uses the black prices and colour 2 the coloured prices. Duplex 1 is single-sided, and 2,
 		// 3 and 4 are double-sided.
-		if (color == 1 && duplex == 1 && (paper_size == 9 || paper_size > 9))
+		if (color == 1 && duplex == 1 && paper_size >= 9)
 		{
-			f = printPrice.black_a4_single;
+			unitPrice = printPrice.black_a4_single;
 		}
 		else if (color == 1 && duplex == 1 && paper_size == 8)
 		{
-			f = printPrice.black_a3_single;
+			unitPrice = printPrice.black_a3_single;
 		}
-		else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && (paper_size == 9 || paper_size > 9))
+		else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size >= 9)
 		{
-			f = printPrice.black_a4_double;
+			unitPrice = printPrice.black_a4_double;
 			// Duplex prints two pages per sheet, so billing is by sheets: 5 pages become ceil(5 /
 			// 2) = 3 sheets.
-			num = (int)Math.Ceiling((float)num / 2f);
+			sheets = (int)Math.Ceiling(sheets / 2f);
 			// A zero or negative page count still bills one sheet on the duplex paths, while the
 			// single-sided paths bill zero.
-			if (num <= 0)
+			if (sheets <= 0)
 			{
-				num = 1;
+				sheets = 1;
 			}
 		}
 		else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size == 8)
 		{
-			f = printPrice.black_a3_double;
+			unitPrice = printPrice.black_a3_double;
 			if (duplex == 4)
 			{
 				// Only the A3 duplex mode 4 divides by four. For example, 10 pages become ceil(10
 				// / 4) = 3 sheets, and A4 mode 4 still divides by two.
-				num = (int)Math.Ceiling((float)num / 4f);
-				if (num <= 0)
+				sheets = (int)Math.Ceiling(sheets / 4f);
+				if (sheets <= 0)
 				{
-					num = 1;
+					sheets = 1;
 				}
 			}
 			else
 			{
-				num = (int)Math.Ceiling((float)num / 2f);
-				if (num <= 0)
+				sheets = (int)Math.Ceiling(sheets / 2f);
+				if (sheets <= 0)
 				{
-					num = 1;
+					sheets = 1;
 				}
 			}
 		}
-		else if (color == 2 && duplex == 1 && (paper_size == 9 || paper_size > 9))
+		else if (color == 2 && duplex == 1 && paper_size >= 9)
 		{
-			f = printPrice.colored_a4_single;
+			unitPrice = printPrice.colored_a4_single;
 		}
 		else if (color == 2 && duplex == 1 && paper_size == 8)
 		{
-			f = printPrice.colored_a3_single;
+			unitPrice = printPrice.colored_a3_single;
 		}
-		else if (color == 2 && (duplex == 2 || duplex == 3 || duplex == 4) && (paper_size == 9 || paper_size > 9))
+		else if (color == 2 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size >= 9)
 		{
-			f = printPrice.colored_a4_double;
-			num = (int)Math.Ceiling((float)num / 2f);
-			if (num <= 0)
+			unitPrice = printPrice.colored_a4_double;
+			sheets = (int)Math.Ceiling(sheets / 2f);
+			if (sheets <= 0)
 			{
-				num = 1;
+				sheets = 1;
 			}
 		}
 		else
@@ -240,32 +239,31 @@ public class Work
 			// pageCount is still set, using the page count without any duplex division.
 			if (color != 2 || (duplex != 2 && duplex != 3 && duplex != 4) || paper_size != 8)
 			{
-				pageCount = num * printCount;
+				pageCount = sheets * printCount;
 				return -1f;
 			}
-			f = printPrice.colored_a3_double;
+			unitPrice = printPrice.colored_a3_double;
 			if (duplex == 4)
 			{
-				num = (int)Math.Ceiling((float)num / 4f);
-				if (num <= 0)
+				sheets = (int)Math.Ceiling(sheets / 4f);
+				if (sheets <= 0)
 				{
-					num = 1;
+					sheets = 1;
 				}
 			}
 			else
 			{
-				num = (int)Math.Ceiling((float)num / 2f);
-				if (num <= 0)
+				sheets = (int)Math.Ceiling(sheets / 2f);
+				if (sheets <= 0)
 				{
-					num = 1;
+					sheets = 1;
 				}
 			}
 		}
 		// This is the worked charge. With 5 pages, A4 duplex and 3 copies, pageCount is 3 * 3 = 9,
 		// and the charge is 9 times the unit price.
-		pageCount = num * printCount;
-		num2 = f * (float)pageCount;
-		return num2;
+		pageCount = sheets * printCount;
+		return unitPrice * pageCount;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -273,20 +271,20 @@ public class Work
 	{
 		string requestUrl = WorkApiUrl + StringLookup.Get(7174);
 		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7250) + filename + StringLookup.Get(7274) + fileurl + StringLookup.Get(7296) + dm_orientation + StringLookup.Get(1892) + dm_paper_size + StringLookup.Get(1926) + dm_copies + StringLookup.Get(1842) + dm_color + StringLookup.Get(1866) + dm_duplex + StringLookup.Get(7332) + print_pages + StringLookup.Get(7362) + print_money + StringLookup.Get(1952) + filepages + StringLookup.Get(7392) + filesizes + StringLookup.Get(7418) + filepdf;
-		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
-		if (text == null)
+		string response = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
+		if (response == null)
 		{
 			return null;
 		}
 		// Unlike GetPrintPrice, a response whose status matches neither value is turned into null.
-		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), text);
+		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), response);
 		if (fieldValue.Equals(StringLookup.Get(1524)))
 		{
-			return text;
+			return response;
 		}
 		if (fieldValue.Equals(StringLookup.Get(430)))
 		{
-			return text;
+			return response;
 		}
 		return null;
 	}
@@ -296,33 +294,28 @@ public class Work
 	{
 		string requestUrl = WorkApiUrl + StringLookup.Get(7440);
 		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7532) + out_trade_no;
-		string result = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
-		if (result == null)
-		{
-			return null;
-		}
-		return result;
+		return Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static string SetPrinterState(string upload_id, string hostprinter_state, string pirnt_money, string hostprinter_id, string dm_color, string dm_duplex, string dm_paper_size, string dm_copies, string print_pages)
+	public static string SetPrinterState(string upload_id, string hostprinter_state, string print_money, string hostprinter_id, string dm_color, string dm_duplex, string dm_paper_size, string dm_copies, string print_pages)
 	{
-		string requestUrl = string.Concat(WorkApiUrl, StringLookup.Get(7556));
-		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7640) + upload_id + StringLookup.Get(7666) + hostprinter_state + StringLookup.Get(7708) + pirnt_money + StringLookup.Get(7112) + hostprinter_id + StringLookup.Get(1842) + dm_color + StringLookup.Get(1866) + dm_duplex + StringLookup.Get(1892) + dm_paper_size + StringLookup.Get(1926) + dm_copies + StringLookup.Get(7332) + print_pages;
-		string text = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
-		if (text == null)
+		string requestUrl = WorkApiUrl + StringLookup.Get(7556);
+		string param = StringLookup.Get(7028) + host_id + StringLookup.Get(7048) + token + StringLookup.Get(7066) + machine_code + StringLookup.Get(7098) + ver + StringLookup.Get(7640) + upload_id + StringLookup.Get(7666) + hostprinter_state + StringLookup.Get(7708) + print_money + StringLookup.Get(7112) + hostprinter_id + StringLookup.Get(1842) + dm_color + StringLookup.Get(1866) + dm_duplex + StringLookup.Get(1892) + dm_paper_size + StringLookup.Get(1926) + dm_copies + StringLookup.Get(7332) + print_pages;
+		string response = Tool.PostWebRequest(requestUrl, param, Encoding.UTF8, 15000);
+		if (response == null)
 		{
 			return null;
 		}
 		// As with the upload, any status other than the two accepted values returns null.
-		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), text);
+		string fieldValue = Json.GetFieldValue(StringLookup.Get(1740), response);
 		if (fieldValue.Equals(StringLookup.Get(1524)))
 		{
-			return text;
+			return response;
 		}
 		if (fieldValue.Equals(StringLookup.Get(430)))
 		{
-			return text;
+			return response;
 		}
 		return null;
 	}
@@ -331,43 +324,42 @@ public class Work
 	public static int GetOfficeNumber()
 	{
 		int result = 0;
-		RegistryKey registryKey = Registry.LocalMachine;
 		// The view is chosen to match the OS bitness, so that a 32-bit process on 64-bit Windows
 		// still reads the 64-bit hive.
-		registryKey = ((!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64));
-		RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.Get(7738));
-		RegistryKey registryKey3 = registryKey.OpenSubKey(StringLookup.Get(7804));
-		RegistryKey registryKey4 = registryKey.OpenSubKey(StringLookup.Get(7870));
-		RegistryKey registryKey5 = registryKey.OpenSubKey(StringLookup.Get(7936));
-		RegistryKey registryKey6 = registryKey.OpenSubKey(StringLookup.Get(8002));
-		RegistryKey registryKey7 = registryKey.OpenSubKey(StringLookup.Get(8068));
+		RegistryKey baseKey = (!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+		RegistryKey office11 = baseKey.OpenSubKey(StringLookup.Get(7738));
+		RegistryKey office12 = baseKey.OpenSubKey(StringLookup.Get(7804));
+		RegistryKey office13 = baseKey.OpenSubKey(StringLookup.Get(7870));
+		RegistryKey office14 = baseKey.OpenSubKey(StringLookup.Get(7936));
+		RegistryKey office15 = baseKey.OpenSubKey(StringLookup.Get(8002));
+		RegistryKey office16 = baseKey.OpenSubKey(StringLookup.Get(8068));
 		// The keys are tested from oldest to newest, and each hit overwrites the result, so the
 		// highest installed version wins. If none of the keys exists, the result is 0.
-		if (registryKey2 != null)
+		if (office11 != null)
 		{
 			result = 11;
 		}
-		if (registryKey3 != null)
+		if (office12 != null)
 		{
 			result = 12;
 		}
-		if (registryKey4 != null)
+		if (office13 != null)
 		{
 			result = 13;
 		}
-		if (registryKey5 != null)
+		if (office14 != null)
 		{
 			result = 14;
 		}
-		if (registryKey6 != null)
+		if (office15 != null)
 		{
 			result = 15;
 		}
-		if (registryKey7 != null)
+		if (office16 != null)
 		{
 			result = 16;
 		}
-		foreach (RegistryKey key in new RegistryKey[] { registryKey2, registryKey3, registryKey4, registryKey5, registryKey6, registryKey7, registryKey })
+		foreach (RegistryKey key in new RegistryKey[] { office11, office12, office13, office14, office15, office16, baseKey })
 		{
 			key?.Close();
 		}
@@ -385,17 +377,16 @@ public class Work
 		int result = 0;
 		if (officeNumber > 0)
 		{
-			RegistryKey registryKey = Registry.CurrentUser;
-			registryKey = ((!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64));
+			RegistryKey baseKey = (!Environment.Is64BitOperatingSystem) ? RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32) : RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
 			// The subkey path is built from the version number found by GetOfficeNumber.
-			RegistryKey registryKey2 = registryKey.OpenSubKey(StringLookup.Get(8134) + officeNumber.ToString() + StringLookup.Get(8190));
-			registryKey.Close();
-			if (registryKey2 == null)
+			RegistryKey officeKey = baseKey.OpenSubKey(StringLookup.Get(8134) + officeNumber.ToString() + StringLookup.Get(8190));
+			baseKey.Close();
+			if (officeKey == null)
 			{
 				return result;
 			}
-			object value = registryKey2.GetValue(StringLookup.Get(8224), null);
-			registryKey2.Close();
+			object value = officeKey.GetValue(StringLookup.Get(8224), null);
+			officeKey.Close();
 			if (value != null)
 			{
 				return 1;
@@ -410,33 +401,31 @@ public class Work
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string MakePcHookMD5(string input, string key)
 	{
-		string text = MakeMD5(input, 16);
-		return text.Substring(0, 4);
+		return MakeMD5(input, 16).Substring(0, 4);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string MakeMD5(string input, int coda)
 	{
-		MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
+		MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 		// Encoding.Default is the machine's ANSI code page, so non-ASCII input can hash
 		// differently on machines with other locale settings.
-		byte[] array = mD5CryptoServiceProvider.ComputeHash(Encoding.Default.GetBytes(input));
+		byte[] hash = md5.ComputeHash(Encoding.Default.GetBytes(input));
 		StringBuilder stringBuilder = new StringBuilder();
-		int num = 0;
 		if (coda == 16)
 		{
 			// The 16 form takes only the eight middle bytes of the hash, indexes 4 to 11. Any
 			// other coda value uses all 16 bytes.
-			for (num = 4; num <= 11; num++)
+			for (int i = 4; i <= 11; i++)
 			{
-				stringBuilder.Append(array[num].ToString(StringLookup.Get(8262)));
+				stringBuilder.Append(hash[i].ToString(StringLookup.Get(8262)));
 			}
 		}
 		else
 		{
-			for (num = 0; num <= 15; num++)
+			for (int i = 0; i <= 15; i++)
 			{
-				stringBuilder.Append(array[num].ToString(StringLookup.Get(8262)));
+				stringBuilder.Append(hash[i].ToString(StringLookup.Get(8262)));
 			}
 		}
 		return stringBuilder.ToString();
@@ -447,20 +436,19 @@ public class Work
 	{
 		// A launch happens only when the named window is not found and no process with the checked
 		// name is running. This avoids starting a second instance.
-		bool flag = WindowsPro.IsFindExist(name);
-		if (flag)
+		if (WindowsPro.IsFindExist(name))
 		{
 			return;
 		}
-		flag = false;
+		bool running = false;
 		foreach (Process process in Process.GetProcesses())
 		{
 			if (process.ProcessName.Equals(StringLookup.Get(8270)))
 			{
-				flag = true;
+				running = true;
 			}
 		}
-		if (flag)
+		if (running)
 		{
 			return;
 		}
@@ -489,19 +477,19 @@ public class Work
 		if (topWindow.ToInt32() > 0)
 		{
 			StringBuilder stringBuilder = new StringBuilder(512);
-			int windowText = WindowsPro.GetWindowText(topWindow, stringBuilder, stringBuilder.Capacity);
+			WindowsPro.GetWindowText(topWindow, stringBuilder, stringBuilder.Capacity);
 			if (!stringBuilder.ToString().Equals(StringLookup.Get(3246)))
 			{
-				int num = WindowsPro.FindHandle(StringLookup.Get(3246));
-				if (num > 0)
+				int kioskWindow = WindowsPro.FindHandle(StringLookup.Get(3246));
+				if (kioskWindow > 0)
 				{
 					// Show code 3 maximises the window. A fixed-width kiosk is only brought to the
 					// front and keeps its size.
 					if (is_fixed_width == 0)
 					{
-						WindowsPro.ShowWindow((IntPtr)num, 3);
+						WindowsPro.ShowWindow((IntPtr)kioskWindow, 3);
 					}
-					WindowsPro.ShowTopWindow((IntPtr)num);
+					WindowsPro.ShowTopWindow((IntPtr)kioskWindow);
 				}
 			}
 		}
