@@ -195,15 +195,15 @@ namespace PrintUI
                 dm_copies = int.Parse(item_dm_copies);
 
                 //比对新文件是否已经处理过了，是就返回成功
-                string ss1, ss2,ss3;
+                string baseName, mark, expectedMark;
                 if (filename.LastIndexOf("_")>0)
                 {
                     try
                     {
-                        ss1 = filename.Substring(0,  filename.LastIndexOf("_"));
-                        ss2 = filename.Substring(filename.LastIndexOf("_")+1,  filename.LastIndexOf(".") - filename.LastIndexOf("_")-1);
-                        ss3 = Work.MakePcHookMD5(ss1, Work.pc_hook_md5_key);
-                        if (ss2.Equals(ss3))
+                        baseName = filename.Substring(0,  filename.LastIndexOf("_"));
+                        mark = filename.Substring(filename.LastIndexOf("_")+1,  filename.LastIndexOf(".") - filename.LastIndexOf("_")-1);
+                        expectedMark = Work.MakePcHookMD5(baseName, Work.pc_hook_md5_key);
+                        if (mark.Equals(expectedMark))
                         {
                             Program.return_code = 666014;
                             Application.Exit();
@@ -328,10 +328,9 @@ namespace PrintUI
             {
                 try
                 {
-                    string url_temp = url;
                     QRCodeEncoder qrCodeEncoder = new QRCodeEncoder();
                     qrCodeEncoder.QRCodeVersion = i;
-                    Bitmap map = qrCodeEncoder.Encode(url_temp, System.Text.Encoding.UTF8);
+                    Bitmap map = qrCodeEncoder.Encode(url, System.Text.Encoding.UTF8);
                     map.Save(Tool.GetFilePath("~tmpqrcode.jpg"));
                     map.Dispose();
                     qrcode_path = Tool.GetFilePath("~tmpqrcode.jpg");
