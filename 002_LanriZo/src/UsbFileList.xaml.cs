@@ -390,8 +390,8 @@ namespace LanriZo
             // that exists.
             for (int i = 1; i < 10; i++)//自动打开主机一体机上的USB盘
             {
-                string alisa = "usb" + i;
-                string usb_path = Tool.ReadIniData("AppSet", alisa, "", Tool.GetFilePath("conf/path.ini"));
+                string key = "usb" + i;
+                string usb_path = Tool.ReadIniData("AppSet", key, "", Tool.GetFilePath("conf/path.ini"));
                 if (usb_path != string.Empty&&Directory.Exists(usb_path))
                 {
                     LVDatas.Clear();
@@ -437,8 +437,8 @@ namespace LanriZo
             // 0x3 is OPEN_EXISTING. The volume is opened for read and write with shared access so
             // the eject control code can be sent to it.
             IntPtr drive = CreateFile(path,GENERIC_READ | GENERIC_WRITE,FILE_SHARE_READ| FILE_SHARE_WRITE, IntPtr.Zero , 0x3, 0 , IntPtr.Zero );
-            uint theResult;
-            bool ntOk = DeviceIoControl(drive, (uint)IOCTL_STORAGE_EJECT_MEDIA, IntPtr.Zero, 0, IntPtr.Zero, 0, out theResult, IntPtr.Zero);//弹出 
+            uint bytesReturned;
+            bool ntOk = DeviceIoControl(drive, (uint)IOCTL_STORAGE_EJECT_MEDIA, IntPtr.Zero, 0, IntPtr.Zero, 0, out bytesReturned, IntPtr.Zero);//弹出 
             CloseHandle(drive);
             if (ntOk)
             {
@@ -596,14 +596,14 @@ namespace LanriZo
             ListBoxItemIndex = 0;
             try
             {
-                string[] ss = usb_path.Split('\\');
+                string[] parts = usb_path.Split('\\');
                 // Adds a parent entry only below the drive root. For example, "E:\docs\sub" gives
                 // "E:\docs\", whose file-name part is empty.
-                if(usb_path.Length > 3&&ss.Length>1)
+                if(usb_path.Length > 3&&parts.Length>1)
                 {
                     //添加返回上级<==
-                    string[] pss = { usb_path.Substring(0, usb_path.LastIndexOf("\\") + 1) };
-                    UsbToListData(pss);
+                    string[] parent = { usb_path.Substring(0, usb_path.LastIndexOf("\\") + 1) };
+                    UsbToListData(parent);
                 }
                 //读取文件夹
                 string[] dirs = Directory.GetDirectories(usb_path);
@@ -761,9 +761,9 @@ namespace LanriZo
                     // "report_<md5>.pdf". A name with no dot throws here; the error is logged and
                     // the name is left unchanged.
                     string title = old_name.Substring(0, old_name.LastIndexOf("."));
-                    string hz = old_name.Substring(old_name.LastIndexOf("."));
+                    string ext = old_name.Substring(old_name.LastIndexOf("."));
                     string md5 = Work.MakePcHookMD5(title, Work.pc_hook_md5_key);
-                    fileBrowse.fileName = title + "_" + md5 + hz;
+                    fileBrowse.fileName = title + "_" + md5 + ext;
                 }
                 catch (Exception e)
                 {
@@ -996,9 +996,9 @@ namespace LanriZo
                     // upload id and order number replace the local placeholders before payment.
                     if (error.Equals("false"))
                     {
-                        Order order2 = Json.GetOrder(response);
-                        Work.order.upload.id = order2.upload.id;
-                        Work.order.order_sn = order2.order_sn;
+                        Order serverOrder = Json.GetOrder(response);
+                        Work.order.upload.id = serverOrder.upload.id;
+                        Work.order.order_sn = serverOrder.order_sn;
                     }
                     else
                     {
@@ -1038,15 +1038,15 @@ namespace LanriZo
                         promptWindow.SetShowHide(true);
                     }
                     //第五步：支付成功后配置后实际打印
-                    int is_paper = Work.order.upload.dm_orientation;
+                    int orientation = Work.order.upload.dm_orientation;
                     // Orientation 0 means automatic. A page wider than it is tall prints as 2
                     // (landscape) and changes duplex 2 to 3; otherwise it prints as 1.
-                    if (is_paper == 0)
+                    if (orientation == 0)
                     {
                         //根据pdf判断
                         if (thisPdfWidth > thisPdfHeight)
                         {
-                            is_paper = 2;
+                            orientation = 2;
                             if (Work.order.upload.dm_duplex == 2)
                             {
                                 Work.order.upload.dm_duplex = 3;
@@ -1054,7 +1054,7 @@ namespace LanriZo
                         }
                         else
                         {
-                            is_paper = 1;
+                            orientation = 1;
                         }
                     }
 
@@ -1085,7 +1085,7 @@ namespace LanriZo
                     {
                         Work.order.upload.dm_paper_size = Work.is_fixed_paper_size;
                     }
-                    WPrint.SetPrinterBCSDA3A4(hostPrinter.hostprinter_model, (short)Work.order.upload.dm_color, (short)Work.order.upload.dm_duplex, (short)Work.order.upload.dm_paper_size, (short)is_paper, (short)Work.order.upload.dm_copies);
+                    WPrint.SetPrinterBCSDA3A4(hostPrinter.hostprinter_model, (short)Work.order.upload.dm_color, (short)Work.order.upload.dm_duplex, (short)Work.order.upload.dm_paper_size, (short)orientation, (short)Work.order.upload.dm_copies);
                     Work.ShowDialogWindow(Work.alert_title, "文档打印中...", promptWindow, 0, 0, 0);
                     bool printFile = false;
                     // Printing runs on a worker thread while the loop below keeps the prompt
@@ -1300,8 +1300,8 @@ namespace LanriZo
             string data = Json.GetFieldValue("DATA", response);
             if (error.Equals("false"))
             {
-                Order order2 = Json.GetOrder(response);
-                Work.order.upload.id = order2.upload.id;
+                Order serverOrder = Json.GetOrder(response);
+                Work.order.upload.id = serverOrder.upload.id;
             }
             else
             {
@@ -1327,13 +1327,13 @@ namespace LanriZo
                 }
                 promptWindow.SetShowHide(true);
             }
-            int is_paper = Work.order.upload.dm_orientation;
-            if (is_paper == 0)
+            int orientation = Work.order.upload.dm_orientation;
+            if (orientation == 0)
             {
                 //根据pdf判断
                 if (thisPdfWidth > thisPdfHeight)
                 {
-                    is_paper = 2;
+                    orientation = 2;
                     if (Work.order.upload.dm_duplex == 2)
                     {
                         Work.order.upload.dm_duplex = 3;
@@ -1341,7 +1341,7 @@ namespace LanriZo
                 }
                 else
                 {
-                    is_paper = 1;
+                    orientation = 1;
                 }
             }
 
@@ -1366,7 +1366,7 @@ namespace LanriZo
             {
                 Work.order.upload.dm_paper_size = Work.is_fixed_paper_size;
             }
-            WPrint.SetPrinterBCSDA3A4(hostPrinter.hostprinter_model, (short)Work.order.upload.dm_color, (short)Work.order.upload.dm_duplex, (short)Work.order.upload.dm_paper_size, (short)is_paper, (short)Work.order.upload.dm_copies);
+            WPrint.SetPrinterBCSDA3A4(hostPrinter.hostprinter_model, (short)Work.order.upload.dm_color, (short)Work.order.upload.dm_duplex, (short)Work.order.upload.dm_paper_size, (short)orientation, (short)Work.order.upload.dm_copies);
             Work.ShowDialogWindow(Work.alert_title, "文档打印中...", promptWindow, 0, 0, 0);
             bool printFile = WPrint.PrintFile(hostPrinter.hostprinter_model, pdfPath);
             if (!printFile)
