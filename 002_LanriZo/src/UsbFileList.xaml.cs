@@ -557,8 +557,7 @@ namespace LanriZo
                                 if (di.DriveType == System.IO.DriveType.Removable)
                                 {
                                     panfu = di.Name;
-                                    string usb_path = "U盘插入成功！\r\n文件列表："  + di.Name.ToString() + "现有的文件";
-                                    label1.Content = usb_path;//原为usb,现在变成usb现有的文件
+                                    label1.Content = "U盘插入成功！\r\n文件列表："  + di.Name.ToString() + "现有的文件";//原为usb,现在变成usb现有的文件
                                     LVDatas.Clear();
                                     UsbToListView(di.Name);
                                     listBox1.ItemsSource = LVDatas;
@@ -864,7 +863,6 @@ namespace LanriZo
                         return false;
                     }
 
-                    HostPrinter hostPrinter = null;
                     // Any earlier prompt is closed before a new one is made, so only one loading
                     // dialog exists at a time.
                     if (promptWindow != null)
@@ -878,7 +876,7 @@ namespace LanriZo
                     }
                     promptWindow.SetContent("文档加载中...");
                     promptWindow.SetShowHide(false);
-                    hostPrinter = WPrint.GetReadyPrinter(Work.order.upload.dm_paper_size, Work.order.upload.dm_color, Work.order.upload.dm_duplex);
+                    HostPrinter hostPrinter = WPrint.GetReadyPrinter(Work.order.upload.dm_paper_size, Work.order.upload.dm_color, Work.order.upload.dm_duplex);
                     if (hostPrinter == null)
                     {
                         Work.ShowDialogWindow(Work.alert_title, "打印失败，没有检测到可用的打印机！", null, 110, 1, 20);
@@ -1227,8 +1225,7 @@ namespace LanriZo
                 Work.ShowDialogWindow(Work.alert_title, "订单打印项目文件为空，打印错误！", null, 110, 1, 20);
                 return;
             }
-            HostPrinter hostPrinter = null;
-            hostPrinter = WPrint.GetReadyPrinter(Work.order.upload.dm_paper_size, Work.order.upload.dm_color, Work.order.upload.dm_duplex);
+            HostPrinter hostPrinter = WPrint.GetReadyPrinter(Work.order.upload.dm_paper_size, Work.order.upload.dm_color, Work.order.upload.dm_duplex);
             if (hostPrinter == null)
             {
                 Work.ShowDialogWindow(Work.alert_title, "打印失败，没有检测到可用的打印机！", null, 110, 1, 20);
