@@ -842,7 +842,7 @@ namespace LanriZo
                     // The A4 check applies only when paper tracking is on and paper size 9 is
                     // chosen. A job is rejected when it would leave 0 sheets or fewer, e.g. 10
                     // sheets left and 10 pages is rejected.
-                    if (Work.paper_init_a4 > 0 && (Work.paper_init_a4_count - Work.order.upload.print_pages) <= 0&& Work.order.upload.dm_paper_size == 9)
+                    if (Work.paper_init_a4 > 0 && (Work.paper_init_a4_count - Work.order.upload.print_pages) <= 0&& Work.order.upload.dm_paper_size == (int)DMPAPER.A4)
                     {
                         Work.ShowDialogWindow(Work.alert_title, "打印失败，A4打印纸不足，请添加纸张！", null, 110, 1, 20);
                         timeCount = 1;
@@ -853,7 +853,7 @@ namespace LanriZo
                     }
                     // The ink check applies only when dm_color is 1 (black, the colour the count is
                     // taken for) and ink tracking is on, using the same "would reach 0 or less" rule.
-                    if (Work.ink_init_black > 0 && (Work.ink_init_black_count - Work.order.upload.print_pages) <= 0 && Work.order.upload.dm_color == 1)
+                    if (Work.ink_init_black > 0 && (Work.ink_init_black_count - Work.order.upload.print_pages) <= 0 && Work.order.upload.dm_color == (int)DMCOLOR.DMCOLOR_MONOCHROME)
                     {
                         Work.ShowDialogWindow(Work.alert_title, "打印失败，墨盒余量不足，请添加墨盒！", null, 110, 1, 20);
                         timeCount = 1;
@@ -1045,9 +1045,9 @@ namespace LanriZo
                         if (thisPdfWidth > thisPdfHeight)
                         {
                             orientation = 2;
-                            if (Work.order.upload.dm_duplex == 2)
+                            if (Work.order.upload.dm_duplex == (int)DMDUP.DMDUP_VERTICAL)
                             {
-                                Work.order.upload.dm_duplex = 3;
+                                Work.order.upload.dm_duplex = (int)DMDUP.DMDUP_HORIZONTAL;
                             }
                         }
                         else
@@ -1124,7 +1124,7 @@ namespace LanriZo
                         //设置打印机状态
                         Work.SetPrinterState(Work.order.upload.id.ToString(), hostPrinter.hostPrinterState.hostprinter_error_code.ToString(), Work.order.order_amount.ToString("0.00"), hostPrinter.hostprinter_id.ToString(), Work.order.upload.dm_color.ToString(), Work.order.upload.dm_duplex.ToString(), Work.order.upload.dm_paper_size.ToString(), Work.order.upload.dm_copies.ToString(), Work.order.upload.print_pages.ToString());
                         //A4，纸张剩-打印页
-                        if (Work.paper_init_a4 > 0 && Work.order.upload.dm_paper_size == 9)
+                        if (Work.paper_init_a4 > 0 && Work.order.upload.dm_paper_size == (int)DMPAPER.A4)
                         {
                             // The paper count is lowered by the pages per copy and saved to the
                             // ini file, so it survives a restart.
@@ -1139,7 +1139,7 @@ namespace LanriZo
                         if (Work.ink_init_black > 0)
                         {
                             // Black ink is counted down only for jobs with dm_color 1.
-                            if (Work.order.upload.dm_color == 1)
+                            if (Work.order.upload.dm_color == (int)DMCOLOR.DMCOLOR_MONOCHROME)
                             {
                                 Work.ink_init_black_count = Work.ink_init_black_count - Work.order.upload.print_pages;
                                 bool is_write_usage = Tool.WriteIniData(Work.server_domain_copy, "ink_init_black_count", Work.ink_init_black_count.ToString(), Tool.GetFilePath(Work.ini_path));
@@ -1331,9 +1331,9 @@ namespace LanriZo
                 if (thisPdfWidth > thisPdfHeight)
                 {
                     orientation = 2;
-                    if (Work.order.upload.dm_duplex == 2)
+                    if (Work.order.upload.dm_duplex == (int)DMDUP.DMDUP_VERTICAL)
                     {
-                        Work.order.upload.dm_duplex = 3;
+                        Work.order.upload.dm_duplex = (int)DMDUP.DMDUP_HORIZONTAL;
                     }
                 }
                 else
