@@ -657,14 +657,14 @@ namespace LanriZo
 				// Stock is checked only when tracking is on (the initial value is above zero). The
 				// remaining count must be strictly greater than the pages. For example, 10 sheets
 				// left and 10 pages to print is refused.
-				if (Work.paper_init_a4 > 0 && Work.paper_init_a4_count - Work.order.upload.print_pages <= 0 && Work.order.upload.dm_paper_size == 9)
+				if (Work.paper_init_a4 > 0 && Work.paper_init_a4_count - Work.order.upload.print_pages <= 0 && Work.order.upload.dm_paper_size == (int)DMPAPER.A4)
 				{
 					Work.ShowDialogWindow("提示：", "A4纸张不够打印机本次打印,请联系管理员！", null, 110, 1, 20);
 					this.inputCode = "";
 					this.Update_Code(this.inputCode);
 					return;
 				}
-				if (Work.ink_init_black > 0 && Work.ink_init_black_count - Work.order.upload.print_pages <= 0 && Work.order.upload.dm_color == 1)
+				if (Work.ink_init_black > 0 && Work.ink_init_black_count - Work.order.upload.print_pages <= 0 && Work.order.upload.dm_color == (int)DMCOLOR.DMCOLOR_MONOCHROME)
 				{
 					Work.ShowDialogWindow("提示：", "黑色墨水不够打印机本次打印,请联系管理员！", null, 110, 1, 20);
 					this.inputCode = "";
@@ -728,11 +728,11 @@ namespace LanriZo
 					int num2 = Work.ShowDialogWindow("提示：", "暂无指定纸张大小打印机，是否切换至A3打印？\n", null, 200, 1, 20);
 					if (num2 == 3)
 					{
-						Work.order.upload.dm_paper_size = 8;
+						Work.order.upload.dm_paper_size = (int)DMPAPER.A3;
 						int j = 0;
 						while (j < Work.order.upload_list.Count)
 						{
-							Work.order.upload_list[j].dm_paper_size = 8;
+							Work.order.upload_list[j].dm_paper_size = (int)DMPAPER.A3;
 							j++;
 						}
 						continue;
@@ -743,11 +743,11 @@ namespace LanriZo
 					int num3 = Work.ShowDialogWindow("提示：", "暂无彩色打印机，是否切换至黑白打印？\n", null, 200, 1, 20);
 					if (num3 == 3)
 					{
-						Work.order.upload.dm_color = 1;
+						Work.order.upload.dm_color = (int)DMCOLOR.DMCOLOR_MONOCHROME;
 						int k = 0;
 						while (k < Work.order.upload_list.Count)
 						{
-							Work.order.upload_list[k].dm_color = 1;
+							Work.order.upload_list[k].dm_color = (int)DMCOLOR.DMCOLOR_MONOCHROME;
 							k++;
 						}
 						continue;
@@ -768,14 +768,14 @@ namespace LanriZo
 					this.Update_Code(this.inputCode);
 					return;
 				}
-				Work.order.upload.dm_duplex = 1;
+				Work.order.upload.dm_duplex = (int)DMDUP.DMDUP_SIMPLEX;
 				// When printing falls back to single-sided, the page count goes back to the file's
 				// own page count before the price is worked out.
 				Work.order.upload.print_pages = Work.order.upload.filepages;
 				int l = 0;
 				while (l < Work.order.upload_list.Count)
 				{
-					Work.order.upload_list[l].dm_duplex = 1;
+					Work.order.upload_list[l].dm_duplex = (int)DMDUP.DMDUP_SIMPLEX;
 					l++;
 				}
 			}
@@ -1047,9 +1047,9 @@ namespace LanriZo
 						if (pdfWidth > pdfHeight)
 						{
 							dm_orientation = 2;
-							if (Work.order.upload.dm_duplex == 2)
+							if (Work.order.upload.dm_duplex == (int)DMDUP.DMDUP_VERTICAL)
 							{
-								Work.order.upload.dm_duplex = 3;
+								Work.order.upload.dm_duplex = (int)DMDUP.DMDUP_HORIZONTAL;
 							}
 						}
 						else
@@ -1121,7 +1121,7 @@ namespace LanriZo
 						Work.SetPrinterState(Work.order.upload.id.ToString(), hostPrinter.hostPrinterState.hostprinter_error_code.ToString(), Work.order.order_amount.ToString("f2"), hostPrinter.hostprinter_id.ToString(), Work.order.upload.dm_color.ToString(), Work.order.upload.dm_duplex.ToString(), Work.order.upload.dm_paper_size.ToString(), Work.order.upload.dm_copies.ToString(), "");
 						// Stock counts are lowered by print_pages and written back to the ini
 						// file. A failed write is only logged.
-						if (Work.paper_init_a4 > 0 && Work.order.upload.dm_paper_size == 9)
+						if (Work.paper_init_a4 > 0 && Work.order.upload.dm_paper_size == (int)DMPAPER.A4)
 						{
 							Work.paper_init_a4_count -= Work.order.upload.print_pages;
 							result = Tool.WriteIniData(Work.server_domain_copy, "paper_init_a4_count", Work.paper_init_a4_count.ToString(), Tool.GetFilePath(Work.ini_path));
@@ -1130,7 +1130,7 @@ namespace LanriZo
 								Tool.Log(Work.logFile, "Work", "A4 paper_init_a4_count error", Work.paper_init_a4_count.ToString());
 							}
 						}
-						if (Work.ink_init_black > 0 && Work.order.upload.dm_color == 1)
+						if (Work.ink_init_black > 0 && Work.order.upload.dm_color == (int)DMCOLOR.DMCOLOR_MONOCHROME)
 						{
 							Work.ink_init_black_count -= Work.order.upload.print_pages;
 							result = Tool.WriteIniData(Work.server_domain_copy, "ink_init_black_count", Work.ink_init_black_count.ToString(), Tool.GetFilePath(Work.ini_path));
