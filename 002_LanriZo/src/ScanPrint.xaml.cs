@@ -417,9 +417,6 @@ namespace LanriZo
 			FileStream fs;
 			StreamWriter sw;
 			bool result;
-			bool result2;
-			bool result3;
-			bool result4;
 			string response = null;
 			string msg;           	                                                           
 			HostPrinter hostPrinter;
@@ -453,7 +450,7 @@ namespace LanriZo
 					sw.Flush();
 					sw.Close();
 				}
-				catch (Exception ex3)
+				catch (Exception ex)
 				{
 					Work.ShowDialogWindow("提示：", "创建文件，请联系管理员！", null, 110, 1, 20);
 				}
@@ -497,8 +494,8 @@ namespace LanriZo
 			if (Work.paper_init_a3 > 0 && this.inputCode.Equals(Work.paper_init_a3_password.ToString()))
 			{
 				Tool.Log(Work.logFile, "Work", "paper_init_a3", Work.paper_init_a3_password.ToString() + "\\" + Work.paper_init_a3.ToString());
-				result2 = Tool.WriteIniData(Work.server_domain_copy, "paper_init_a3_count", Work.paper_init_a3.ToString(), Tool.GetFilePath(Work.ini_path));
-				if (result2)
+				result = Tool.WriteIniData(Work.server_domain_copy, "paper_init_a3_count", Work.paper_init_a3.ToString(), Tool.GetFilePath(Work.ini_path));
+				if (result)
 				{
 					Work.ShowDialogWindow("提示：", "系统纸张库存A3已初始化！", null, 110, 1, 20);
 					Work.paper_init_a3 = int.Parse(Tool.ReadIniData(Work.server_domain_copy, "paper_init_a3", "0", Tool.GetFilePath(Work.ini_path)));
@@ -518,8 +515,8 @@ namespace LanriZo
 			if (Work.ink_init_black > 0 && this.inputCode.Equals(Work.ink_init_black_password.ToString()))
 			{
 				Tool.Log(Work.logFile, "Work", "ink_init_black", Work.ink_init_black_password.ToString() + "\\" + Work.ink_init_black.ToString());
-				result3 = Tool.WriteIniData(Work.server_domain_copy, "ink_init_black_count", Work.ink_init_black.ToString(), Tool.GetFilePath(Work.ini_path));
-				if (result3)
+				result = Tool.WriteIniData(Work.server_domain_copy, "ink_init_black_count", Work.ink_init_black.ToString(), Tool.GetFilePath(Work.ini_path));
+				if (result)
 				{
 					Work.ShowDialogWindow("提示：", "系统墨粉库存黑色已初始化！", null, 110, 1, 20);
 					Work.ink_init_black = int.Parse(Tool.ReadIniData(Work.server_domain_copy, "ink_init_black", "0", Tool.GetFilePath(Work.ini_path)));
@@ -539,8 +536,8 @@ namespace LanriZo
 			if (Work.ink_init_color > 0 && this.inputCode.Equals(Work.ink_init_color_password.ToString()))
 			{
 				Tool.Log(Work.logFile, "Work", "ink_init_color", Work.ink_init_color_password.ToString() + "\\" + Work.ink_init_color.ToString());
-				result4 = Tool.WriteIniData(Work.server_domain_copy, "ink_init_color_count", Work.ink_init_color.ToString(), Tool.GetFilePath(Work.ini_path));
-				if (result4)
+				result = Tool.WriteIniData(Work.server_domain_copy, "ink_init_color_count", Work.ink_init_color.ToString(), Tool.GetFilePath(Work.ini_path));
+				if (result)
 				{
 					Work.ShowDialogWindow("提示：", "系统墨粉库存彩色已初始化！", null, 110, 1, 20);
 					Work.ink_init_color = int.Parse(Tool.ReadIniData(Work.server_domain_copy, "ink_init_color", "0", Tool.GetFilePath(Work.ini_path)));
@@ -677,8 +674,8 @@ namespace LanriZo
 				{
 					break;
 				}
-				int num = Work.ShowDialogWindow("提示：", "该文件已经打印完成!\r点击【确认】按钮继续复印,点击【取消】按钮返回.", null, 120, 1, 60);
-				if (num != 2)
+				int reprintChoice = Work.ShowDialogWindow("提示：", "该文件已经打印完成!\r点击【确认】按钮继续复印,点击【取消】按钮返回.", null, 120, 1, 60);
+				if (reprintChoice != 2)
 				{
 					this.inputCode = "";
 					this.Update_Code(this.inputCode);
@@ -725,8 +722,8 @@ namespace LanriZo
 				}
 				if (hostPrinter.use_null_status == 2)
 				{
-					int num2 = Work.ShowDialogWindow("提示：", "暂无指定纸张大小打印机，是否切换至A3打印？\n", null, 200, 1, 20);
-					if (num2 == 3)
+					int a3Choice = Work.ShowDialogWindow("提示：", "暂无指定纸张大小打印机，是否切换至A3打印？\n", null, 200, 1, 20);
+					if (a3Choice == 3)
 					{
 						Work.order.upload.dm_paper_size = (int)DMPAPER.A3;
 						int j = 0;
@@ -740,8 +737,8 @@ namespace LanriZo
 				}
 				if (hostPrinter.use_null_status == 4)
 				{
-					int num3 = Work.ShowDialogWindow("提示：", "暂无彩色打印机，是否切换至黑白打印？\n", null, 200, 1, 20);
-					if (num3 == 3)
+					int monoChoice = Work.ShowDialogWindow("提示：", "暂无彩色打印机，是否切换至黑白打印？\n", null, 200, 1, 20);
+					if (monoChoice == 3)
 					{
 						Work.order.upload.dm_color = (int)DMCOLOR.DMCOLOR_MONOCHROME;
 						int k = 0;
@@ -761,8 +758,8 @@ namespace LanriZo
 					this.Update_Code(this.inputCode);
 					return;
 				}
-				int num4 = Work.ShowDialogWindow("提示：", "暂无双面打印机，是否切换至单面打印？\n", null, 200, 1, 20);
-				if (num4 != 3)
+				int simplexChoice = Work.ShowDialogWindow("提示：", "暂无双面打印机，是否切换至单面打印？\n", null, 200, 1, 20);
+				if (simplexChoice != 3)
 				{
 					this.inputCode = "";
 					this.Update_Code(this.inputCode);
@@ -810,11 +807,11 @@ namespace LanriZo
 					// 240 passes of 500 ms give up after about 120 s, the same limit passed to
 					// Tool.HttpDownloadFile. A timeout leaves downPath empty, which is reported as
 					// a failed download.
-					int x = 240;
+					int triesLeft = 240;
 					while (waitPrint)
 					{
-						x--;
-						if (x <= 0)
+						triesLeft--;
+						if (triesLeft <= 0)
 						{
 							downPath = "";                                                                
 							break;
@@ -850,17 +847,17 @@ namespace LanriZo
 					}
 					count++;
 					Work.ShowDialogWindow("提示：", "正在下载打印文件...", this.promptWindow, 0, 0, 0);
-					string downPath2 = Work.order.upload_list[i].down_path;
+					string downPath = Work.order.upload_list[i].down_path;
 					// The name runs from just after the last backslash up to the last dot, when
 					// that dot comes after the backslash; otherwise it runs to the end of the
 					// path.
-					int num5 = downPath2.Length - (downPath2.LastIndexOf("\\") + 1);
-					if (downPath2.LastIndexOf(".") > 0 && downPath2.LastIndexOf(".") > downPath2.LastIndexOf("\\"))
+					int nameLength = downPath.Length - (downPath.LastIndexOf("\\") + 1);
+					if (downPath.LastIndexOf(".") > 0 && downPath.LastIndexOf(".") > downPath.LastIndexOf("\\"))
 					{
-						num5 = downPath2.LastIndexOf(".") - downPath2.LastIndexOf("\\") - 1;
+						nameLength = downPath.LastIndexOf(".") - downPath.LastIndexOf("\\") - 1;
 					}
-					string file_down_name = downPath2.Substring(downPath2.LastIndexOf("\\") + 1, num5);
-					string text = "";
+					string file_down_name = downPath.Substring(downPath.LastIndexOf("\\") + 1, nameLength);
+					string pdfName = "";
 					string fileTitle = Work.order.upload.filetitle;
 					// The PDF name is the file title without its folder, with its extension
 					// replaced by .pdf and a hash inserted before it. For example,
@@ -870,29 +867,28 @@ namespace LanriZo
 					fileTitle = fileTitle.Substring(fileTitle.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
 					if (fileTitle.LastIndexOf(".")>0)
 					{
-						text = fileTitle.Substring(0, fileTitle.LastIndexOf(".")) + ".pdf";
+						pdfName = fileTitle.Substring(0, fileTitle.LastIndexOf(".")) + ".pdf";
 					}
 					else
 					{
-						 text = fileTitle + ".pdf";
+						 pdfName = fileTitle + ".pdf";
 					}
 					try
 					{
-						string text2 = text;
-						string text3 = text2.Substring(0, text2.LastIndexOf("."));
-						string fileExtend = text2.Substring(text2.LastIndexOf("."));
-						string str = Work.MakePcHookMD5(text3, Work.pc_hook_md5_key);
-						text = text3 + "_" + str + fileExtend;
+						string title = pdfName.Substring(0, pdfName.LastIndexOf("."));
+						string fileExtend = pdfName.Substring(pdfName.LastIndexOf("."));
+						string md5 = Work.MakePcHookMD5(title, Work.pc_hook_md5_key);
+						pdfName = title + "_" + md5 + fileExtend;
 					}
 					catch (Exception ex)
 					{
 						Tool.Log(Work.logFile, "ScanPrint_PW", "二维码生成错误", ex.Message.ToString());
 					}
-					string pdfPath = Tool.GetFilePath(Work.print_outpath) + "\\" + text;
+					string pdfPath = Tool.GetFilePath(Work.print_outpath) + "\\" + pdfName;
 					int sotf = 0;
 					new Thread(delegate ()
 					{
-						sotf = WPrint.SetOfficeToPdf(downPath2, Work.order.upload.down_path, pdfPath);
+						sotf = WPrint.SetOfficeToPdf(downPath, Work.order.upload.down_path, pdfPath);
 						this.Dispatcher.Invoke(new Action(delegate
 						{
 							waitPrint = false;
@@ -1001,10 +997,10 @@ namespace LanriZo
 					// discount from SaleMoney is taken off. The discount is subtracted only when
 					// it is above zero.
 					Work.order.order_amount = float.Parse(Work.GetCodePayPrice(Work.order.order_amount.ToString("f2")));
-					float num6 = Work.SaleMoney(Work.order.order_amount);
-					if (num6 > 0f)
+					float discount = Work.SaleMoney(Work.order.order_amount);
+					if (discount > 0f)
 					{
-						Work.order.order_amount -= num6;
+						Work.order.order_amount -= discount;
 					}
 					if (Work.order.order_state < 20)
 					{
@@ -1161,9 +1157,9 @@ namespace LanriZo
 							Tool.FileDelete(Work.order.upload.down_path + "1");
 						}
 					}
-					catch (Exception ex2)
+					catch (Exception ex)
 					{
-						Tool.Log(Work.logFile, "Work", "文件删除异常", ex2.Message.ToString());
+						Tool.Log(Work.logFile, "Work", "文件删除异常", ex.Message.ToString());
 					}
 				}
 			}
