@@ -110,7 +110,7 @@ namespace LanriZo
 			if (this.promptWindow != null)
 			{
 				this.promptWindow.SetColse();
-				this.promptWindow = (MessageDialog)null;
+				this.promptWindow = null;
 			}
 			this.Timer1.Dispose();
 		}
@@ -1461,8 +1461,8 @@ namespace LanriZo
 			if (Work.is_fixed_width > 0 && Work.is_fixed_height > 0)
 			{
 				base.WindowState = System.Windows.WindowState.Normal;
-				base.Width = (double)Work.is_fixed_width;
-				base.Height = (double)Work.is_fixed_height;
+				base.Width = Work.is_fixed_width;
+				base.Height = Work.is_fixed_height;
 				base.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
 				double fullPrimaryScreenHeight = System.Windows.SystemParameters.FullPrimaryScreenHeight;
 				double fullPrimaryScreenWidth = System.Windows.SystemParameters.FullPrimaryScreenWidth;
