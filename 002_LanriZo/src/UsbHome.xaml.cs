@@ -414,10 +414,9 @@ namespace LanriZo
                     // unset.
                     if (path != null)
                     {
-                        BitmapImage img;
-                        img = Work.GetImage(path);
+                        BitmapImage img = Work.GetImage(path);
                         // A clone of the loaded image is assigned to the control.
-                        this.QRCODE.Source = (ImageSource)img.Clone();
+                        this.QRCODE.Source = img.Clone();
                     }
                 }
             }
