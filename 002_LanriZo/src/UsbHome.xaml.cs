@@ -164,11 +164,11 @@ namespace LanriZo
             for (int j = 1; j < 10; j++)
             {
                 string key = "path" + j.ToString();
-                string file = Tool.ReadIniData("USB", key, "", Tool.GetFilePath("Inf/PJD.ini"));
+                string folder = Tool.ReadIniData("USB", key, "", Tool.GetFilePath("Inf/PJD.ini"));
                 // An empty value means the key is absent or blank, and that key is skipped.
-                if (file != string.Empty)
+                if (folder != string.Empty)
                 {
-                    if (System.IO.Directory.Exists(file))
+                    if (System.IO.Directory.Exists(folder))
                     {
                         // Keeps the idle timer from closing this window while the folder's file
                         // list is shown.
@@ -243,13 +243,13 @@ namespace LanriZo
             {
                 if (msg == UsbHome.WM_DEVICECHANGE)
                 {
-                    int tmpMsg = wParam.ToInt32();
+                    int deviceEvent = wParam.ToInt32();
 
                     // Config and devnode notifications have wParam values of 25 or less, while
                     // device events start at 32768, so one comparison splits the two groups.
-                    if (tmpMsg <= UsbHome.DBT_CONFIGCHANGECANCELED)
+                    if (deviceEvent <= UsbHome.DBT_CONFIGCHANGECANCELED)
                     {
-                        switch (tmpMsg)
+                        switch (deviceEvent)
                         {
                             case UsbHome.DBT_DEVNODES_CHANGED:
                                 break;
@@ -263,7 +263,7 @@ namespace LanriZo
                     }
                     else
                     {
-                        switch (tmpMsg)
+                        switch (deviceEvent)
                         {
                             case UsbHome.WM_DEVICECHANGE:
                                 break;
