@@ -777,14 +777,14 @@ namespace LanriZo
                     // The copy runs on a worker thread. The loop below pumps messages every 500 ms
                     // so the UI keeps drawing until the worker clears is_wait through the
                     // dispatcher.
-                    new Thread((ThreadStart)(() =>
+                    new Thread(() =>
                     {
                         downPdfToLocal = Tool.FileCopy(fileBrowse.browsePath, Tool.GetFilePath("downupload") + "\\" + fileBrowse.fileName);
                         this.Dispatcher.Invoke(new Action(delegate
                         {
                             is_wait = false;
                         }), null);
-                    })).Start();
+                    }).Start();
 
                     while (is_wait)
                     {
@@ -962,14 +962,14 @@ namespace LanriZo
                     string response = null;
                     // The order upload runs off the UI thread. A null response means the request
                     // itself failed.
-                    new Thread((ThreadStart)(() => 
+                    new Thread(() => 
                     {
                         response = Work.SetUpLoadUsbOrder(filename, fileurl, dm_orientation, dm_paper_size, dm_copies, dm_color, dm_duplex, print_pages, print_money, filepages, filesizes,filepdf);
                         this.Dispatcher.Invoke(new Action(delegate
                         {
                             is_wait = false;
                         }), null);
-                    })).Start();
+                    }).Start();
 
                     while (is_wait)
                     {
@@ -1061,7 +1061,7 @@ namespace LanriZo
                     // settings are changed.
                     if (hostPrinter.hostprinter_model.Contains("TASKalfa 8003i"))
                     {
-                        new Thread((ThreadStart)(() =>
+                        new Thread(() =>
                         {
                             Work.sendmessage_first = true;
                             Thread.Sleep(3000);
@@ -1069,7 +1069,7 @@ namespace LanriZo
                             {
                                 is_wait = false;
                             }), null);
-                        })).Start();
+                        }).Start();
                         while (is_wait)
                         {
                             System.Windows.Forms.Application.DoEvents();
@@ -1088,7 +1088,7 @@ namespace LanriZo
                     bool printFile = false;
                     // Printing runs on a worker thread while the loop below keeps the prompt
                     // window responsive.
-                    new Thread((ThreadStart)(() =>
+                    new Thread(() =>
                     {
                         printFile = WPrint.PrintFile(hostPrinter.hostprinter_model, pdfPath);
 
@@ -1096,7 +1096,7 @@ namespace LanriZo
                         {
                             is_wait = false;
                         }), null);
-                    })).Start();
+                    }).Start();
                     while (is_wait)
                     {
                         System.Windows.Forms.Application.DoEvents();
@@ -1119,7 +1119,7 @@ namespace LanriZo
                     hostPrinter = WPrint.GetPrintersFromModel(hostPrinter.hostprinter_model);
                     // Reporting and usage counts are updated in the background. The window goes on
                     // to the done page without waiting for them.
-                    new Thread((ThreadStart)(() =>
+                    new Thread(() =>
                     {
                         //设置打印机状态
                         Work.SetPrinterState(Work.order.upload.id.ToString(), hostPrinter.hostPrinterState.hostprinter_error_code.ToString(), Work.order.order_amount.ToString("0.00"), hostPrinter.hostprinter_id.ToString(), Work.order.upload.dm_color.ToString(), Work.order.upload.dm_duplex.ToString(), Work.order.upload.dm_paper_size.ToString(), Work.order.upload.dm_copies.ToString(), Work.order.upload.print_pages.ToString());
@@ -1149,7 +1149,7 @@ namespace LanriZo
                                 }
                             }
                         }
-                    })).Start();
+                    }).Start();
                     try
                     {
                         // The local copy in "downupload" is deleted only when is_print_delete is
@@ -1344,7 +1344,7 @@ namespace LanriZo
 
             // The 3-second wait runs on a worker thread while this thread keeps pumping messages.
             bool is_wait = true;
-            new Thread((ThreadStart)(() =>
+            new Thread(() =>
             {
                 Work.sendmessage_first = true;
                 Thread.Sleep(3000);
@@ -1352,7 +1352,7 @@ namespace LanriZo
                 {
                     is_wait = false;
                 }), null);
-            })).Start();
+            }).Start();
             while (is_wait)
             {
                 System.Windows.Forms.Application.DoEvents();
