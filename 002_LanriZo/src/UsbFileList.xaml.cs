@@ -134,7 +134,7 @@ namespace LanriZo
         bool isExitUsb=false;
         int ListBoxItemIndex = 0;
 
-        string panfu = "";
+        string usbDrive = "";
         public static class GetSystemIcon
         {
             /// <summary>
@@ -398,7 +398,7 @@ namespace LanriZo
                     label1.Content = "文件列表：" + usb_path;//原为usb,现在变成usb现有的文件
                     UsbToListView(usb_path);
                     listBox1.ItemsSource = LVDatas;
-                    panfu = usb_path;
+                    usbDrive = usb_path;
                     EXIT_SAVE.Visibility = Visibility.Visible;
                     return;
                 }
@@ -431,9 +431,9 @@ namespace LanriZo
        private void EXIT_SAVE_Click(object sender, RoutedEventArgs e)
         {
             // Takes the first two characters of the drive root, e.g. "E:\" gives "E:", so the
-            // device path becomes "\\.\E:". Remove(2) throws if panfu is shorter than two
+            // device path becomes "\\.\E:". Remove(2) throws if usbDrive is shorter than two
             // characters, so this needs a stick to have been shown first.
-            string path = "\\\\.\\" + panfu.Remove(2); //移出的U盘盘符
+            string path = "\\\\.\\" + usbDrive.Remove(2); //移出的U盘盘符
             // 0x3 is OPEN_EXISTING. The volume is opened for read and write with shared access so
             // the eject control code can be sent to it.
             IntPtr drive = CreateFile(path,GENERIC_READ | GENERIC_WRITE,FILE_SHARE_READ| FILE_SHARE_WRITE, IntPtr.Zero , 0x3, 0 , IntPtr.Zero );
@@ -556,7 +556,7 @@ namespace LanriZo
                             {
                                 if (di.DriveType == System.IO.DriveType.Removable)
                                 {
-                                    panfu = di.Name;
+                                    usbDrive = di.Name;
                                     label1.Content = "U盘插入成功！\r\n文件列表："  + di.Name.ToString() + "现有的文件";//原为usb,现在变成usb现有的文件
                                     LVDatas.Clear();
                                     UsbToListView(di.Name);
