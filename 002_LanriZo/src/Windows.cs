@@ -121,7 +121,7 @@ namespace LanriZo
                 else if (pdf_hand > 0)
                 {
 
-                    ShowWindow(new IntPtr(pdf_hand), 0);
+                    ShowWindow(new IntPtr(pdf_hand), SW_HIDE);
 
                 }
             }
@@ -169,7 +169,7 @@ namespace LanriZo
                 int pdf_hand_1 = FindWindow("#32770", null);
                 if (pdf_hand_1 > 0)
                 {
-                    ShowWindow(new IntPtr(pdf_hand_1), 0);
+                    ShowWindow(new IntPtr(pdf_hand_1), SW_HIDE);
                 }
             }
 
@@ -182,7 +182,7 @@ namespace LanriZo
             int handle3 = FindWindow(null, "添加打印机向导");
             if (handle3 > 0)
             {
-                ShowWindow(new IntPtr(handle3), 0);
+                ShowWindow(new IntPtr(handle3), SW_HIDE);
             }
 
             //关闭只有一页的对话框
@@ -225,7 +225,7 @@ namespace LanriZo
             int print_tips_b = FindWindow(null, "开始打印");
             if (print_tips_b > 0)
             {
-                ShowWindow(new IntPtr(print_tips_b), 0);
+                ShowWindow(new IntPtr(print_tips_b), SW_HIDE);
             }
 
 
@@ -233,19 +233,19 @@ namespace LanriZo
             int print_tips_4 = FindWindow(null, "确认另存为");
             if (print_tips_4 > 0)
             {
-                ShowWindow(new IntPtr(print_tips_4), 0);
+                ShowWindow(new IntPtr(print_tips_4), SW_HIDE);
             }
 
             //关闭 文件名..
             int print_tips_5 = FindWindow(null, "题目要求");
             if (print_tips_5 > 0)
             {
-                ShowWindow(new IntPtr(print_tips_5), 0);
+                ShowWindow(new IntPtr(print_tips_5), SW_HIDE);
             }
             int print_tips_6 = FindWindow(null, "签名页");
             if (print_tips_6 > 0)
             {
-                ShowWindow(new IntPtr(print_tips_6), 0);
+                ShowWindow(new IntPtr(print_tips_6), SW_HIDE);
             }
 
             //关闭 关闭PDF.exe 窗口
@@ -257,12 +257,12 @@ namespace LanriZo
                     int pdf_close_windows = FindWindow("WindowsForms10.Window.8.app.0.32e9c0b_r15_ad1", null);
                     if (pdf_close_windows > 0)
                     {
-                        ShowWindow(new IntPtr(pdf_close_windows), 0);
+                        ShowWindow(new IntPtr(pdf_close_windows), SW_HIDE);
                     }
                     int pdf_close_windows_1 = FindWindow(null, "打印器"); // 打印器提示
                     if (pdf_close_windows_1 > 0)
                     {
-                        ShowWindow(new IntPtr(pdf_close_windows_1), 0);
+                        ShowWindow(new IntPtr(pdf_close_windows_1), SW_HIDE);
                     }
                 }
             }
@@ -270,7 +270,7 @@ namespace LanriZo
             int pdf_close_windows_2 = FindWindow(null, "列印主控台");
             if (pdf_close_windows_2 > 0)
             {
-                ShowWindow(new IntPtr(pdf_close_windows_2), 0);
+                ShowWindow(new IntPtr(pdf_close_windows_2), SW_HIDE);
                 // The preset is chosen only when the flag is set and the current order has an
                 // upload with a positive id. A fresh Upload has id 0, so it never qualifies.
                 if (Work.sendmessage_first && Work.order != null && Work.order.upload != null && Work.order.upload.id > 0)
@@ -292,7 +292,7 @@ namespace LanriZo
                         dm_color = "預設_彩色";
                     }
 
-                    ShowWindow(new IntPtr(Edit), 0);
+                    ShowWindow(new IntPtr(Edit), SW_HIDE);
 
                     // The combo box that holds the edit receives the combo-box messages. 0x014F is
                     // CB_SHOWDROPDOWN, and wParam 1 opens the list. 0x014D is CB_SELECTSTRING:
@@ -399,7 +399,7 @@ namespace LanriZo
                 int pdf_close_windows_1 = FindWindow(null, "打印机状态");
                 if (pdf_close_windows_1 > 0)
                 {
-                    ShowWindow(new IntPtr(pdf_close_windows_1), 0);
+                    ShowWindow(new IntPtr(pdf_close_windows_1), SW_HIDE);
                 }
                 if (pdf_close_windows_1 > 0)
                 {
