@@ -96,9 +96,9 @@ namespace LanriZo
             {
 
                 int pdf_hand = FindWindow(null, "Message");
-                int text2_50_hand = FindWindowEx(pdf_hand, 0, "DUIViewWindow", "");
-                int button_hand = FindWindowEx(text2_50_hand, 0, "Button", "关闭按钮");
-                int button_hand2 = FindWindowEx(text2_50_hand, 0, "Button", "退出程序");
+                int dui_view_hand = FindWindowEx(pdf_hand, 0, "DUIViewWindow", "");
+                int button_hand = FindWindowEx(dui_view_hand, 0, "Button", "关闭按钮");
+                int button_hand2 = FindWindowEx(dui_view_hand, 0, "Button", "退出程序");
                 if (button_hand > 0)
                 {
 
@@ -142,10 +142,10 @@ namespace LanriZo
                 int pdf_hand_1 = FindWindow(null, "WPS PDF");
                 if (pdf_hand_1 > 0)
                 {
-                    int text2_50_hand_1 = FindWindowEx(pdf_hand_1, 0, "DUIViewWindow", "");
-                    if (text2_50_hand_1 > 0)
+                    int dui_view_hand_1 = FindWindowEx(pdf_hand_1, 0, "DUIViewWindow", "");
+                    if (dui_view_hand_1 > 0)
                     {
-                        int button_hand3 = FindWindowEx(text2_50_hand_1, 0, "Button", "取消");
+                        int button_hand3 = FindWindowEx(dui_view_hand_1, 0, "Button", "取消");
                         if (button_hand3 > 0)
                         {
                             SendMessage(new IntPtr(button_hand3), 245, 0, null);
@@ -332,8 +332,8 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool IsFindExist(string title)
         {
-            int pdf_close_windows_1 = FindWindow(null, title);
-            if (pdf_close_windows_1 > 0)
+            int handle = FindWindow(null, title);
+            if (handle > 0)
             {
                 return true;
             }
@@ -346,8 +346,7 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static int FindHandle(string title)
         {
-            int pdf_close_windows_1 = FindWindow(null, title);
-            return pdf_close_windows_1;
+            return FindWindow(null, title);
         }
 
 
@@ -393,29 +392,27 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetP235StatusText()
         {
-            string resultString = "";
             try
             {
-                int pdf_close_windows_1 = FindWindow(null, "打印机状态");
-                if (pdf_close_windows_1 > 0)
+                int status_window = FindWindow(null, "打印机状态");
+                if (status_window > 0)
                 {
-                    ShowWindow(new IntPtr(pdf_close_windows_1), SW_HIDE);
+                    ShowWindow(new IntPtr(status_window), SW_HIDE);
                 }
-                if (pdf_close_windows_1 > 0)
+                if (status_window > 0)
                 {
-                    int p235_state = FindWindowEx(pdf_close_windows_1, 0, "WTL:CWindow", null);
+                    int p235_state = FindWindowEx(status_window, 0, "WTL:CWindow", null);
                     // Each call continues after the handle passed in, so the third call yields the
                     // third WTL:CWindow child in Z order.
-                    p235_state = FindWindowEx(pdf_close_windows_1, p235_state, "WTL:CWindow", null);
-                    p235_state = FindWindowEx(pdf_close_windows_1, p235_state, "WTL:CWindow", null);
+                    p235_state = FindWindowEx(status_window, p235_state, "WTL:CWindow", null);
+                    p235_state = FindWindowEx(status_window, p235_state, "WTL:CWindow", null);
                     if (p235_state > 0)
                     {
                         StringBuilder sb = new StringBuilder(256);
                         // A 256-character buffer holds at most 255 characters plus the terminator,
                         // so longer status text is cut off.
                         GetWindowTextW(new IntPtr(p235_state), sb, sb.Capacity);
-                        resultString = sb.ToString();
-                        return resultString;
+                        return sb.ToString();
                     }
                 }
             }
