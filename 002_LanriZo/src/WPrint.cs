@@ -24,22 +24,21 @@ namespace LanriZo
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public static HostPrinter GetReadyPrinter(int dm_paper_size,int dm_color,int dm_duplex)
     {
-      HostPrinter printer=new HostPrinter();
       bool isA3=false;
       bool isA4=true;
       bool iscolor=false;
       bool istwoside=false;
-      if(dm_color==2){
+      if(dm_color==(int)DMCOLOR.DMCOLOR_COLOR){
         iscolor=true;
       }
-      if(dm_duplex==2){
+      if(dm_duplex==(int)DMDUP.DMDUP_VERTICAL){
         istwoside=true;
       }
-      if(dm_paper_size==8){
+      if(dm_paper_size==(int)DMPAPER.A3){
         isA3=true;
         isA4=false;
       }
-      else if(dm_paper_size==9){
+      else if(dm_paper_size==(int)DMPAPER.A4){
         isA3=false;
         isA4=true;
       }
@@ -49,8 +48,7 @@ namespace LanriZo
       }
       // The returned HostPrinter is never null: when nothing matches, it is a fresh instance whose
       // use_null_status carries the reason.
-      printer=GetPrinterFromMatch(iscolor,istwoside,isA3,isA4);
-      return printer;
+      return GetPrinterFromMatch(iscolor,istwoside,isA3,isA4);
     }
     
     /// <summary>
