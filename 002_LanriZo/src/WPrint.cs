@@ -74,42 +74,42 @@ namespace LanriZo
       // reset between iterations, so a flag set by one printer can survive into the final status.
       bool isNoA3=false;
       bool isNoA4=false;
-      bool isBw=false;
-      bool isColor=false;
-      bool isTowSide=false;
-      bool isSingle=false;
-      // Despite its name, this turns true when at least one printer passed the availability and
-      // error-code gate. It decides whether the rejection flags are reported at all.
-      bool isOffline=false;
+      bool isMonoOnly=false;
+      bool isColorOnly=false;
+      bool isDuplexOnly=false;
+      bool isSingleOnly=false;
+      // This turns true when at least one printer passed the availability and error-code gate.
+      // It decides whether the rejection flags are reported at all.
+      bool anyEligible=false;
       
-      HostPrinter ret_other=null;
+      HostPrinter fallback=null;
       
       for(int i=0;i<Work.host.printers.Count;i++){
-        List<string> p_lists=AvailablePrinters(Work.host.printers[i].hostprinter_model);
-        Tool.Log("GetReadyPrinter","WPrint","AvailablePrinters","Work.printers_local.Count:"+p_lists.Count);
+        List<string> localPrinters=AvailablePrinters(Work.host.printers[i].hostprinter_model);
+        Tool.Log("GetReadyPrinter","WPrint","AvailablePrinters","Work.printers_local.Count:"+localPrinters.Count);
         // A printer is considered only if it is installed locally or offline printing is enabled,
         // and its error code is one of 0, 1, 1024, or 128 with is_offline_print equal to 1. Every
         // other code skips the printer silently and leaves no rejection reason.
-        if((p_lists.Count>0||Work.is_offline_print!=0)&&(Work.host.printers[i].hostPrinterState.hostprinter_error_code==0||Work.host.printers[i].hostPrinterState.hostprinter_error_code==1||Work.host.printers[i].hostPrinterState.hostprinter_error_code==1024||(Work.host.printers[i].hostPrinterState.hostprinter_error_code==128&&Work.is_offline_print==1))){
-          isOffline=true;
+        if((localPrinters.Count>0||Work.is_offline_print!=0)&&(Work.host.printers[i].hostPrinterState.hostprinter_error_code==0||Work.host.printers[i].hostPrinterState.hostprinter_error_code==1||Work.host.printers[i].hostPrinterState.hostprinter_error_code==1024||(Work.host.printers[i].hostPrinterState.hostprinter_error_code==128&&Work.is_offline_print==1))){
+          anyEligible=true;
           // Each capability check below uses continue on failure, so a printer must pass all of
           // them in order: colour, mono, single-sided, duplex, A3, A4.
           if(iscolor==true){
             if(Work.host.printers[i].is_color==1){
-              isBw=false;
+              isMonoOnly=false;
             }
             else{
-              isBw=true;
+              isMonoOnly=true;
               Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","iscolor==true,Work.host.printers_local[i].hostprinter_is_color !=1");
               continue;
             }
           }
           if(iscolor==false){
             if(Work.host.printers[i].is_white_black==1){
-              isColor=false;
+              isColorOnly=false;
             }
             else{
-              isColor=true;
+              isColorOnly=true;
               Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","iscolor==false,Work.host.printers_local[i].hostprinter_is_color !=1");
               continue;
             }
@@ -117,20 +117,20 @@ namespace LanriZo
           
           if(isTwoSide==false){
             if(Work.host.printers[i].is_single==1){
-              isTowSide=false;
+              isDuplexOnly=false;
             }
             else{
-              isTowSide=true;
+              isDuplexOnly=true;
               Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","isTwoSide==false,Work.host.printers_local[i].hostprinter_paper_type !=1");
               continue;
             }
           }
           if(isTwoSide==true){
             if(Work.host.printers[i].is_double==1){
-              isSingle=false;
+              isSingleOnly=false;
             }
             else{
-              isSingle=true;
+              isSingleOnly=true;
               Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","isTwoSide==true,Work.host.printers_local[i].hostprinter_paper_type !=0");
               continue;
             }
@@ -173,11 +173,11 @@ namespace LanriZo
                 return Work.host.printers[i];
               }
               else if(Work.host.printers[i].hostPrinterState.hostprinter_error_code==1024){
-                ret_other=Work.host.printers[i];
+                fallback=Work.host.printers[i];
                 Tool.Log("use_null","WPrint","GetPrinterFromMatch","match other task printer:"+Work.host.printers[i].hostPrinterState.hostprinter_id);
               }
               else if(Work.host.printers[i].hostPrinterState.hostprinter_error_code==128&&Work.is_offline_print==1){
-                ret_other=Work.host.printers[i];
+                fallback=Work.host.printers[i];
                 Tool.Log("use_null","WPrint","GetPrinterFromMatch","match other offline printer:"+Work.host.printers[i].hostPrinterState.hostprinter_id);
               }
             }
@@ -186,19 +186,19 @@ namespace LanriZo
       }
       Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch",",ReadyPrinter success");
       // A busy or offline fallback is preferred over reporting a rejection reason.
-      if(ret_other!=null)
-        return ret_other;
+      if(fallback!=null)
+        return fallback;
       // Later assignments overwrite earlier ones, so when several flags are set the priority is:
       // no A3 (2), then no A4 (1), then mono-only (4), then colour-only (3), then single-only (6),
       // then duplex-only (5).
-      if(isOffline==true){
-      if(isTowSide)
+      if(anyEligible==true){
+      if(isDuplexOnly)
         ru.use_null_status=5;
-      if(isSingle)
+      if(isSingleOnly)
         ru.use_null_status=6;
-      if(isColor)
+      if(isColorOnly)
         ru.use_null_status=3;
-      if(isBw)
+      if(isMonoOnly)
         ru.use_null_status=4;
       if(isNoA4)
         ru.use_null_status=1;
