@@ -746,7 +746,6 @@ namespace LanriZo
         PrintDocument pd=new PrintDocument();
         pd.DefaultPageSettings.PrinterSettings.PrinterName=printername;
         
-        PaperSize psize = new PaperSize();
         foreach (PaperSize pkSize in pd.PrinterSettings.PaperSizes)
         {
           if(Work.fixed_paper_size_length>0&&Work.fixed_paper_size_width>0)
@@ -754,8 +753,7 @@ namespace LanriZo
             Tool.Log("checkpapersize","WPrint","PrintPhoto",pkSize.PaperName+":"+pkSize.Height+":"+pkSize.Width);
             if(Work.fixed_paper_size_length==pkSize.Height && Work.fixed_paper_size_width==pkSize.Width)
             {
-              psize = pkSize;
-              pd.DefaultPageSettings.PaperSize=psize;
+              pd.DefaultPageSettings.PaperSize=pkSize;
 
               break;
             }
@@ -776,12 +774,12 @@ namespace LanriZo
           if(pagebmp.Width>0)
           {
             pagebmp.Dispose();
-            bool ttt=GetPicThumbnail(filename,filename+"_cpy.jpg",0,0,95);
+            GetPicThumbnail(filename,filename+"_cpy.jpg",0,0,95);
             pagebmp=Image.FromFile(filename+"_cpy.jpg");
           }
           else if(pagebmp.Height>2000)
           {
-            bool ttt=GetPicThumbnail(filename,filename+"_cpy.jpg",0,0,95);
+            GetPicThumbnail(filename,filename+"_cpy.jpg",0,0,95);
             pagebmp=Image.FromFile(filename+"_cpy.jpg");
           }
           
@@ -801,9 +799,9 @@ namespace LanriZo
             // Fits the image inside the page while keeping its aspect ratio and centres it. For
             // example, with a 3000x2000 image on a 1100x850 page, 1.5 is greater than 1.29, so the
             // height becomes 733 and the top margin 58.
-            if((double)pagebmp.Width/(double)pagebmp.Height<=(double)Bounds.Width/(double)Bounds.Height)
+            if((double)pagebmp.Width/pagebmp.Height<=(double)Bounds.Width/Bounds.Height)
             {
-              int new_width=(int)((double)pagebmp.Width/(double)pagebmp.Height*Bounds.Height);
+              int new_width=(int)((double)pagebmp.Width/pagebmp.Height*Bounds.Height);
               int left_space=(Bounds.Width-new_width)/2;
               Bounds.X=left_space;
               Bounds.Y=0;
@@ -811,7 +809,7 @@ namespace LanriZo
             }
             else
             {
-              int new_height=(int)((double)pagebmp.Height/(double)pagebmp.Width*Bounds.Width);
+              int new_height=(int)((double)pagebmp.Height/pagebmp.Width*Bounds.Width);
               int top_space=(Bounds.Height-new_height)/2;
               Bounds.X=0;
               Bounds.Y=top_space;
@@ -869,8 +867,7 @@ namespace LanriZo
     {
       public static Task Run(Action action)
       {
-        TaskCompletionSource<object> tcs = default(TaskCompletionSource<object>);
-        tcs = new TaskCompletionSource<object>();
+        TaskCompletionSource<object> tcs = new TaskCompletionSource<object>();
         Thread thread = new Thread(new ThreadStart(delegate
         {
           try
@@ -890,8 +887,7 @@ namespace LanriZo
 
       public static Task<TResult> Run<TResult>(Func<TResult> function)
       {
-        TaskCompletionSource<TResult> tcs = default(TaskCompletionSource<TResult>);
-        tcs = new TaskCompletionSource<TResult>();
+        TaskCompletionSource<TResult> tcs = new TaskCompletionSource<TResult>();
         Thread thread = new Thread(new ThreadStart(delegate
         {
           try
@@ -934,11 +930,9 @@ namespace LanriZo
       //保存格式
       ImageFormat tFormat = iSource.RawFormat;
 
-      int x = 0;
-      int y = 0;
       Size newSize = new Size(iSource.Width, iSource.Height);
-      x = newSize.Width;
-      y = newSize.Height;
+      int x = newSize.Width;
+      int y = newSize.Height;
       dWidth = newSize.Width;
       dHeight = newSize.Height;   
       //缩略图对象
@@ -1076,7 +1070,7 @@ namespace LanriZo
                     plist+="isInError:"+pq.IsInError+"|";
                     plist+="isTonerLow:"+pq.IsTonerLow+"|";
                     plist+="status_text:"+pq.QueueStatus;
-                    ((IDisposable)(printServer)).Dispose();
+                    printServer.Dispose();
                     return pq;
                 }
             }
@@ -1087,7 +1081,7 @@ namespace LanriZo
       }
       if(printServer!=null)
       {
-        ((IDisposable)(printServer)).Dispose();
+        printServer.Dispose();
       }
       return null;
     }
