@@ -320,9 +320,9 @@ namespace LanriZo
           pdf.Close();
           return true;
         }
-        catch(Exception ex123)
+        catch(Exception ex1)
         {
-          Tool.Log(Work.logFile,"WPrint","ParsingPDF__1",ex123.Message.ToString());
+          Tool.Log(Work.logFile,"WPrint","ParsingPDF__1",ex1.Message.ToString());
           // The third fallback renders page 1 (one-based) with PDFRender4NET. A null result moves
           // on to reading the page box with iTextSharp.
           System.Drawing.Bitmap Pagebmp=WPrint.ConvertPDF2Image(pdf_path,1,1);
@@ -676,13 +676,12 @@ namespace LanriZo
           // form is logged and the job is refused. The range is cleared after every use, so it
           // applies to a single job only.
           if(!Work.print_ranges.Equals("")){
-            String[] range_temp = new String[]{"-"};  
-            string[] mystringarray2;  
-            mystringarray2 = Work.print_ranges.Split(range_temp, StringSplitOptions.None);
-            if(mystringarray2.Length==2){
+            String[] separator = new String[]{"-"};  
+            string[] rangeParts = Work.print_ranges.Split(separator, StringSplitOptions.None);
+            if(rangeParts.Length==2){
               // A non-numeric part makes int.Parse throw, which is caught below as a print error;
               // the catch clears print_ranges as well.
-              pdf.PrintSettings.SelectPageRange(int.Parse(mystringarray2[0]),int.Parse(mystringarray2[1]));  
+              pdf.PrintSettings.SelectPageRange(int.Parse(rangeParts[0]),int.Parse(rangeParts[1]));  
             }
             else{
               Tool.Log(Work.logFile,"WPrint","PrintPdf_Error",@"print_ranges format err:"+Work.print_ranges);  
@@ -918,12 +917,12 @@ namespace LanriZo
 
     /// <summary>
     /// dHeight and dWidth are overwritten with the source size, so the output always keeps the
-    /// original dimensions. Only the encoding changes: JPEG at quality flag, where 0 to 100 is
+    /// original dimensions. Only the encoding changes: JPEG at the given quality, where 0 to 100 is
     /// expected. The source is drawn at full size over a WhiteSmoke background, so transparent
     /// areas come out light grey.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static bool GetPicThumbnail(string sFile, String dFile, int dHeight, int dWidth, int flag)
+    public static bool GetPicThumbnail(string sFile, String dFile, int dHeight, int dWidth, int quality)
     {
       //待压缩的图片
       Image iSource = Image.FromFile(sFile);
@@ -957,7 +956,7 @@ namespace LanriZo
 
       //创建一个长整型数组,传入要压缩的质量（0-100的值）。
       long[] qy = new long[1];
-      qy[0] = flag;
+      qy[0] = quality;
 
       //创建一个质量参数对象
       EncoderParameter eParam = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, qy);
@@ -1021,8 +1020,8 @@ namespace LanriZo
             System.Management.SelectQuery selQuery = new System.Management.SelectQuery();
             selQuery.QueryString = "select * from Win32_Printer";
 
-            System.Management.ManagementObjectSearcher obj_search = new System.Management.ManagementObjectSearcher(scope, selQuery);
-            System.Management.ManagementObjectCollection searchCollection = obj_search.Get();
+            System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(scope, selQuery);
+            System.Management.ManagementObjectCollection searchCollection = searcher.Get();
             foreach (System.Management.ManagementObject mo in searchCollection)
             {
               if(printer_name.Equals("")){
@@ -1034,8 +1033,8 @@ namespace LanriZo
                 }
               }
             }
-            obj_search.Dispose();
-            obj_search=null;
+            searcher.Dispose();
+            searcher=null;
             scope=null;
           }
           catch(Exception ex)
