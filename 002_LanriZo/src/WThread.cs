@@ -89,9 +89,8 @@ namespace LanriZo
                              // for it and the tick length stays about the same.
                              continue;
                          }
-                         string r_status = "", msg = "";
-                         r_status = Json.GetFieldValue("r_status", jsonHost);
-                         msg = Json.GetFieldValue("msg", jsonHost);
+                         string r_status = Json.GetFieldValue("r_status", jsonHost);
+                         string msg = Json.GetFieldValue("msg", jsonHost);
                          if (r_status.Equals("success"))
                          {
                              Work.host = Json.GetHost(jsonHost);
@@ -103,14 +102,13 @@ namespace LanriZo
                          }
                      }
                      //工作单
-                     if (sec60 % (2) == 0 && Work.hostWorkOrder.order_id == 0)
+                     if (sec60 % 2 == 0 && Work.hostWorkOrder.order_id == 0)
                      {
                          string jsonOrder = Work.GetOrderByHostWork();
                          if (jsonOrder != null)
                          {
-                             string r_status = "", msg = "";
-                             r_status = Json.GetFieldValue("r_status", jsonOrder);
-                             msg = Json.GetFieldValue("msg", jsonOrder);
+                             string r_status = Json.GetFieldValue("r_status", jsonOrder);
+                             string msg = Json.GetFieldValue("msg", jsonOrder);
                              if (r_status.Equals("success"))
                              {
                                  Work.hostWorkOrder = Json.GetOrder(jsonOrder);
@@ -152,9 +150,9 @@ namespace LanriZo
                                  if (model.Contains("MFC-J6510CDW"))
                                  {
                                      //分析是否有缺纸
-                                     string t1, pp = "";
-                                     t1 = WindowsPro.GetP235StatusText();
-                                     if (t1 == null)
+                                     string statusText, pp = "";
+                                     statusText = WindowsPro.GetP235StatusText();
+                                     if (statusText == null)
                                      {
                                          Thread.Sleep(1000);
                                          // This continue is inside the for loop, so it skips only
@@ -164,19 +162,19 @@ namespace LanriZo
                                      }
                                      // The status text is matched exactly, in both Chinese and
                                      // English. Any text not listed falls through to Error.
-                                     if (t1.Equals("空闲 - 正在接收作业") || t1.Equals("Idle Receiving job") || t1.Equals(""))
+                                     if (statusText.Equals("空闲 - 正在接收作业") || statusText.Equals("Idle Receiving job") || statusText.Equals(""))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.None;
-                                     else if (t1.Equals("Idle - 缺纸") || t1.Equals("Idle Paper Out"))
+                                     else if (statusText.Equals("Idle - 缺纸") || statusText.Equals("Idle Paper Out"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.PaperOut;
-                                     else if (t1.Equals("正在打印"))
+                                     else if (statusText.Equals("正在打印"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.Printing;
-                                     else if (t1.Equals("Getting status"))
+                                     else if (statusText.Equals("Getting status"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.None;
-                                     else if (t1.Equals("Idle,Toner Low"))
+                                     else if (statusText.Equals("Idle,Toner Low"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.TonerLow;
-                                     else if (t1.Equals("Idle,Toner Empty"))
+                                     else if (statusText.Equals("Idle,Toner Empty"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.TonerLow;
-                                     else if (t1.Equals("Cover Open"))
+                                     else if (statusText.Equals("Cover Open"))
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.Offline;
                                      else
                                          printStatus.hostprinter_error_code = (int)PrintQueueStatus.Error;
@@ -195,8 +193,8 @@ namespace LanriZo
                                      string pagestatus = "";
                                      // If the status read fails, only this printer is skipped for
                                      // the tick, as with the Brother check above.
-                                     bool b1 = Work.FujiXeroxP225dStatus(out fujistatus, out paperstatus, out towerstatus, out pagestatus);
-                                     if (!b1)
+                                     bool statusRead = Work.FujiXeroxP225dStatus(out fujistatus, out paperstatus, out towerstatus, out pagestatus);
+                                     if (!statusRead)
                                      {
                                          Thread.Sleep(1000);
                                          continue;
@@ -228,8 +226,8 @@ namespace LanriZo
                                      string paper = "";
                                      string pagecounter = "";
                                      string counter = "";
-                                     bool b1 = Work.FujiXeroxC3360Status(out toner, out paper, out pagecounter, out counter);
-                                     if (!b1)
+                                     bool statusRead = Work.FujiXeroxC3360Status(out toner, out paper, out pagecounter, out counter);
+                                     if (!statusRead)
                                      {
                                          Thread.Sleep(1000);
                                          continue;
@@ -266,7 +264,7 @@ namespace LanriZo
                                  Work.host.printers[i].hostPrinterState = printStatus;
                                  // Uploads happen once a minute and on the first tick, even though
                                  // states are read every second tick.
-                                 if (sec60 % (60) == 0 || sec60 == 1)
+                                 if (sec60 % 60 == 0 || sec60 == 1)
                                  {
                                      // When a start-up value is set (greater than 0), the local A4
                                      // and black counts replace the values read from the printer,
@@ -346,8 +344,8 @@ namespace LanriZo
                                  // a 120-second timeout.
                                  if (File.Exists(path + file_name))
                                  {
-                                     System.IO.FileInfo fiNetwork = new System.IO.FileInfo(path + file_name);
-                                     if (fiNetwork.Length == ad.advertisement_play_size)
+                                     System.IO.FileInfo cachedFile = new System.IO.FileInfo(path + file_name);
+                                     if (cachedFile.Length == ad.advertisement_play_size)
                                      {
                                          ad.down_path = path + file_name;
                                      }
