@@ -132,7 +132,7 @@ namespace LanriZo
         /// <returns></returns>
         public string GetPrinterPropertyValue(string printerName, string propertyName)
         {
-            string strPortName = string.Empty;
+            string value = string.Empty;
             // Because the name is escaped, a printer name containing a quote or a backslash still
             // produces a valid WQL literal.
             string searchTerm = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", EscapeWqlString(printerName));
@@ -142,15 +142,15 @@ namespace LanriZo
             // empty string.
             foreach (ManagementObject printer in prntCollection)
             {
-                PropertyData portNameProperty = printer.Properties[propertyName];
+                PropertyData property = printer.Properties[propertyName];
                 // A property that exists but has no value is passed over like a missing one.
-                if (null != portNameProperty && null != portNameProperty.Value)
+                if (null != property && null != property.Value)
                 {
-                    strPortName = portNameProperty.Value.ToString();
+                    value = property.Value.ToString();
                 }
             }
             searchPrinters.Dispose();
-            return strPortName;
+            return value;
         }
 
         /// <summary>
@@ -166,10 +166,10 @@ namespace LanriZo
             ManagementObjectCollection prntCollection = searchPrinters.Get();
             foreach (ManagementObject printer in prntCollection)
             {
-                PropertyData portNameProperty = printer.Properties[propertyName];
-                if (null != portNameProperty)
+                PropertyData property = printer.Properties[propertyName];
+                if (null != property)
                 {
-                    portNameProperty.Value = propertyValue;
+                    property.Value = propertyValue;
                     // Put writes the change back through WMI, so each matching printer is updated
                     // one at a time.
                     printer.Put();
@@ -290,8 +290,7 @@ namespace LanriZo
                 string[] strs = strMsg.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
                 if (strs.Length > 0)
                 {
-                    string strReuslt = strs[0];
-                    string[] strResults = strReuslt.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] strResults = strs[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                     // An empty reply or one with fewer than three fields does not say paused.
                     return strResults.Length > 2 && "1".Equals(strResults[2]);
                 }
