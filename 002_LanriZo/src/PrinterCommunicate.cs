@@ -65,8 +65,7 @@ namespace LanriZo
                     catch (IOException)
                     {
                     }
-                    string strRecieveBuffer = new String(buffer, 0, count);
-                    strOutMsg = strRecieveBuffer;
+                    strOutMsg = new String(buffer, 0, count);
                     return true;
                 }
                 strOutMsg = "The printer doesn't connect.";
