@@ -238,10 +238,10 @@ namespace LanriZo
                 // SaleMoney gives the discount amount for the full price, and the discount is
                 // taken off only when it is positive. moneyCount then holds the price after
                 // discount, so the amount shown is what the user pays.
-                float costMoney = Work.SaleMoney(moneyCount);
-                if (costMoney > 0)
+                float discount = Work.SaleMoney(moneyCount);
+                if (discount > 0)
                 {
-                    moneyCount = moneyCount - costMoney;
+                    moneyCount = moneyCount - discount;
                 }
                 // The amount is shown with two decimal places. For example, 3.5 is displayed as
                 // "3.50RMB".
