@@ -59,13 +59,13 @@ namespace LanriZo
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public static HostPrinter GetPrinterFromMatch(bool iscolor,bool isTwoSide,bool isA3,bool isA4)
     {
-      HostPrinter ru=new HostPrinter();
+      HostPrinter noMatch=new HostPrinter();
       // A status of 0 on the returned empty printer means either no host or no printer was even
       // eligible for the checks.
-      ru.use_null_status=0;
+      noMatch.use_null_status=0;
       if(Work.host==null){
         Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","host is null");
-        return ru;
+        return noMatch;
       }
       Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","start");
       Tool.Log("GetReadyPrinter","WPrint","GetPrinterFromMatch","iscolor:"+iscolor+"|isTwoSide:"+isTwoSide+"|isA3:"+isA3+"|isA4:"+isA4);
@@ -193,19 +193,19 @@ namespace LanriZo
       // then duplex-only (5).
       if(anyEligible==true){
       if(isDuplexOnly)
-        ru.use_null_status=5;
+        noMatch.use_null_status=5;
       if(isSingleOnly)
-        ru.use_null_status=6;
+        noMatch.use_null_status=6;
       if(isColorOnly)
-        ru.use_null_status=3;
+        noMatch.use_null_status=3;
       if(isMonoOnly)
-        ru.use_null_status=4;
+        noMatch.use_null_status=4;
       if(isNoA4)
-        ru.use_null_status=1;
+        noMatch.use_null_status=1;
       if(isNoA3)
-        ru.use_null_status=2;
+        noMatch.use_null_status=2;
       }
-      return ru;
+      return noMatch;
     }
     /// <summary>
     /// Exact, case-sensitive match on the model. Returns null when nothing matches. This assumes
@@ -527,8 +527,8 @@ namespace LanriZo
         wordApp.ActivePrinter=printername;
         // The first argument, Background, is false, so PrintOut returns only after spooling.
         // Quitting sooner could cancel the job.
-        object fbg=false;myWordDoc.PrintOut(
-        ref fbg,ref visible,
+        object background=false;myWordDoc.PrintOut(
+        ref background,ref visible,
         ref Nothing,
         ref Nothing,ref Nothing,ref Nothing,ref Nothing,
         ref Nothing,ref Nothing,ref Nothing,ref Nothing,
