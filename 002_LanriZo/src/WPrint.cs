@@ -243,24 +243,21 @@ namespace LanriZo
     {
       if(file_ext.EndsWith(".doc")||file_ext.EndsWith(".docx"))
       {
-        bool rslt=OfficeToPdf.WordToPDF(source_path,target_path);
-        if(!rslt)
+        if(!OfficeToPdf.WordToPDF(source_path,target_path))
         {
           return 0;
         }
       }
       else if(file_ext.EndsWith(".xls")||file_ext.EndsWith(".xlsx"))
       {
-        bool rslt=OfficeToPdf.ExcelToPDF(source_path,target_path);
-        if(!rslt)
+        if(!OfficeToPdf.ExcelToPDF(source_path,target_path))
         {
           return 0;
         }
       }
       else if(file_ext.EndsWith(".ppt")||file_ext.EndsWith(".pptx"))
       {
-        bool rslt=OfficeToPdf.PowerPointToPDF(source_path,target_path);
-        if(!rslt)
+        if(!OfficeToPdf.PowerPointToPDF(source_path,target_path))
         {
           return 0;
         }
