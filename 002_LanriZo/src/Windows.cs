@@ -276,8 +276,8 @@ namespace LanriZo
                 if (Work.sendmessage_first && Work.order != null && Work.order.upload != null && Work.order.upload.id > 0)
                 {
                     int 印表機屬性 = FindWindowEx(pdf_close_windows_2, 0, "ComboBox", "印表機屬性");
-                    int ComboxBox_1 = FindWindowEx(印表機屬性, 0, "ComboBox", "通用列印紙");
-                    int Edit = FindWindowEx(印表機屬性, ComboxBox_1, "Edit", null);
+                    int paper_combo = FindWindowEx(印表機屬性, 0, "ComboBox", "通用列印紙");
+                    int Edit = FindWindowEx(印表機屬性, paper_combo, "Edit", null);
                     int 確定按鈕 = FindWindowEx(pdf_close_windows_2, 0, "Button", "確定(&O)");
 
                     string dm_color = "";
