@@ -142,30 +142,30 @@ public class WebSession
     {
         //声明Cookie
 
-        CookieContainer cc = new CookieContainer();
-        string url = webBrowser.Url.Host;
-        string[] strdung = cookieStr.Split(';');
-        foreach (string s in strdung) { if (s.IndexOf("SERVERID") != -1) { string[] vv = s.Split('='); string k = vv[0].Replace("SERVERID", "").Trim(); } }
-        cc.PerDomainCapacity = 40;
-        foreach (string s in strdung)
+        CookieContainer container = new CookieContainer();
+        string host = webBrowser.Url.Host;
+        string[] cookiePairs = cookieStr.Split(';');
+        foreach (string s in cookiePairs) { if (s.IndexOf("SERVERID") != -1) { string[] nameValue = s.Split('='); string k = nameValue[0].Replace("SERVERID", "").Trim(); } }
+        container.PerDomainCapacity = 40;
+        foreach (string s in cookiePairs)
         {
             try
             {
-                string[] vv = s.Split('=');
-                string m = vv[1].Trim().ToString().Replace(@"""", @"");
-                m = s.Replace(vv[0] + "=", "");
-                m = m.Trim().ToString().Replace(@"""", @"");
+                string[] nameValue = s.Split('=');
+                string value = nameValue[1].Trim().ToString().Replace(@"""", @"");
+                value = s.Replace(nameValue[0] + "=", "");
+                value = value.Trim().ToString().Replace(@"""", @"");
                 //(1)创建Cookie
-                Cookie api = new Cookie(vv[0].Trim().ToString(), m);
-                api.Domain = url;
-                cc.Add(api);
+                Cookie cookie = new Cookie(nameValue[0].Trim().ToString(), value);
+                cookie.Domain = host;
+                container.Add(cookie);
             }
             catch (Exception ex)
             {
                 System.Console.WriteLine(ex.Message);
             }
         }
-        return cc;
+        return container;
     }
 
     //获取请求登录页面的请求返回cookie集合
@@ -225,7 +225,7 @@ public class WebSession
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static string GetUrl(string Url, CookieContainer curCookie, int timeOunt)
+    public static string GetUrl(string Url, CookieContainer curCookie, int timeout)
     {
         HttpWebResponse response = null;
         string result = "";
@@ -234,7 +234,7 @@ public class WebSession
             HttpWebRequest myRequest = (HttpWebRequest)WebRequest.Create(Url);
             myRequest.Proxy = null;
             myRequest.Method = "GET";
-            myRequest.Timeout = timeOunt;
+            myRequest.Timeout = timeout;
             myRequest.ContentType = "application/x-www-form-urlencoded";
             myRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1;SV1)";
             CookieContainer httpCookies = new CookieContainer();
@@ -245,13 +245,13 @@ public class WebSession
                 myRequest.CookieContainer = httpCookies;
             Stream resStream = null;
             response = (HttpWebResponse)myRequest.GetResponse();
-            string wr = response.ContentEncoding.ToLower();
+            string contentEncoding = response.ContentEncoding.ToLower();
             //判断是否是被压缩的二进制文本字串
-            if (wr.Contains("gzip"))
+            if (contentEncoding.Contains("gzip"))
             {
                 resStream = new GZipStream(response.GetResponseStream(), CompressionMode.Decompress);
             }
-            else if (wr.Contains("deflate"))
+            else if (contentEncoding.Contains("deflate"))
             {
                 resStream = new DeflateStream(response.GetResponseStream(), CompressionMode.Decompress);
             }
@@ -263,14 +263,14 @@ public class WebSession
 
             //解码
             string contentType = response.ContentType;
-            string Encoding1 = System.Text.Encoding.Default.HeaderName;
+            string charset = System.Text.Encoding.Default.HeaderName;
             if ((contentType.IndexOf("charset") >= 0) && (contentType.IndexOf("charset=utf-8;") == -1) && (contentType.IndexOf("charset=UTF-8;") == -1))
             {
                 int i;
                 i = contentType.IndexOf("charset");
-                Encoding1 = contentType.Substring(i + 8);
+                charset = contentType.Substring(i + 8);
             }
-            Encoding encode = System.Text.Encoding.GetEncoding(Encoding1);
+            Encoding encode = System.Text.Encoding.GetEncoding(charset);
             StreamReader sr = new System.IO.StreamReader(resStream, encode);
             Char[] read = new Char[256];
             int count = sr.Read(read, 0, 256);
@@ -304,7 +304,7 @@ public class WebSession
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static string PostUrl(string Url, string PostStr, CookieContainer curCookie, int timeOunt)
+    public static string PostUrl(string Url, string PostStr, CookieContainer curCookie, int timeout)
     {
         HttpWebResponse response = null;
         string result = "";
@@ -313,7 +313,7 @@ public class WebSession
             HttpWebRequest myRequest = (HttpWebRequest)WebRequest.Create(Url);
             myRequest.KeepAlive = true;//设置为true添加请求头Connection: keep-alive
             myRequest.Method = "POST";
-            myRequest.Timeout = timeOunt;
+            myRequest.Timeout = timeout;
             myRequest.ContentType = "application/x-www-form-urlencoded";
             myRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1;SV1)";
             byte[] bs = Encoding.Default.GetBytes(PostStr);
