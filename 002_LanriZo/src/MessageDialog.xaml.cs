@@ -42,7 +42,6 @@ namespace LanriZo
             {
                 CANCEL.Visibility = Visibility.Visible;
                 System.Windows.Thickness newMargin;
-                newMargin = new Thickness();
                 newMargin = CANCEL.Margin;
                 // A margin of 216 centres a single 110-wide button in the 560-wide window.
                 newMargin.Left = 216;
@@ -52,7 +51,6 @@ namespace LanriZo
             {
                 OK.Visibility = Visibility.Visible;
                 System.Windows.Thickness newMargin;
-                newMargin = new Thickness();
                 newMargin = OK.Margin;
                 newMargin.Left = 216;
                 OK.Margin = newMargin;
@@ -63,12 +61,10 @@ namespace LanriZo
                 CANCEL.Visibility = Visibility.Visible;
 
                 System.Windows.Thickness newMargin;
-                newMargin = new Thickness();
                 newMargin = CANCEL.Margin;
                 newMargin.Left = 110;
                 CANCEL.Margin = newMargin;
 
-                newMargin = new Thickness();
                 newMargin = OK.Margin;
                 newMargin.Left = 345;
                 OK.Margin = newMargin;
@@ -80,12 +76,10 @@ namespace LanriZo
 
                 System.Windows.Thickness newMargin;
 
-                newMargin = new Thickness();
                 newMargin = NO.Margin;
                 newMargin.Left = 110;
                 NO.Margin = newMargin;
 
-                newMargin = new Thickness();
                 newMargin = YES.Margin;
                 newMargin.Left = 345;
                 YES.Margin = newMargin;
