@@ -102,14 +102,14 @@ namespace LanriZo
         }
 
         //设置显示隐藏
-        public void SetShowHide(Boolean status)
+        public void SetShowHide(Boolean show)
         {
-            if (status)
+            if (show)
             {
                 this.Show();
             }
 
-            if (!status) {
+            if (!show) {
                 this.Hide();
             }
         }

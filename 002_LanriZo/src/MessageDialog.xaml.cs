@@ -121,11 +121,11 @@ namespace LanriZo
         /// <summary>
         /// 设置界面显示/隐藏
         /// </summary>  
-        /// <param name="status"></param>
-        public void SetShowHide(bool status)
+        /// <param name="show"></param>
+        public void SetShowHide(bool show)
         {
-            if (status == true) this.Show();
-            if (status == false) this.Hide();
+            if (show == true) this.Show();
+            if (show == false) this.Hide();
         }
 
         /// <summary>
