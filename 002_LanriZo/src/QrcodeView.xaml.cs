@@ -63,9 +63,9 @@ namespace LanriZo
             {
                 try
                 {
-                    ThoughtWorks.QRCode.Codec.QRCodeEncoder createor = new ThoughtWorks.QRCode.Codec.QRCodeEncoder();
-                    createor.QRCodeVersion = i;
-                    System.Drawing.Bitmap img = createor.Encode(this.qrcode_url, System.Text.Encoding.UTF8);
+                    ThoughtWorks.QRCode.Codec.QRCodeEncoder encoder = new ThoughtWorks.QRCode.Codec.QRCodeEncoder();
+                    encoder.QRCodeVersion = i;
+                    System.Drawing.Bitmap img = encoder.Encode(this.qrcode_url, System.Text.Encoding.UTF8);
                     // The bitmap is written to a file and read back so WPF gets a BitmapImage
                     // instead of a System.Drawing bitmap.
                     img.Save(Tool.GetFilePath(StringLookup.Get(8146)));
