@@ -125,17 +125,17 @@ namespace LanriZo
             // keep the XAML margins.
             if (Work.hardware_screen.X == 1280)
             {
-                Thickness Margin = this.ImageDone.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.ImageDone.Margin = Margin;
+                Thickness margin = this.ImageDone.Margin;
+                margin.Left = margin.Left + 100;
+                this.ImageDone.Margin = margin;
 
-                Margin = this.TitleText.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.TitleText.Margin = Margin;
+                margin = this.TitleText.Margin;
+                margin.Left = margin.Left + 100;
+                this.TitleText.Margin = margin;
 
-                Margin = this.label_subtitle.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.label_subtitle.Margin = Margin;
+                margin = this.label_subtitle.Margin;
+                margin.Left = margin.Left + 100;
+                this.label_subtitle.Margin = margin;
             }
 
 

@@ -133,13 +133,13 @@ namespace LanriZo
             // Only an exact 1280 width shifts the QR image and text 100 units to the right.
             if (Work.hardware_screen.X == 1280)
             {
-                Thickness Margin = this.Image_QR.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.Image_QR.Margin = Margin;
+                Thickness margin = this.Image_QR.Margin;
+                margin.Left = margin.Left + 100;
+                this.Image_QR.Margin = margin;
 
-                Margin = this.Label_TEXT.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.Label_TEXT.Margin = Margin;
+                margin = this.Label_TEXT.Margin;
+                margin.Left = margin.Left + 100;
+                this.Label_TEXT.Margin = margin;
             }
 
 

@@ -88,21 +88,21 @@ namespace LanriZo
             // right.
             if (Work.hardware_screen.X == 1280)
             {
-                Thickness Margin = this.Exit_Print_BG.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.Exit_Print_BG.Margin = Margin;
+                Thickness margin = this.Exit_Print_BG.Margin;
+                margin.Left = margin.Left + 100;
+                this.Exit_Print_BG.Margin = margin;
 
-                Margin = this.Exit_Title.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.Exit_Title.Margin = Margin;
+                margin = this.Exit_Title.Margin;
+                margin.Left = margin.Left + 100;
+                this.Exit_Title.Margin = margin;
 
-                Margin = this.USB_EXIT.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.USB_EXIT.Margin = Margin;
+                margin = this.USB_EXIT.Margin;
+                margin.Left = margin.Left + 100;
+                this.USB_EXIT.Margin = margin;
 
-                Margin = this.USB_CONTINUE.Margin;
-                Margin.Left = Margin.Left + 100;
-                this.USB_CONTINUE.Margin = Margin;
+                margin = this.USB_CONTINUE.Margin;
+                margin.Left = margin.Left + 100;
+                this.USB_CONTINUE.Margin = margin;
 
             }
 
