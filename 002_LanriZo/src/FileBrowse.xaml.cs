@@ -150,11 +150,11 @@ namespace LanriZo
                     }
                     else if (filePath.EndsWith(".jpg") || filePath.EndsWith(".jpeg") || filePath.EndsWith(".png"))
                     {
-                        BitmapImage b1 = new BitmapImage();
-                        b1.BeginInit();
-                        b1.UriSource = new Uri(filePath, UriKind.RelativeOrAbsolute);
-                        b1.EndInit();
-                        image1.Source = b1;
+                        BitmapImage bitmap = new BitmapImage();
+                        bitmap.BeginInit();
+                        bitmap.UriSource = new Uri(filePath, UriKind.RelativeOrAbsolute);
+                        bitmap.EndInit();
+                        image1.Source = bitmap;
 
                         moonPdfPanel.Visibility = System.Windows.Visibility.Hidden;
                         image1.Visibility = System.Windows.Visibility.Visible;
@@ -363,12 +363,12 @@ namespace LanriZo
                 this.Height = Work.is_fixed_height;
 
                 this.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;//设置窗口起始展示位置
-                double windowHeight = System.Windows.SystemParameters.FullPrimaryScreenHeight;
-                double windowWidth = System.Windows.SystemParameters.FullPrimaryScreenWidth;
+                double screenHeight = System.Windows.SystemParameters.FullPrimaryScreenHeight;
+                double screenWidth = System.Windows.SystemParameters.FullPrimaryScreenWidth;
 
                 // For example, a 1080-high screen and a 900-high window give Top = 90.
-                this.Top = (windowHeight - this.Height) / 2;
-                this.Left = (windowWidth - this.Width) / 2;
+                this.Top = (screenHeight - this.Height) / 2;
+                this.Left = (screenWidth - this.Width) / 2;
                 this.ResizeMode = System.Windows.ResizeMode.NoResize;
             }
         }
