@@ -53,7 +53,7 @@ namespace LanriZo
             bool is_wait = true;
             // Reports the browse state off the UI thread so the network call cannot block the
             // screen. Orders with an id of 0 or less are not reported.
-            new System.Threading.Thread((System.Threading.ThreadStart)(() => {
+            new System.Threading.Thread(() => {
                 if (Work.hostWorkOrder.order_id > 0)
                 {
                     Work.SetHostWorkState(Work.hostWorkOrder.order_sn, Work.ORDER_STATE_BROWSE, "");
@@ -62,7 +62,7 @@ namespace LanriZo
                 {
                     is_wait = false;
                 }));
-            })).Start();
+            }).Start();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
