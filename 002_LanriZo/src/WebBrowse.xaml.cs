@@ -20,8 +20,7 @@ namespace LanriZo
         }
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            String uurl = url;
-            this.webBrowser1.Navigate(uurl);
+            this.webBrowser1.Navigate(url);
         }
 
 
@@ -42,8 +41,7 @@ namespace LanriZo
             if (cururl.IndexOf(new Uri(url).ToString().ToLower()) < 0)
             {
                 e.Cancel = true;
-                String uurl = url;
-                this.webBrowser1.Navigate(uurl);
+                this.webBrowser1.Navigate(url);
             }
         }
 
