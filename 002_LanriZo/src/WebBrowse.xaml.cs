@@ -37,8 +37,8 @@ namespace LanriZo
         /// </summary>
         private void webBrowser1_Navigating(object sender, NavigatingCancelEventArgs e)
         {
-            String cururl = e.Uri.ToString().ToLower();
-            if (cururl.IndexOf(new Uri(url).ToString().ToLower()) < 0)
+            String currentUrl = e.Uri.ToString().ToLower();
+            if (currentUrl.IndexOf(new Uri(url).ToString().ToLower()) < 0)
             {
                 e.Cancel = true;
                 this.webBrowser1.Navigate(url);
@@ -58,7 +58,7 @@ namespace LanriZo
         /// reflection, so script error dialogs are hidden. It does nothing if the field or its
         /// value is missing.
         /// </summary>
-        public void SuppressScriptErrors(WebBrowser wb, bool Hide)
+        public void SuppressScriptErrors(WebBrowser wb, bool hide)
         {
             System.Reflection.FieldInfo fi = typeof(WebBrowser).GetField("_axIWebBrowser2", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             if (fi == null)
@@ -68,7 +68,7 @@ namespace LanriZo
             if (browser == null)
                 return;
 
-            browser.GetType().InvokeMember("Silent", System.Reflection.BindingFlags.SetProperty, null, browser, new object[] { Hide });
+            browser.GetType().InvokeMember("Silent", System.Reflection.BindingFlags.SetProperty, null, browser, new object[] { hide });
         }
 
         private void Window_Closing(object sender, CancelEventArgs e)
