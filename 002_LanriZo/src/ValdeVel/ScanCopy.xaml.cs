@@ -49,26 +49,26 @@ namespace ValdeVel
                 return;
             }
 
-            WIA.ImageFile ws;
-            ws=Scan();
-            if(ws!=null)
+            WIA.ImageFile scannedImage;
+            scannedImage=Scan();
+            if(scannedImage!=null)
             {
                 string filename = System.Windows.Forms.Application.StartupPath + "\\bmp\\scanning.jpg";
                 // An earlier scan is deleted first, so the new scan saves under the same file
                 // name.
                 File.Delete(filename);
 
-                ws.SaveFile(filename);
+                scannedImage.SaveFile(filename);
                 this.printerFile = filename;
-                BitmapImage bi3 = new BitmapImage();
-                bi3.BeginInit();
+                BitmapImage bitmap = new BitmapImage();
+                bitmap.BeginInit();
                 // OnLoad with IgnoreImageCache reads the file straight away, so the same path can
                 // be overwritten by the next scan and still shows the new image.
-                bi3.CacheOption = BitmapCacheOption.OnLoad;
-                bi3.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
-                bi3.UriSource = new Uri(filename, UriKind.RelativeOrAbsolute);
-                bi3.EndInit();
-                this.image1.Source = bi3;
+                bitmap.CacheOption = BitmapCacheOption.OnLoad;
+                bitmap.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
+                bitmap.UriSource = new Uri(filename, UriKind.RelativeOrAbsolute);
+                bitmap.EndInit();
+                this.image1.Source = bitmap;
             }
         }
 
