@@ -350,10 +350,9 @@ namespace LanriZo
             {
                 try
                 {
-                    string qrcodeText = url;
                     ThoughtWorks.QRCode.Codec.QRCodeEncoder qrCodeEncoder = new ThoughtWorks.QRCode.Codec.QRCodeEncoder();
                     qrCodeEncoder.QRCodeVersion = count;
-                    Bitmap image = qrCodeEncoder.Encode(qrcodeText, Encoding.UTF8);
+                    Bitmap image = qrCodeEncoder.Encode(url, Encoding.UTF8);
 
                     image.Save(Tool.GetFilePath("\\weixin_qrcode.png"));
                     image.Dispose();
@@ -425,9 +424,7 @@ namespace LanriZo
 
         private void Window_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            string input = e.Text;
-
-            KeyBoardInput(input);
+            KeyBoardInput(e.Text);
         }
 
         /// <summary>
@@ -501,8 +498,8 @@ namespace LanriZo
             if (Work.is_fixed_width > 0 && Work.is_fixed_height > 0)
             {
                 WindowState = System.Windows.WindowState.Normal;
-                Width = (double)Work.is_fixed_width;
-                Height = (double)Work.is_fixed_height;
+                Width = Work.is_fixed_width;
+                Height = Work.is_fixed_height;
 
                 WindowStartupLocation = WindowStartupLocation.CenterScreen;
                 var screenH = SystemParameters.FullPrimaryScreenHeight;
