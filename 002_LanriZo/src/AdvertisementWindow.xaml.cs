@@ -158,8 +158,6 @@ namespace LanriZo
                     System.Threading.Thread.Sleep(500);//线程暂停
                 }
 
-                is_wait = true;
-
                 advertisement = Work.ShowAdvertisement(advertisement_index);
 
                 if (advertisement == null)

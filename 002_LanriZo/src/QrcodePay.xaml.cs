@@ -468,7 +468,6 @@ namespace LanriZo
                         System.Windows.Forms.Application.DoEvents();
                         System.Threading.Thread.Sleep(500);
                     }
-                    is_wait = true;
                 }
 
                 // The buffer is cleared on every Enter, whether the code was sent or rejected.
