@@ -19,7 +19,7 @@ namespace LanriZo
 
         public int advertisement_index = 0;
         private int timeCount = 0;
-        private double mediaCTime = 0;
+        private double mediaPosition = 0;
 
         public string keyboard_input = "";
 
@@ -37,7 +37,7 @@ namespace LanriZo
         {
             timeCount++;
 
-            mediaCTime = mediaShow.Position.TotalSeconds;//获取该时间节点
+            mediaPosition = mediaShow.Position.TotalSeconds;//获取该时间节点
 
             // Any value modulo 1 is 0, so this check passes on every one-second tick.
             if (timeCount % 1 == 0)
@@ -240,8 +240,8 @@ namespace LanriZo
         public void AdvertisementViewThread()
         {
 
-            System.Threading.Thread demo = new System.Threading.Thread(AdvertisementView);
-            demo.Start();
+            System.Threading.Thread viewThread = new System.Threading.Thread(AdvertisementView);
+            viewThread.Start();
         }
 
         public void AdvertisementView()
