@@ -360,19 +360,19 @@ public class WebSession
             string url = webBrowser1.Url.AbsoluteUri; //获取当前地址
             if (url.Equals("http://tracker.example/WebString/AMap.aspx")) //要注入JS脚本的页面
             {
-                HtmlElementCollection htmlEColl = webBrowser1.Document.GetElementsByTagName("input");
-                foreach (HtmlElement hEle in htmlEColl)
+                HtmlElementCollection inputs = webBrowser1.Document.GetElementsByTagName("input");
+                foreach (HtmlElement input in inputs)
                 {
-                    if (hEle.Id.IndexOf("txtUserName") >= 0)
-                        hEle.SetAttribute("value", "<USER_NAME>");
-                    if (hEle.Id.IndexOf("txtPassword") >= 0)
-                        hEle.SetAttribute("value", "<PASSWORD>");
+                    if (input.Id.IndexOf("txtUserName") >= 0)
+                        input.SetAttribute("value", "<USER_NAME>");
+                    if (input.Id.IndexOf("txtPassword") >= 0)
+                        input.SetAttribute("value", "<PASSWORD>");
                 }
-                HtmlElementCollection htmlEColl2 = webBrowser1.Document.GetElementsByTagName("a");
-                foreach (HtmlElement ss in htmlEColl2)
+                HtmlElementCollection links = webBrowser1.Document.GetElementsByTagName("a");
+                foreach (HtmlElement link in links)
                 {
-                    if (ss.InnerHtml.IndexOf("btnBtnsubmit") >= 0)
-                        ss.InvokeMember("click");
+                    if (link.InnerHtml.IndexOf("btnBtnsubmit") >= 0)
+                        link.InvokeMember("click");
                 }
             }
             if (url.IndexOf("http://tracker.example/WebString/AMap.aspx") >= 0)
