@@ -37,7 +37,7 @@ namespace LanriZo
         {
             timeCount++;
             // All three conditions must hold; setting colseCount to 0 or less disables auto-close.
-            if (close_status && colseCount > 0 && timeCount >= (colseCount))
+            if (close_status && colseCount > 0 && timeCount >= colseCount)
             {
                 Close();
             }

@@ -24,7 +24,7 @@ namespace LanriZo
         private void timer1_Tick(Object sender, EventArgs e)
         {
             timeCount++;
-            if (colseCount > 0 && timeCount >= (colseCount))
+            if (colseCount > 0 && timeCount >= colseCount)
             {
                 Close();
             }
