@@ -223,8 +223,8 @@ namespace LanriZo
 		{
 			try
 			{
-				string text = this.host_id.Text.Trim();
-				if (text.Equals(""))
+				string hostId = this.host_id.Text.Trim();
+				if (hostId.Equals(""))
 				{
 					MessageBox.Show(StringLookup.Get(12712));
 				}
@@ -232,67 +232,48 @@ namespace LanriZo
 				{
 					// Each key is written separately. If a later step fails, the keys already
 					// written stay in the file.
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12776), text, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text2 = this.hardware.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12794), text2, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text3 = this.pdf_wait_time.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12814), text3, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text4 = this.is_touch_mode.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12844), text4, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text5 = this.sound_mode.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12874), text5, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text6 = this.is_offline_print.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12898), text6, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text7 = this.is_print_delete.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12934), text7, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text8 = this.is_pdf_c.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12968), text8, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text9 = this.is_hide_task.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12988), text9, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text10 = this.is_usb_or_pc.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13016), text10, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text11 = this.Drive1.Text;
-					Tool.WriteIniData(StringLookup.Get(8886), StringLookup.Get(12618), text11, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text12 = this.is_fixed_width.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13044), text12, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text13 = this.is_fixed_height.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13076), text13, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text14 = this.is_fixed_paper_size.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13110), text14, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text15 = this.fixed_paper_size_length.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13152), text15, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text16 = this.fixed_paper_size_width.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13202), text16, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text17 = this.hardware_usb.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13250), text17, Tool.GetFilePath(StringLookup.Get(8906)));
-					string text18 = this.pdf_print_mode_raw.Text;
-					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13278), text18, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12776), hostId, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12794), this.hardware.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12814), this.pdf_wait_time.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12844), this.is_touch_mode.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12874), this.sound_mode.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12898), this.is_offline_print.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12934), this.is_print_delete.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12968), this.is_pdf_c.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12988), this.is_hide_task.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13016), this.is_usb_or_pc.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(8886), StringLookup.Get(12618), this.Drive1.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13044), this.is_fixed_width.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13076), this.is_fixed_height.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13110), this.is_fixed_paper_size.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13152), this.fixed_paper_size_length.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13202), this.fixed_paper_size_width.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13250), this.hardware_usb.Text, Tool.GetFilePath(StringLookup.Get(8906)));
+					Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(13278), this.pdf_print_mode_raw.Text, Tool.GetFilePath(StringLookup.Get(8906)));
 					// Index 0 is the placeholder and -1 means no selection. Both skip
 					// registration, so the settings are saved and the app exits without contacting
 					// the server.
 					if (this.hostprinter_model.SelectedIndex > 0)
 					{
-						string text19 = this.hostprinter_model.SelectedValue.ToString();
+						string printerModel = this.hostprinter_model.SelectedValue.ToString();
 						// The printer is written to the file before the server call. If
 						// registration fails, the file already names the new printer, but
 						// is_show_set is not reset and the app keeps running.
-						Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12674), text19, Tool.GetFilePath(StringLookup.Get(8906)));
-						string text20 = this.host_id.Text;
-						string text21 = Work.SetHostprinterModel(text20, text19);
+						Tool.WriteIniData(StringLookup.Get(12766), StringLookup.Get(12674), printerModel, Tool.GetFilePath(StringLookup.Get(8906)));
+						string reply = Work.SetHostprinterModel(this.host_id.Text, printerModel);
 						// A null reply means the server could not be reached or answered nothing.
 						// The window stays open so the user can retry.
-						if (text21 == null)
+						if (reply == null)
 						{
 							MessageBox.Show(StringLookup.Get(13318));
 							return;
 						}
-						string fieldValue = Json.GetFieldValue(StringLookup.Get(3040), text21);
+						string status = Json.GetFieldValue(StringLookup.Get(3040), reply);
 						// The reply's status is compared with the same marker used for host_id. On
 						// a match, the server's own message is shown and the app does not exit.
-						if (fieldValue.Equals(StringLookup.Get(2986)))
+						if (status.Equals(StringLookup.Get(2986)))
 						{
-							string fieldValue2 = Json.GetFieldValue(StringLookup.Get(3052), text21);
-							MessageBox.Show(fieldValue2);
+							MessageBox.Show(Json.GetFieldValue(StringLookup.Get(3052), reply));
 							return;
 						}
 					}
