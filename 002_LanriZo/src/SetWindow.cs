@@ -141,8 +141,8 @@ namespace LanriZo
 			if (Work.is_fixed_width > 0 && Work.is_fixed_height > 0)
 			{
 				this.WindowState = WindowState.Normal;
-				this.Width = (double)Work.is_fixed_width;
-				this.Height = (double)Work.is_fixed_height;
+				this.Width = Work.is_fixed_width;
+				this.Height = Work.is_fixed_height;
 				this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 				double fullPrimaryScreenHeight = SystemParameters.FullPrimaryScreenHeight;
 				double fullPrimaryScreenWidth = SystemParameters.FullPrimaryScreenWidth;
