@@ -183,12 +183,12 @@ namespace LanriZo
 			this.fixed_paper_size_width.Text = Work.fixed_paper_size_width.ToString();
 			this.hardware_usb.Text = Work.hardware_usb.ToString();
 			this.pdf_print_mode_raw.Text = Work.pdf_print_mode_raw.ToString();
-			List<string> list = WPrint.AvailablePrinters("");
-			Tool.Log(StringLookup.Get(3652), StringLookup.Get(3686), StringLookup.Get(4024), StringLookup.Get(4062) + list.Count);
+			List<string> printers = WPrint.AvailablePrinters("");
+			Tool.Log(StringLookup.Get(3652), StringLookup.Get(3686), StringLookup.Get(4024), StringLookup.Get(4062) + printers.Count);
 			// The placeholder is added just before the first real printer, so it takes index 0. It
 			// shares ID 0 with that printer. If no printers are found, the list stays empty and no
 			// placeholder is added.
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < printers.Count; i++)
 			{
 				if (i == 0)
 				{
@@ -200,7 +200,7 @@ namespace LanriZo
 				SetWindow.FREQU item = new SetWindow.FREQU
 				{
 					ID = i,
-					Frequ = list[i]
+					Frequ = printers[i]
 				};
 				this.PrinterList.Add(item);
 			}
