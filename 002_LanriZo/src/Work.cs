@@ -172,10 +172,10 @@ namespace LanriZo { public class Work {
 
             Tool.Log(Work.logFile, "Work", "WorkInit", "loaded!");
         }
-        catch (Exception I)
+        catch (Exception ex)
         {
-            System.Windows.MessageBox.Show("配置文件异常!\n" + I.Message.ToString());
-            Tool.Log(Work.logFile, "Work", "WorkInit", I.Message.ToString());
+            System.Windows.MessageBox.Show("配置文件异常!\n" + ex.Message.ToString());
+            Tool.Log(Work.logFile, "Work", "WorkInit", ex.Message.ToString());
         }
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -497,9 +497,9 @@ namespace LanriZo { public class Work {
                 return true;
             }
         }
-        catch (Exception E)
+        catch (Exception ex)
         {
-            Tool.Log(Work.logFile, "Work", "GetWebPriceLevel", E.Message.ToString());
+            Tool.Log(Work.logFile, "Work", "GetWebPriceLevel", ex.Message.ToString());
         }
         return false;
     }
@@ -532,9 +532,9 @@ namespace LanriZo { public class Work {
                 }
             }
         }
-        catch (Exception E)
+        catch (Exception ex)
         {
-            Tool.Log(Work.logFile, "Work", "GetWebPriceLevel", E.Message.ToString());
+            Tool.Log(Work.logFile, "Work", "GetWebPriceLevel", ex.Message.ToString());
         }
         return printPrice;
     }
@@ -591,9 +591,9 @@ namespace LanriZo { public class Work {
                 return true;
             }
         }
-        catch (Exception HA)
+        catch (Exception ex)
         {
-            Tool.Log(Work.logFile, "Work", "GetAdvertisement", HA.Message.ToString());
+            Tool.Log(Work.logFile, "Work", "GetAdvertisement", ex.Message.ToString());
         }
         return false;
     }
@@ -834,9 +834,9 @@ namespace LanriZo { public class Work {
             pageCount = pages * printCount;
             totalPrice = price * pageCount;
         }
-        catch (Exception E)
+        catch (Exception ex)
         {
-            Tool.Log(Work.logFile, "Work", "MoneyCalculation", E.Message.ToString());
+            Tool.Log(Work.logFile, "Work", "MoneyCalculation", ex.Message.ToString());
         }
         return totalPrice;
     }
@@ -1198,9 +1198,9 @@ namespace LanriZo { public class Work {
                 }
             }
         }
-        catch (Exception Exc)
+        catch (Exception ex)
         {
-            Tool.Log(Work.logFile, "Work", "KillProcess", "name=" + processName + ",message=" + Exc.ToString());
+            Tool.Log(Work.logFile, "Work", "KillProcess", "name=" + processName + ",message=" + ex.ToString());
         }
     }
 
