@@ -1347,7 +1347,7 @@ namespace LanriZo { public class Work {
     public static int GetOfficeNumber()
     {
         int number = 0;
-        RegistryKey HKLM = Registry.LocalMachine;
+        RegistryKey HKLM;
         if (Environment.Is64BitOperatingSystem)
         {
             HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
@@ -1399,7 +1399,7 @@ namespace LanriZo { public class Work {
         int result = 0;
         if (number > 0)
         {
-            RegistryKey HKCU = Registry.CurrentUser;
+            RegistryKey HKCU;
             if (Environment.Is64BitOperatingSystem)
             {
                 HKCU = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
@@ -1526,7 +1526,7 @@ namespace LanriZo { public class Work {
     public static int IsAutoStart()
     {
         int result = 0;
-        RegistryKey HKCU = Registry.CurrentUser;
+        RegistryKey HKCU;
         if (Environment.Is64BitOperatingSystem)
         {
             HKCU = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
@@ -1552,7 +1552,7 @@ namespace LanriZo { public class Work {
             {
                 return true;
             }
-            RegistryKey HKCU = Registry.CurrentUser;
+            RegistryKey HKCU;
             if (Environment.Is64BitOperatingSystem)
             {
                 HKCU = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
