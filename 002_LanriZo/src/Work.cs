@@ -1408,14 +1408,14 @@ namespace LanriZo { public class Work {
             {
                 HKCU = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
             }
-            RegistryKey office2003 = HKCU.OpenSubKey(@"Software\Microsoft\Office\" + number.ToString("") + @"\Common\Licensing\Security");
+            RegistryKey security = HKCU.OpenSubKey(@"Software\Microsoft\Office\" + number.ToString("") + @"\Common\Licensing\Security");
             HKCU.Close();
-            if (office2003 == null)
+            if (security == null)
             {
                 return result;
             }
-            object o = office2003.GetValue("ForceOfficePrintCopiesProperty", null);
-            office2003.Close();
+            object o = security.GetValue("ForceOfficePrintCopiesProperty", null);
+            security.Close();
             if (o != null)
             {
                 return 1;
