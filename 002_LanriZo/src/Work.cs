@@ -751,16 +751,16 @@ namespace LanriZo { public class Work {
         pageCount = 0;
         try
         {
-            if (color == 1 && duplex == 1 && (paper_size == 9 || paper_size > 9))
+            if (color == (int)DMCOLOR.DMCOLOR_MONOCHROME && duplex == (int)DMDUP.DMDUP_SIMPLEX && paper_size >= (int)DMPAPER.A4)
             {
                 price = printPrice.black_a4_single;
             }
-            else if (color == 1 && duplex == 1 && paper_size == 8)
+            else if (color == (int)DMCOLOR.DMCOLOR_MONOCHROME && duplex == (int)DMDUP.DMDUP_SIMPLEX && paper_size == (int)DMPAPER.A3)
             {
                 price = printPrice.black_a3_single;
             }
             //单双面打印
-            else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && (paper_size == 9 || paper_size > 9))
+            else if (color == (int)DMCOLOR.DMCOLOR_MONOCHROME && (duplex == (int)DMDUP.DMDUP_VERTICAL || duplex == (int)DMDUP.DMDUP_HORIZONTAL || duplex == 4) && paper_size >= (int)DMPAPER.A4)
             {
                 price = printPrice.black_a4_double;
                 float p = (float)pages / 2;
@@ -768,7 +768,7 @@ namespace LanriZo { public class Work {
                 pages = (int)pp;
                 if (pages <= 0) pages = 1;
             }
-            else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size == 8)
+            else if (color == (int)DMCOLOR.DMCOLOR_MONOCHROME && (duplex == (int)DMDUP.DMDUP_VERTICAL || duplex == (int)DMDUP.DMDUP_HORIZONTAL || duplex == 4) && paper_size == (int)DMPAPER.A3)
             {
                 price = printPrice.black_a3_double;
                 float p;
@@ -788,16 +788,16 @@ namespace LanriZo { public class Work {
                     if (pages <= 0) pages = 1;
                 }
             }
-            else if (color == 2 && duplex == 1 && (paper_size == 9 || paper_size > 9))
+            else if (color == (int)DMCOLOR.DMCOLOR_COLOR && duplex == (int)DMDUP.DMDUP_SIMPLEX && paper_size >= (int)DMPAPER.A4)
             {
                 price = printPrice.colored_a4_single;
             }
-            else if (color == 2 && duplex == 1 && paper_size == 8)
+            else if (color == (int)DMCOLOR.DMCOLOR_COLOR && duplex == (int)DMDUP.DMDUP_SIMPLEX && paper_size == (int)DMPAPER.A3)
             {
                 price = printPrice.colored_a3_single;
             }
             //单双面打印
-            else if (color == 2 && (duplex == 2 || duplex == 3 || duplex == 4) && (paper_size == 9 || paper_size > 9))
+            else if (color == (int)DMCOLOR.DMCOLOR_COLOR && (duplex == (int)DMDUP.DMDUP_VERTICAL || duplex == (int)DMDUP.DMDUP_HORIZONTAL || duplex == 4) && paper_size >= (int)DMPAPER.A4)
             {
                 price = printPrice.colored_a4_double;
                 float p = (float)pages / 2;
@@ -805,7 +805,7 @@ namespace LanriZo { public class Work {
                 pages = (int)pp;
                 if (pages <= 0) pages = 1;
             }
-            else if (color == 2 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size == 8)
+            else if (color == (int)DMCOLOR.DMCOLOR_COLOR && (duplex == (int)DMDUP.DMDUP_VERTICAL || duplex == (int)DMDUP.DMDUP_HORIZONTAL || duplex == 4) && paper_size == (int)DMPAPER.A3)
             {
                 price = printPrice.colored_a3_double;
                 float p;
