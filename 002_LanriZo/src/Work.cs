@@ -200,8 +200,7 @@ namespace LanriZo { public class Work {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string GetMachineCode()
     {
-        string machine_code = "12121212";
-        return machine_code;
+        return "12121212";
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string GetHostPrinterByHostID(string host_id)
@@ -366,13 +365,12 @@ namespace LanriZo { public class Work {
         return null;
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static string GetCodePayQrcode(string _url)
+    public static string GetCodePayQrcode(string url)
     {
         string result = null;
         try
         {
-            string api_url = _url;
-            result = Tool.GetWebRequest(api_url, System.Text.Encoding.UTF8, 15000);
+            result = Tool.GetWebRequest(url, System.Text.Encoding.UTF8, 15000);
             if (result == null)
             {
                 return null;
@@ -486,7 +484,6 @@ namespace LanriZo { public class Work {
                 return false;
             }
             string code = Json.GetFieldValue("code", result);
-            string msg = Json.GetFieldValue("msg", result);
             if (code.Equals("200"))
             {
                 printPriceList = Json.GetPrintPrice(result);
@@ -517,8 +514,7 @@ namespace LanriZo { public class Work {
                     printPrice = printPriceList[0];
                     return printPrice;
                 }
-                int i = 0;
-                for (i = 0; i < printPriceList.Count; i++)
+                for (int i = 0; i < printPriceList.Count; i++)
                 {
                     printPrice = printPriceList[i];
                     if (printPrice.price_level == 0)
@@ -580,7 +576,6 @@ namespace LanriZo { public class Work {
                 return false;
             }
             string code = Json.GetFieldValue("code", result);
-            string msg = Json.GetFieldValue("msg", result);
             if (code.Equals("200"))
             {
                 advertisementList = Json.GetAdvertisement(result);
@@ -738,8 +733,7 @@ namespace LanriZo { public class Work {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string GetCodePayPrice(string price)
     {
-        string yuan = Convert.ToString(price);
-        return yuan;
+        return Convert.ToString(price);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1186,7 +1180,6 @@ namespace LanriZo { public class Work {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void KillProcess(string processName)
     {
-        System.Diagnostics.Process myproc = new System.Diagnostics.Process();
         //得到所有打开的进程 
         try
         {
@@ -1230,8 +1223,7 @@ namespace LanriZo { public class Work {
         System.Drawing.Rectangle rectangle = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
         int Height = rectangle.Height;
         int Width = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-        System.Drawing.Point point = new System.Drawing.Point(Width, Height);
-        return point;
+        return new System.Drawing.Point(Width, Height);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1494,8 +1486,7 @@ namespace LanriZo { public class Work {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string MakePcHookMD5(string input, string key)
     {
-        string result = MakeMD5(input, 16);
-        return result.Substring(0, 4);
+        return MakeMD5(input, 16).Substring(0, 4);
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string MakeMD5(string input, int coda)
