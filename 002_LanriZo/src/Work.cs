@@ -1123,7 +1123,7 @@ namespace LanriZo { public class Work {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static int ShowDialogWindow(string title, string content, MessageDialog promptWindow = null, int style = 0, int showType = 0, int colseCount = 0)
+    public static int ShowDialogWindow(string title, string content, MessageDialog promptWindow = null, int style = 0, int showType = 0, int closeCount = 0)
     {
         try
         {
@@ -1137,12 +1137,12 @@ namespace LanriZo { public class Work {
             promptWindow.SetContent(content);
             if (style == 0)
             {
-                if (colseCount == 0)
+                if (closeCount == 0)
                 {
-                    colseCount = 120;
+                    closeCount = 120;
                 }
             }
-            promptWindow.colseCount = colseCount;
+            promptWindow.colseCount = closeCount;
             if (showType == 1)
             {
                 promptWindow.ShowDialog();
@@ -1161,12 +1161,12 @@ namespace LanriZo { public class Work {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static int PrintDoneWindow(string title, string content, int colseCount = 0)
+    public static int PrintDoneWindow(string title, string content, int closeCount = 0)
     {
         try
         {
             PrintDone doneWindow = new PrintDone();
-            doneWindow.colseCount = colseCount;
+            doneWindow.colseCount = closeCount;
             doneWindow.ShowDialog();
             return doneWindow.status;
         }
@@ -1418,8 +1418,8 @@ namespace LanriZo { public class Work {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool KillExe(string name, bool is_kill)
     {
-        Process[] killid = Process.GetProcesses();
-        foreach (Process item in killid)
+        Process[] processes = Process.GetProcesses();
+        foreach (Process item in processes)
         {
             if (item.ProcessName.ToLower().Equals(name.ToLower()))
             {
