@@ -445,7 +445,7 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void MonitorUSBDevice()
         {
-            Boolean promit = false;
+            Boolean showWarning = false;
             // A warning needs an entry exactly equal to "MonitorUSBDevice" and a list longer than
             // Work.hardware_usb. For example, with hardware_usb = 2 and three entries, the warning
             // is shown. If the first matching entry does not meet the length condition, the method
@@ -454,12 +454,12 @@ namespace LanriZo
             {
                 if (hardware.Equals("MonitorUSBDevice"))
                 {
-                    promit = false;
+                    showWarning = false;
                     if (HardwareList.Length > Work.hardware_usb)
                     {
-                        promit = true;
+                        showWarning = true;
                     }
-                    if (!promit)
+                    if (!showWarning)
                     {
                         return;
                     }
@@ -592,10 +592,10 @@ namespace LanriZo
                     String file = Work.MakeQrcode(url);
                     if (file != null)
                     {
-                        BitmapImage bitmapimages = Work.GetImage(file);
+                        BitmapImage bitmapImage = Work.GetImage(file);
                         // A clone of the image is assigned so the control does not hold on to the
                         // instance returned by GetImage.
-                        this.QRCODE.Source = bitmapimages.Clone();
+                        this.QRCODE.Source = bitmapImage.Clone();
                     }
                 }
                 else
@@ -704,8 +704,8 @@ namespace LanriZo
             notifyIcon.ShowBalloonTip(2000);
             System.Windows.Forms.MenuItem runMenuItem = new System.Windows.Forms.MenuItem("显示");
             runMenuItem.Click += new System.EventHandler(Show);
-            System.Windows.Forms.MenuItem hidMenuItem = new System.Windows.Forms.MenuItem("隐藏");
-            hidMenuItem.Click += new System.EventHandler(Hide);
+            System.Windows.Forms.MenuItem hideMenuItem = new System.Windows.Forms.MenuItem("隐藏");
+            hideMenuItem.Click += new System.EventHandler(Hide);
             System.Windows.Forms.MenuItem openMenuItem = new System.Windows.Forms.MenuItem("开启交流");
             openMenuItem.Click += new System.EventHandler(OpenPcHook);
             System.Windows.Forms.MenuItem closeMenuItem = new System.Windows.Forms.MenuItem("关闭交流");
@@ -713,9 +713,9 @@ namespace LanriZo
             System.Windows.Forms.MenuItem exitMenuItem = new System.Windows.Forms.MenuItem("关闭退出");
             exitMenuItem.Click += new System.EventHandler(Close);
             // The menu order shown is: show, hide, exit, then the two hook items.
-            System.Windows.Forms.MenuItem[] childen = new System.Windows.Forms.MenuItem[] { runMenuItem, hidMenuItem, exitMenuItem, openMenuItem, closeMenuItem };
-            notifyIcon.ContextMenu = new System.Windows.Forms.ContextMenu(childen);
-            notifyIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.notifyIconMouseDoub);
+            System.Windows.Forms.MenuItem[] children = new System.Windows.Forms.MenuItem[] { runMenuItem, hideMenuItem, exitMenuItem, openMenuItem, closeMenuItem };
+            notifyIcon.ContextMenu = new System.Windows.Forms.ContextMenu(children);
+            notifyIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_MouseDoubleClick);
         }
 
         //显示窗口
@@ -840,7 +840,7 @@ namespace LanriZo
 
         //双击托盘图标显示窗口
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void notifyIconMouseDoub(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void notifyIcon_MouseDoubleClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             // Only a left-button double click restores the window.
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
