@@ -489,8 +489,7 @@ namespace LanriZo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void Window_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
         {
-            var text = e.Text;
-            KeyBoardInput(text);
+            KeyBoardInput(e.Text);
         }
 
         /// <summary>
