@@ -857,14 +857,12 @@ namespace LanriZo { public class Work {
             {
                 return false;
             }
-            int j = 0;
             System.Text.RegularExpressions.MatchCollection mc = null;
             string print_status = "";
             //打印机状态
             mc = System.Text.RegularExpressions.Regex.Matches(indexResult, "<div class=\"WorkingStatus\">(.*?)</div>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
             foreach (System.Text.RegularExpressions.Match m in mc)
             {
-                j++;
                 string text_val = m.Value;
                 text_val = System.Text.RegularExpressions.Regex.Replace(text_val, "<(.*?)>", "", System.Text.RegularExpressions.RegexOptions.Singleline);
                 text_val = text_val.Replace("Power", "");
@@ -874,16 +872,12 @@ namespace LanriZo { public class Work {
                 break;
             }
 
-            j = 0;
             string print_paper = "";
-            j = 0;
             string print_state = "";
-            j = 0;
             string print_error = "";
             mc = System.Text.RegularExpressions.Regex.Matches(indexResult, "<div class=\"PowerWarming\">(.*?)</div>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
             foreach (System.Text.RegularExpressions.Match m in mc)
             {
-                j++;
                 string text_val = m.Value;
                 text_val = System.Text.RegularExpressions.Regex.Replace(text_val, "<(.*?)>", "", System.Text.RegularExpressions.RegexOptions.Singleline);
                 text_val = text_val.Trim();
@@ -921,15 +915,12 @@ namespace LanriZo { public class Work {
                 return false;
             }
 
-            int j = 0;
             System.Text.RegularExpressions.MatchCollection mc = null;
             string print_status = "";
-            j = 0;
             string print_error = "";
             mc = System.Text.RegularExpressions.Regex.Matches(indexResult, "<html>(.*?)</html>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
             foreach (System.Text.RegularExpressions.Match m in mc)
             {
-                j++;
                 string text_val = m.Value;
                 text_val = text_val.Trim();
                 print_error = text_val;
@@ -944,12 +935,10 @@ namespace LanriZo { public class Work {
                 return false;
             }
 
-            j = 0;
             string print_paper = "";
             mc = System.Text.RegularExpressions.Regex.Matches(indexResult, "<div id=\"detailPaperTray1\">(.*?)</div></div>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
             foreach (System.Text.RegularExpressions.Match m in mc)
             {
-                j++;
                 string text_val = m.Value;
                 text_val = text_val.Trim();
                 print_paper = text_val;
@@ -961,11 +950,9 @@ namespace LanriZo { public class Work {
             {
                 int print_paper_cal_a3 = 0;
                 int print_paper_cal_a4 = 0;
-                j = 0;
                 mc = System.Text.RegularExpressions.Regex.Matches(print_paper, "<p title=\"(.*?)\"(.*?)</p>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
                 foreach (System.Text.RegularExpressions.Match m in mc)
                 {
-                    j++;
                     string text_val = m.Value;
                     text_val = text_val.Replace("<b>", "");
                     text_val = text_val.Trim();
@@ -1037,12 +1024,10 @@ namespace LanriZo { public class Work {
                 return false;
             }
 
-            j = 0;
             string print_ink = "";
             mc = System.Text.RegularExpressions.Regex.Matches(indexResult, "<div class=\"tonerInfoContent\">(.*?)</div></div>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
             foreach (System.Text.RegularExpressions.Match m in mc)
             {
-                j++;
                 string text_val = m.Value;
                 text_val = text_val.Trim();
                 print_ink = text_val;
@@ -1056,13 +1041,11 @@ namespace LanriZo { public class Work {
                 int print_paper_cal_tk = 0;
                 int print_paper_cal_ty = 0;
                 int print_paper_cal_tc = 0;
-                j = 0;
                 print_ink = print_ink.Substring(38);
                 print_ink = print_ink.Replace("<b>", "");
                 mc = System.Text.RegularExpressions.Regex.Matches(print_ink, "<p title=\"(.*?)\"(.*?)</p>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
                 foreach (System.Text.RegularExpressions.Match m in mc)
                 {
-                    j++;
                     string text_val = m.Value;
                     text_val = text_val.Replace("<b>", "");
                     text_val = text_val.Trim();
