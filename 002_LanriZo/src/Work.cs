@@ -211,10 +211,6 @@ namespace LanriZo { public class Work {
             string api_url = WorkApiUrl+"host_print/get_HostPrinter";
             string post_data = "host_id=" + host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&host_id=" + host_id;
             result = Tool.PostWebRequest(api_url, post_data, System.Text.Encoding.UTF8, 15000);
-            if (result == null)
-            {
-                return null;
-            }
         }
         catch (Exception ex)
         {
@@ -371,10 +367,6 @@ namespace LanriZo { public class Work {
         try
         {
             result = Tool.GetWebRequest(url, System.Text.Encoding.UTF8, 15000);
-            if (result == null)
-            {
-                return null;
-            }
         }
         catch (Exception ex)
         {
@@ -391,10 +383,6 @@ namespace LanriZo { public class Work {
             string api_url = "https://codepay.fateqq.com:52888/get_status.json?p=" + order_id + "&t=1491976037&sign=YOUR_CODEPAY_SIGN";
             string post_data = "host_id=" + Work.host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver;
             result = Tool.PostWebRequest(api_url, post_data, System.Text.Encoding.UTF8, 15000);
-            if (result == null)
-            {
-                return null;
-            }
         }
         catch (Exception ex)
         {
@@ -411,10 +399,6 @@ namespace LanriZo { public class Work {
             string api_url = WorkApiUrl+"host_pay/get_WeixinPayStatus";
             string post_data = "host_id=" + Work.host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&order_sn=" + out_trade_no;
             result = Tool.PostWebRequest(api_url, post_data, System.Text.Encoding.UTF8, 15000);
-            if (result == null)
-            {
-                return null;
-            }
         }
         catch (Exception ex)
         {
@@ -432,10 +416,6 @@ namespace LanriZo { public class Work {
             string api_url = WorkApiUrl+"host_pay/set_WeixinMicropay";
             string post_data = "host_id=" + Work.host_id + "&token=" + Work.token + "&machine_code=" + Work.machine_code + "&ver=" + Work.ver + "&out_trade_no=" + out_trade_no + "&total_fee=" + total_fee + "&auth_code=" + auth_code + "&parameter_pay=" + parameter_pay;
             result = Tool.PostWebRequest(api_url, post_data, System.Text.Encoding.UTF8, 15000);
-            if (result == null)
-            {
-                return null;
-            }
         }
         catch (Exception ex)
         {
