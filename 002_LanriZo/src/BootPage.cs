@@ -28,7 +28,7 @@ namespace LanriZo
         int advertisement_index;                                //轮播广告数量索引
         MessageDialog promptWindow;                             //提示窗口对象
         ManagementEventWatcher managementEventWatcher;          //监听设备插拔
-        HH_Lib hwh;                                             //获取硬件信息对象
+        HH_Lib hardwareInfo;                                    //获取硬件信息对象
         String[] HardwareList;                                  //硬件设备列表
         NotifyIcon notifyIcon;                                  //托盘对象
        public string keyboard_input;                           //条码枪输入
@@ -80,7 +80,7 @@ namespace LanriZo
             // interval. They are skipped on the machine with the name shown here.
             if (timeCount % 30 == 0 && !Environment.MachineName.Equals("DEV-PC-0001"))
             {
-                HardwareList = hwh.GetAll("MonitorUSBDevice");
+                HardwareList = hardwareInfo.GetAll("MonitorUSBDevice");
                 MonitorUSBDevice(); //监控USB设备插拔
                 ShowPrinterErr();   //打印机提示
             }
@@ -141,7 +141,7 @@ namespace LanriZo
             timeCount = 0;
             Timer1 = new System.Windows.Forms.Timer();
             promptWindow = new MessageDialog();
-            hwh = new HH_Lib();
+            hardwareInfo = new HH_Lib();
             keyboard_input = "";
             InitializeComponent();
         }
@@ -170,7 +170,7 @@ namespace LanriZo
             managementEventWatcher.Start();         //启动监听
             // The list is read once at start, so a stick already plugged in at boot is warned
             // about right away.
-            HardwareList = hwh.GetAll("MonitorUSBDevice");                   //获取USB信息
+            HardwareList = hardwareInfo.GetAll("MonitorUSBDevice");                   //获取USB信息
             MonitorUSBDevice(); //监控USB设备插拔
             ControlMarginMove();    //控件布局适应
             MakeSmallQrcode();  //生成二维码
@@ -431,7 +431,7 @@ namespace LanriZo
                 // This runs on a WMI thread and only replaces the array. The timer reads the array
                 // later, and a failure here is only logged, which leaves the previous list in
                 // place.
-                HardwareList = hwh.GetAll("MonitorUSBDevice");
+                HardwareList = hardwareInfo.GetAll("MonitorUSBDevice");
             }
             catch (Exception ex)
             {
