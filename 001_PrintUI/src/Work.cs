@@ -173,15 +173,15 @@ public class Work
 		// Paper size 9 or above is billed at the A4 rate and exactly 8 at the A3 rate. Colour 1
 		// uses the black prices and colour 2 the coloured prices. Duplex 1 is single-sided, and 2,
 		// 3 and 4 are double-sided.
-		if (color == 1 && duplex == 1 && paper_size >= 9)
+		if (color == (int)DMCOLOR.DMCOLOR_MONOCHROME && duplex == (int)DMDUP.DMDUP_SIMPLEX && paper_size >= (int)DMPAPER.A4)
 		{
 			unitPrice = printPrice.black_a4_single;
 		}
-		else if (color == 1 && duplex == 1 && paper_size == 8)
+		else if (color == (int)DMCOLOR.DMCOLOR_MONOCHROME && duplex == (int)DMDUP.DMDUP_SIMPLEX && paper_size == (int)DMPAPER.A3)
 		{
 			unitPrice = printPrice.black_a3_single;
 		}
-		else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size >= 9)
+		else if (color == (int)DMCOLOR.DMCOLOR_MONOCHROME && (duplex == (int)DMDUP.DMDUP_VERTICAL || duplex == (int)DMDUP.DMDUP_HORIZONTAL || duplex == 4) && paper_size >= (int)DMPAPER.A4)
 		{
 			unitPrice = printPrice.black_a4_double;
 			// Duplex prints two pages per sheet, so billing is by sheets: 5 pages become ceil(5 /
@@ -194,7 +194,7 @@ public class Work
 				sheets = 1;
 			}
 		}
-		else if (color == 1 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size == 8)
+		else if (color == (int)DMCOLOR.DMCOLOR_MONOCHROME && (duplex == (int)DMDUP.DMDUP_VERTICAL || duplex == (int)DMDUP.DMDUP_HORIZONTAL || duplex == 4) && paper_size == (int)DMPAPER.A3)
 		{
 			unitPrice = printPrice.black_a3_double;
 			if (duplex == 4)
@@ -216,15 +216,15 @@ public class Work
 				}
 			}
 		}
-		else if (color == 2 && duplex == 1 && paper_size >= 9)
+		else if (color == (int)DMCOLOR.DMCOLOR_COLOR && duplex == (int)DMDUP.DMDUP_SIMPLEX && paper_size >= (int)DMPAPER.A4)
 		{
 			unitPrice = printPrice.colored_a4_single;
 		}
-		else if (color == 2 && duplex == 1 && paper_size == 8)
+		else if (color == (int)DMCOLOR.DMCOLOR_COLOR && duplex == (int)DMDUP.DMDUP_SIMPLEX && paper_size == (int)DMPAPER.A3)
 		{
 			unitPrice = printPrice.colored_a3_single;
 		}
-		else if (color == 2 && (duplex == 2 || duplex == 3 || duplex == 4) && paper_size >= 9)
+		else if (color == (int)DMCOLOR.DMCOLOR_COLOR && (duplex == (int)DMDUP.DMDUP_VERTICAL || duplex == (int)DMDUP.DMDUP_HORIZONTAL || duplex == 4) && paper_size >= (int)DMPAPER.A4)
 		{
 			unitPrice = printPrice.colored_a4_double;
 			sheets = (int)Math.Ceiling(sheets / 2f);
@@ -237,7 +237,7 @@ public class Work
 		{
 			// Any other combination of colour, duplex or paper size returns -1 as the charge.
 			// pageCount is still set, using the page count without any duplex division.
-			if (color != 2 || (duplex != 2 && duplex != 3 && duplex != 4) || paper_size != 8)
+			if (color != (int)DMCOLOR.DMCOLOR_COLOR || (duplex != (int)DMDUP.DMDUP_VERTICAL && duplex != (int)DMDUP.DMDUP_HORIZONTAL && duplex != 4) || paper_size != (int)DMPAPER.A3)
 			{
 				pageCount = sheets * printCount;
 				return -1f;

@@ -1086,7 +1086,7 @@ namespace LanriZo { public class Work {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static int ShowDialogWindow(string title, string content, MessageDialog promptWindow = null, int style = 0, int showType = 0, int closeCount = 0)
+    public static int ShowDialogWindow(string title, string content, MessageDialog promptWindow = null, int style = 0, int showType = 0, int colseCount = 0)
     {
         try
         {
@@ -1100,12 +1100,12 @@ namespace LanriZo { public class Work {
             promptWindow.SetContent(content);
             if (style == 0)
             {
-                if (closeCount == 0)
+                if (colseCount == 0)
                 {
-                    closeCount = 120;
+                    colseCount = 120;
                 }
             }
-            promptWindow.colseCount = closeCount;
+            promptWindow.colseCount = colseCount;
             if (showType == 1)
             {
                 promptWindow.ShowDialog();
@@ -1124,12 +1124,12 @@ namespace LanriZo { public class Work {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static int PrintDoneWindow(string title, string content, int closeCount = 0)
+    public static int PrintDoneWindow(string title, string content, int colseCount = 0)
     {
         try
         {
             PrintDone doneWindow = new PrintDone();
-            doneWindow.colseCount = closeCount;
+            doneWindow.colseCount = colseCount;
             doneWindow.ShowDialog();
             return doneWindow.status;
         }
